@@ -12,8 +12,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Com.Renveto.ON;
 using Newtonsoft.Json.Linq;
-using Com.Renveto.ON.Infomation;
-using Com.Renveto.ON.Scene;
 using Android.Database;
 using Android.Provider;
 using Android.Views.InputMethods;
@@ -107,13 +105,13 @@ namespace Shared
                 // still ends at the bottom of the screen.
                 Shared.Application.CurrentHeight = metric.HeightPixels - TopMargin;
 
-                FrameLayout layout = new FrameLayout(this);
+                Android.Widget.FrameLayout layout = new Android.Widget.FrameLayout(this);
                 mainFrameLayout = new Android.Widget.FrameLayout(this) { KeepScreenOn = KeepScreenON };
                 // The inner frame is sized to the measured screen minus TopMargin and pushed down
                 // by TopMargin, so with a 1920-pixel-tall screen and TopMargin 60 it is 1860
                 // pixels tall starting at y=60; OnGlobalLayout later moves it with SetY relative
                 // to the same TopMargin.
-                layout.AddView(mainFrameLayout, new FrameLayout.LayoutParams(Shared.Application.CurrentWidth, Shared.Application.CurrentHeight) { TopMargin = TopMargin });
+                layout.AddView(mainFrameLayout, new Android.Widget.FrameLayout.LayoutParams(Shared.Application.CurrentWidth, Shared.Application.CurrentHeight) { TopMargin = TopMargin });
                 SetContentView(layout);
 
                 Window.DecorView.ViewTreeObserver.AddOnGlobalLayoutListener(this);
@@ -156,7 +154,7 @@ namespace Shared
                     }
                 }
 
-                activity.Window.DecorView.SystemUiVisibility = uiOptions;
+                activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)uiOptions;
             }
         }
 

@@ -210,7 +210,7 @@ namespace Shared
             public void createChannels()
             {
 
-                if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
+                if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.O)
                 {
                     // Android keeps a channel's importance, lights and vibration once the channel
                     // exists. Changing these values here has no effect on devices that already
@@ -242,7 +242,7 @@ namespace Shared
             //获取Android8.0以上的 通知
             public Notification.Builder getAndroidChannelNotification(string title, string body, PendingIntent pendingIntent)
             {
-                if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
+                if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.O)
                 {
                     // SetAutoCancel does not dismiss this notification, because SetOngoing keeps
                     // it until StopForeground removes it.

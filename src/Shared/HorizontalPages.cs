@@ -35,8 +35,8 @@ namespace Shared
         public HorizontalPages()
         {
             viewGroup = new AndroidFrameLayout(Application.Activity, null);
-            realViewGroup = new InnerHorizontalPages(Application.Activity, this) as AndroidViewGroup;
-            (viewGroup as AndroidFrameLayout).AddView(realViewGroup as AndroidView);
+            realViewGroup = new InnerHorizontalPages(Application.Activity, this) as Android.Views.ViewGroup;
+            (viewGroup as AndroidFrameLayout).AddView(realViewGroup as Android.Views.View);
         }
 
         /// <summary>

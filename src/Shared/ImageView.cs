@@ -8,7 +8,6 @@ using Android.Util;
 using Android.Views;
 using Android.Views.Animations;
 using Android.Widget;
-using ee.renveto.sdk;
 using Java.Net;
 using Shared;
 using System;

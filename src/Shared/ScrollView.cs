@@ -1,6 +1,5 @@
 using System;
 using Android.Views;
-using Android.Support.V4.View;
 using Android.Graphics;
 using Android.Content;
 using Android.Widget;

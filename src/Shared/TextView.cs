@@ -4,8 +4,6 @@ using Android.App;
 using Android.Views.Animations;
 using System.Threading.Tasks;
 using System.Threading;
-using Android.Support.V4.View;
-using Android.Support.V4.App;
 using Android.OS;
 using Android.Content;
 using Android.Content.PM;
@@ -27,7 +25,7 @@ namespace Shared
                 _view = view;
                 SetTextColor(Android.Graphics.Color.White);
                 SetPadding(0, 0, 0, 0);
-                TextAlignment = TextAlignment.Center;
+                TextAlignment = Android.Views.TextAlignment.Center;
 
                 SetSingleLine(true);
                 SetTextSize(Android.Util.ComplexUnitType.Sp, 10);

@@ -5,8 +5,6 @@ using Android.Views;
 using Android.App;
 using Android.Views.Animations;
 using System.Threading;
-using Android.Support.V4.View;
-using Android.Support.V4.App;
 using Android.OS;
 using Android.Content;
 using Android.Content.PM;
@@ -18,8 +16,6 @@ using Android.Net;
 using Android.Graphics.Drawables;
 using Android.Database;
 using Android.Views.InputMethods;
-using RENVETOWidget;
-using TouchIDPlugin;
 
 namespace Shared
 {

@@ -8,7 +8,7 @@ using System;
 
 namespace com.renveto.on
 {
-    public class Server : Thread
+    public partial class Server : Thread
     {
         public static int Port = 22222;
         public static System.Collections.Generic.List<Socket> clientList = new System.Collections.Generic.List<Socket>();

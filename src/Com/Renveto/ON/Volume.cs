@@ -1,5 +1,4 @@
 using Android.Content;
-using Android.Hardware;
 using Android.Media;
 using System;
 

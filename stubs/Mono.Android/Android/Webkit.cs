@@ -1,0 +1,72 @@
+// Stand-in of Mono.Android's Android.Webkit: the WebView keeps what was loaded and what script
+// was run, and reports each page load to its client on the UI queue. It runs no script.
+using System;
+using System.Collections.Generic;
+using Android.Content;
+
+namespace Android.Webkit
+{
+    public interface IValueCallback : Android.Runtime.IJavaObject { void OnReceiveValue(Java.Lang.Object value); }
+    public class WebSettings : Java.Lang.Object
+    {
+        public bool JavaScriptEnabled { get; set; }
+        public bool DomStorageEnabled { get; set; }
+        public bool AllowFileAccess { get; set; }
+        public bool JavaScriptCanOpenWindowsAutomatically { get; set; }
+        public bool UseWideViewPort { get; set; }
+        public bool LoadWithOverviewMode { get; set; }
+        public bool BuiltInZoomControls { get; set; }
+        public bool DisplayZoomControls { get; set; }
+        public bool AllowFileAccessFromFileURLs { get; set; }
+        public bool AllowUniversalAccessFromFileURLs { get; set; }
+        public string DefaultTextEncodingName { get; set; }
+        public CacheModes CacheMode { get; set; }
+        public bool SupportZoom { get; private set; }
+        public void SetSupportZoom(bool support) => SupportZoom = support;
+        public enum CacheModes { Default = -1, NoCache = 2, CacheElseNetwork = 1 }
+    }
+    public class WebViewClient : Java.Lang.Object
+    {
+        public virtual bool ShouldOverrideUrlLoading(WebView view, string url) => false;
+        public virtual void OnPageStarted(WebView view, string url, Android.Graphics.Bitmap favicon) { }
+        public virtual void OnPageFinished(WebView view, string url) { }
+    }
+    public class WebChromeClient : Java.Lang.Object { }
+    public class WebView : Android.Widget.FrameLayout
+    {
+        WebViewClient client;
+        public WebView(Context context) : base(context) { }
+        public WebSettings Settings { get; } = new WebSettings();
+        public string Url { get; private set; }
+        public string Data { get; private set; }
+        /// <summary>Every script run through a javascript: URL or EvaluateJavascript, in order.</summary>
+        public List<string> Scripts { get; } = new List<string>();
+        public void SetWebViewClient(WebViewClient c) => client = c;
+        public void SetWebChromeClient(WebChromeClient c) { }
+        public void LoadUrl(string url)
+        {
+            if (url.StartsWith("javascript:")) { Scripts.Add(url.Substring("javascript:".Length)); return; }
+            Url = url; Data = null;
+            if (url.StartsWith("file:///android_asset/")) Data = System.IO.File.ReadAllText(System.IO.Path.Combine(Host.Assets.Root, url.Substring("file:///android_asset/".Length)));
+            PageLoaded(url);
+        }
+        public void LoadData(string data, string mimeType, string encoding) => LoadDataWithBaseURL(null, data, mimeType, encoding, null);
+        public void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl)
+        {
+            Url = baseUrl ?? "about:blank"; Data = data;
+            PageLoaded(Url);
+        }
+        void PageLoaded(string url) { var c = client; Host.Post(() => c?.OnPageFinished(this, url)); }
+        public void EvaluateJavascript(string script, IValueCallback resultCallback)
+        {
+            Scripts.Add(script.StartsWith("javascript:") ? script.Substring("javascript:".Length) : script);
+            Host.Post(() => resultCallback?.OnReceiveValue(null));
+        }
+        public void AddJavascriptInterface(Java.Lang.Object obj, string name) { }
+        public bool CanGoBack() => false;
+        public void GoBack() { }
+        public void Reload() { if (Url != null) PageLoaded(Url); }
+        public void StopLoading() { }
+        public void SetBackgroundColor(Android.Graphics.Color color) => Background = new Android.Graphics.Drawables.ColorDrawable(color);
+    }
+}
