@@ -13,7 +13,7 @@ using Android.Content;
 using Android.Views;
 using Android.Widget;
 
-public static class Host
+public static partial class Host
 {
     // --- the screen ---
     public static int ScreenWidth = 1080;
