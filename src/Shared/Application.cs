@@ -193,6 +193,7 @@ namespace Shared
             {
                 int option = (int)Activity.Window.DecorView.SystemUiVisibility;
                 option |= (int)SystemUiFlags.LayoutStable;
+                option &= ~(int)SystemUiFlags.LightStatusBar;
                 Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)option;
             }
         }
