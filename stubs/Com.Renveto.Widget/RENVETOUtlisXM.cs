@@ -1,6 +1,6 @@
-// Stand-in of com.renveto.widget.RENVETOUtlisXM: relaunching the app restarts its launcher
-// activity through the device; the authority name is kept.
-using Android.App;
+// Stand-in of com.renveto.widget.RENVETOUtlisXM: relaunching the app asks the device to start its
+// launcher as a new task and, when asked, to kill the process (both recorded by Host); the
+// authority name is kept.
 using Android.Content;
 
 namespace Com.Renveto.Widget
@@ -9,14 +9,15 @@ namespace Com.Renveto.Widget
     {
         public static string MAuthorityNAME { get; set; }
 
-        /// <summary>Starts the activity again as a new task, as relaunching the app does.</summary>
         public static void RelaunchApp(Context context, bool isKillProcess)
         {
-            var activity = context as Activity;
-            var intent = new Intent(context, activity.GetType());
+            var intent = new Intent(Intent.ActionMain).AddCategory(Intent.CategoryLauncher).SetPackage(context.PackageName);
             intent.AddFlags(ActivityFlags.NewTask | ActivityFlags.ClearTask);
-            activity.Finish();
             context.StartActivity(intent);
+            if (isKillProcess)
+            {
+                Android.OS.Process.KillProcess(Android.OS.Process.MyPid());
+            }
         }
     }
 }

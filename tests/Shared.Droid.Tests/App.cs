@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using Android.App;
 using Android.OS;
@@ -48,6 +50,10 @@ namespace Shared.Droid.Tests
                     {
                         if (Activity == null)
                         {
+                            Host.SetTable("content://media/external/audio/media", Enumerable.Range(0, 501).Select(i => new Dictionary<string, object>
+                            {
+                                ["_id"] = i, ["title"] = "<Song " + i + ">", ["artist"] = "Band&Co", ["_data"] = System.IO.Path.Combine(Shared.Application.RootPath, "Music", "song" + i + ".mp3"),
+                            }));
                             Activity = Host.Launch<TestActivity>();
                             Host.RunUntil(() => Shared.Application.MainPage != null);
                         }

@@ -106,11 +106,15 @@ namespace Android.App
         }
         public virtual bool DispatchTouchEvent(MotionEvent e) => Window.DecorView.DispatchTouchEvent(e) || OnTouchEvent(e);
         public virtual bool OnTouchEvent(MotionEvent e) => false;
-        public virtual bool OnKeyDown(Keycode keyCode, KeyEvent e) => keyCode == Keycode.Back;
+        bool backTracked;
+        /// <summary>The back key is tracked on its way down; only a tracked back key's release calls OnBackPressed.</summary>
+        public virtual bool OnKeyDown(Keycode keyCode, KeyEvent e) => backTracked = keyCode == Keycode.Back;
         public virtual bool OnKeyUp(Keycode keyCode, KeyEvent e)
         {
-            if (keyCode == Keycode.Back) { OnBackPressed(); return true; }
-            return false;
+            if (keyCode != Keycode.Back || !backTracked) return false;
+            backTracked = false;
+            OnBackPressed();
+            return true;
         }
         public bool MoveTaskToBack(bool nonRoot) { Host.MoveTaskToBack(this); return true; }
         public void StartActivityForResult(Intent intent, int requestCode) => Host.StartActivity(this, intent, requestCode);

@@ -226,7 +226,8 @@ namespace Android.Content
         public Android.Database.ICursor Query(Android.Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder)
         {
             List<Dictionary<string, object>> rows;
-            lock (tables) rows = tables.TryGetValue(uri.ToString(), out var r) ? r.ToList() : null;
+            // The media store always answers, empty until filled; another provider answers only once Host fills it.
+            lock (tables) rows = tables.TryGetValue(uri.ToString(), out var r) ? r.ToList() : uri.ToString().StartsWith("content://media/") ? new List<Dictionary<string, object>>() : null;
             if (rows == null) return null;
             return new Android.Database.ListCursor(projection ?? rows.SelectMany(r => r.Keys).Distinct().ToArray(), rows);
         }
