@@ -783,7 +783,7 @@ namespace Shared
             // 1920-pixel screen and a visible frame 1100 pixels tall, heightDifference is 820, and
             // a field bottom of 1500 gives 1500 + 820 - 1920 = 400, so the layout is lifted by 410
             // pixels.
-            int distance = EditText.FocusBottom + heightDifference - metric.HeightPixels;
+            int distance = Math.Max(EditText.FocusBottom, EditTextView.FocusBottom) + heightDifference - metric.HeightPixels;
             if (0 < distance)
             {
 

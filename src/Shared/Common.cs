@@ -48,6 +48,13 @@ namespace Shared
         BottomRight,
     }
 
+    /// <summary>
+    /// The side a Tip points to.
+    /// </summary>
+    public enum AMPopTipDirection
+    {
+    }
+
     public enum Device
     {
         Android,

@@ -51,6 +51,7 @@ namespace Shared
             (AndroidView as MyLoading).textView.Text = s;
             AndroidView.BringToFront();
             AndroidView.Visibility = ViewStates.Visible;
+            CurStatus = true;
         }
         //当前获取控制器状态。
         public bool CurStatus = false;
@@ -119,7 +120,7 @@ namespace Shared
             LayoutParams ll = new LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
             tempLinearLayout.AddView(Progress, ll);//设置加载图标。
 
-            textView = new TextView(context);
+            textView = new Android.Widget.TextView(context);
             textView.Text = "Loading......";
             LayoutParams l1 = new LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
             l1.SetMargins(0, 20, 0, 0);
@@ -131,7 +132,7 @@ namespace Shared
 
         }
         ProgressBar Progress;
-        public TextView textView;
+        public Android.Widget.TextView textView;
 
         LinearLayout tempLinearLayout;
 

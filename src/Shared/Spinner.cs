@@ -44,7 +44,7 @@ namespace Shared
                 // area.
                 if (allBuHeight < tempScrolView.LayoutParameters.Height)
                 {
-                    var button0view = new TextView(Shared.Application.Activity);
+                    var button0view = new Android.Widget.TextView(Shared.Application.Activity);
                     button0view.Touch += (sender1, e1) =>
                     {
                         if (e1.Event.Action == Android.Views.MotionEventActions.Up)
@@ -59,7 +59,7 @@ namespace Shared
                 tempLinearLayout.AddView(linear, new Android.Views.ViewGroup.LayoutParams(tempLinearLayout.LayoutParameters.Width, Android.Views.ViewGroup.LayoutParams.WrapContent));
                 for (int i = 0; i < AdapterStr.Length; i++)
                 {
-                    var button = new Button(Shared.Application.Activity);
+                    var button = new Android.Widget.Button(Shared.Application.Activity);
                     button.Text = AdapterStr[i];
                     button.SetTextColor(new Android.Graphics.Color(109, 109, 114));
                     button.SetBackgroundColor(Android.Graphics.Color.White);
@@ -79,7 +79,7 @@ namespace Shared
 
                     // No separator is added after the last choice.
                     if (i == AdapterStr.Length - 1) continue;
-                    var v = new TextView(Shared.Application.Activity);
+                    var v = new Android.Widget.TextView(Shared.Application.Activity);
                     v.SetBackgroundColor(new Android.Graphics.Color(221, 221, 221));
                     linear.AddView(v, new Android.Views.ViewGroup.LayoutParams( Android.Views.ViewGroup.LayoutParams.MatchParent, Shared.DensityUtil.Dip2Px(1)));
                 }

@@ -77,8 +77,21 @@ public static partial class Host
         Android.Views.View[] views; bool layout;
         lock (queue) { views = invalidated.ToArray(); invalidated.Clear(); layout = frameRequested; frameRequested = false; }
         foreach (var v in views) v.ComputeScroll();
-        if (layout) foreach (var a in activities.ToArray()) a.Window.DecorView.ViewTreeObserver.DispatchOnGlobalLayout();
+        if (layout) foreach (var a in activities.ToArray()) { Layout(a.Window.DecorView); a.Window.DecorView.ViewTreeObserver.DispatchOnGlobalLayout(); }
         return views.Length > 0 || layout;
+    }
+
+    /// <summary>A layout pass: a view whose size changed hears OnSizeChanged, and each group lays out its children.</summary>
+    static void Layout(Android.Views.View v)
+    {
+        int w = v.Width, h = v.Height;
+        bool changed = w != v.laidWidth || h != v.laidHeight;
+        if (changed) { int ow = v.laidWidth, oh = v.laidHeight; v.laidWidth = w; v.laidHeight = h; v.SizeChanged(w, h, ow, oh); }
+        if (v is ViewGroup g)
+        {
+            g.LayoutChildren(changed);
+            for (int i = 0; i < g.ChildCount; i++) Layout(g.GetChildAt(i));
+        }
     }
 
     /// <summary>Runs the UI queue and frames for that long.</summary>

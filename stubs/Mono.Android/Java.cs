@@ -22,6 +22,8 @@ namespace Java.Lang
         public void Dispose() { Dispose(true); }
         protected virtual void Dispose(bool disposing) { }
         public static implicit operator Object(string s) => s == null ? null : new String(s);
+        public static implicit operator Object(int value) => new Integer(value);
+        public static explicit operator int(Object value) => ((Integer)value).IntValue();
     }
     public sealed class String : Object, ICharSequence
     {
@@ -97,6 +99,15 @@ namespace Java.Lang
 {
     public interface ICharSequence : IJavaObject { }
     public class NullPointerException : Exception { }
+    public sealed class Integer : Object
+    {
+        readonly int value;
+        public Integer(int value) { this.value = value; }
+        public int IntValue() => value;
+        public override string ToString() => value.ToString();
+        public override bool Equals(object o) => o is Integer i && i.value == value;
+        public override int GetHashCode() => value;
+    }
     public sealed class Boolean : Object
     {
         readonly bool value;

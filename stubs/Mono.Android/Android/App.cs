@@ -40,7 +40,7 @@ namespace Android.App
         public override string PackageName => Host.PackageName;
     }
 
-    public class Activity : ContextWrapper
+    public class Activity : ContextThemeWrapper
     {
         Window window;
         internal Intent intent;

@@ -2,6 +2,7 @@
 // real pixels (decoded by StbImageSharp, encoded by StbImageWriteSharp), Canvas over a Bitmap
 // copies bitmaps into it. Nothing else is drawn.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using StbImageSharp;
 using StbImageWriteSharp;
@@ -235,15 +236,18 @@ namespace Android.Graphics
                 }
         }
         public void DrawBitmap(Bitmap b, Matrix m, Paint paint) => DrawBitmap(b, 0, 0, paint);
-        public void DrawColor(Color c) { bitmap?.EraseColor(c); }
-        public void DrawRect(RectF r, Paint p) { }
-        public void DrawRect(float l, float t, float r, float b, Paint p) { }
-        public void DrawRoundRect(RectF r, float rx, float ry, Paint p) { }
-        public void DrawCircle(float cx, float cy, float radius, Paint p) { }
-        public void DrawLine(float x1, float y1, float x2, float y2, Paint p) { }
-        public void DrawText(string text, float x, float y, Paint p) { }
-        public void DrawPath(Path path, Paint p) { }
-        public void DrawArc(RectF oval, float start, float sweep, bool useCenter, Paint p) { }
+        /// <summary>Shapes and text are not drawn: each call is kept here, as "Name arguments".</summary>
+        public readonly List<string> Drawn = new List<string>();
+        void Keep(string name, params object[] args) => Drawn.Add(name + " " + string.Join(",", args));
+        public void DrawColor(Color c) { Keep("Color", c); bitmap?.EraseColor(c); }
+        public void DrawRect(RectF r, Paint p) => Keep("Rect", r.Left, r.Top, r.Right, r.Bottom);
+        public void DrawRect(float l, float t, float r, float b, Paint p) => Keep("Rect", l, t, r, b);
+        public void DrawRoundRect(RectF r, float rx, float ry, Paint p) => Keep("RoundRect", r.Left, r.Top, r.Right, r.Bottom, rx, ry);
+        public void DrawCircle(float cx, float cy, float radius, Paint p) => Keep("Circle", cx, cy, radius);
+        public void DrawLine(float x1, float y1, float x2, float y2, Paint p) => Keep("Line", x1, y1, x2, y2);
+        public void DrawText(string text, float x, float y, Paint p) => Keep("Text", text, x, y);
+        public void DrawPath(Path path, Paint p) => Keep("Path");
+        public void DrawArc(RectF oval, float start, float sweep, bool useCenter, Paint p) => Keep("Arc", start, sweep);
         public int Save() => 1;
         public void Restore() { }
         public void Translate(float dx, float dy) { }
@@ -290,6 +294,10 @@ namespace Android.Graphics
     {
         public enum Style { Fill, Stroke, FillAndStroke }
         public enum Align { Left, Center, Right }
+        public enum Cap { Butt, Round, Square }
+        public enum Join { Miter, Round, Bevel }
+        public Cap StrokeCap { get; set; }
+        public Join StrokeJoin { get; set; }
         public Paint() { }
         public Paint(PaintFlags flags) { AntiAlias = true; }
         public Color Color { get; set; }
@@ -354,6 +362,7 @@ namespace Android.Graphics.Drawables
         public BitmapDrawable(Bitmap bitmap) { Bitmap = bitmap; }
         public BitmapDrawable(Android.Content.Res.Resources res, Bitmap bitmap) { Bitmap = bitmap; }
         public Bitmap Bitmap { get; }
+        public override void Draw(Canvas canvas) => canvas.DrawBitmap(Bitmap, null, Bounds, null);
         public override int IntrinsicWidth => Bitmap?.Width ?? -1;
         public override int IntrinsicHeight => Bitmap?.Height ?? -1;
     }

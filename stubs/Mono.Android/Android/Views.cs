@@ -108,6 +108,7 @@ namespace Android.Views
         internal int? frameLeft, frameTop, frameWidth, frameHeight;
         ViewStates visibility;
         internal bool attached;
+        internal int laidWidth, laidHeight;
 
         public View(Context context) { Context = context; }
         public View(Context context, Android.Util.IAttributeSet attrs) : this(context) { }
@@ -149,6 +150,8 @@ namespace Android.Views
         public StatusBarVisibility SystemUiVisibility { get; set; }
         public int MinimumHeight { get; set; }
         public int MinimumWidth { get; set; }
+        public void SetMinimumWidth(int minWidth) => MinimumWidth = minWidth;
+        public void SetMinimumHeight(int minHeight) => MinimumHeight = minHeight;
         public LayoutDirection LayoutDirection { get; set; }
         public TextAlignment TextAlignment { get; set; }
         public int HorizontalFadingEdgeLength { get; set; }
@@ -182,14 +185,25 @@ namespace Android.Views
                                   : g.Height - g.PaddingTop - g.PaddingBottom - (m?.TopMargin ?? 0) - (m?.BottomMargin ?? 0);
             }
             if (Parent == null && spec == ViewGroup.LayoutParams.MatchParent) return horizontal ? Host.ScreenWidth : Host.ScreenHeight;
-            return horizontal ? ContentWidth : ContentHeight;
+            // WrapContent: the view measures itself with at most its content's size.
+            int w = Math.Max(ContentWidth, MinimumWidth), h = Math.Max(ContentHeight, MinimumHeight);
+            if (measuring) return horizontal ? w : h;
+            measuring = true;
+            try
+            {
+                measuredWidth = measuredHeight = null;
+                OnMeasure(MeasureSpec.MakeMeasureSpec(w, MeasureSpecMode.AtMost), MeasureSpec.MakeMeasureSpec(h, MeasureSpecMode.AtMost));
+                return (horizontal ? measuredWidth : measuredHeight) ?? (horizontal ? w : h);
+            }
+            finally { measuring = false; }
         }
+        bool measuring;
         /// <summary>The size WrapContent takes: a group's children, a text's line.</summary>
         internal virtual int ContentWidth => PaddingLeft + PaddingRight;
         internal virtual int ContentHeight => PaddingTop + PaddingBottom;
 
         public void Measure(int widthMeasureSpec, int heightMeasureSpec) => OnMeasure(widthMeasureSpec, heightMeasureSpec);
-        protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec) { }
+        protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec) => SetMeasuredDimension(GetDefaultSize(MinimumWidth, widthMeasureSpec), GetDefaultSize(MinimumHeight, heightMeasureSpec));
         protected void SetMeasuredDimension(int measuredWidth, int measuredHeight) { this.measuredWidth = measuredWidth; this.measuredHeight = measuredHeight; }
         public static int GetDefaultSize(int size, int measureSpec) => MeasureSpec.GetMode(measureSpec) == MeasureSpecMode.Unspecified ? size : MeasureSpec.GetSize(measureSpec);
         public void Layout(int l, int t, int r, int b)
@@ -198,10 +212,13 @@ namespace Android.Views
             int ow = Width, oh = Height;
             frameLeft = l; frameTop = t; frameWidth = r - l; frameHeight = b - t;
             if (changed && (ow != r - l || oh != b - t)) OnSizeChanged(r - l, b - t, ow, oh);
+            laidWidth = r - l; laidHeight = b - t;
             OnLayout(changed, l, t, r, b);
         }
         protected virtual void OnLayout(bool changed, int left, int top, int right, int bottom) { }
         protected virtual void OnSizeChanged(int w, int h, int oldw, int oldh) { }
+        internal void SizeChanged(int w, int h, int oldw, int oldh) => OnSizeChanged(w, h, oldw, oldh);
+        internal void LayoutChildren(bool changed) => OnLayout(changed, Left, Top, Right, Bottom);
         public virtual void RequestLayout() { Host.RequestFrame(); }
         public virtual void ForceLayout() { }
 
@@ -517,13 +534,20 @@ namespace Android.Views
             if ((g & GravityFlags.FillVertical) == GravityFlags.Bottom) return Height - PaddingBottom - child.Height - (m?.BottomMargin ?? 0);
             return PaddingTop + (m?.TopMargin ?? 0);
         }
-        internal override int ContentWidth
+        internal override int ContentWidth => PaddingLeft + PaddingRight + ChildrenExtent(true, false);
+        internal override int ContentHeight => PaddingTop + PaddingBottom + ChildrenExtent(false, false);
+        /// <summary>The children's sizes with their margins along one axis: the largest, or (stacked) their sum.</summary>
+        internal int ChildrenExtent(bool horizontal, bool stacked)
         {
-            get { int w = 0; foreach (var c in children) if (c.Visibility != ViewStates.Gone && c.LayoutParameters?.Width != LayoutParams.MatchParent) w = Math.Max(w, c.Left + c.Width + ((c.LayoutParameters as MarginLayoutParams)?.RightMargin ?? 0)); return w + PaddingRight; }
-        }
-        internal override int ContentHeight
-        {
-            get { int h = 0; foreach (var c in children) if (c.Visibility != ViewStates.Gone && c.LayoutParameters?.Height != LayoutParams.MatchParent) h = Math.Max(h, c.Top + c.Height + ((c.LayoutParameters as MarginLayoutParams)?.BottomMargin ?? 0)); return h + PaddingBottom; }
+            int total = 0;
+            foreach (var c in children)
+            {
+                if (c.Visibility == ViewStates.Gone || (horizontal ? c.LayoutParameters?.Width : c.LayoutParameters?.Height) == LayoutParams.MatchParent) continue;
+                var m = c.LayoutParameters as MarginLayoutParams;
+                int size = horizontal ? c.Width + (m?.LeftMargin ?? 0) + (m?.RightMargin ?? 0) : c.Height + (m?.TopMargin ?? 0) + (m?.BottomMargin ?? 0);
+                total = stacked ? total + size : Math.Max(total, size);
+            }
+            return total;
         }
         protected override void OnLayout(bool changed, int l, int t, int r, int b) { }
         protected void MeasureChildren(int widthMeasureSpec, int heightMeasureSpec) { foreach (var c in children) c.Measure(widthMeasureSpec, heightMeasureSpec); }
@@ -637,6 +661,12 @@ namespace Android.Views
             internal override int ContentWidth => Host.ScreenWidth;
             internal override int ContentHeight => Host.ScreenHeight;
         }
+    }
+    public class ContextThemeWrapper : ContextWrapper
+    {
+        public ContextThemeWrapper() { }
+        public ContextThemeWrapper(Context @base, int themeResId) : base(@base) { ThemeResId = themeResId; }
+        public int ThemeResId { get; }
     }
     public enum WindowFeatures { NoTitle = 1 }
     public class WindowManagerLayoutParams : ViewGroup.LayoutParams

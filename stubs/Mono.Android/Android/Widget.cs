@@ -55,6 +55,8 @@ namespace Android.Widget
             }
             return pos;
         }
+        internal override int ContentWidth => PaddingLeft + PaddingRight + ChildrenExtent(true, Orientation == Orientation.Horizontal);
+        internal override int ContentHeight => PaddingTop + PaddingBottom + ChildrenExtent(false, Orientation == Orientation.Vertical);
         internal override int ChildLeft(View child)
         {
             if (Orientation == Orientation.Horizontal) return Offset(child, true);
@@ -428,5 +430,16 @@ namespace Android.Widget
     {
         public HorizontalScrollView(Context context) : base(context) { }
         internal override bool Horizontal => true;
+    }
+}
+
+namespace Android.Widget
+{
+    public class ProgressBar : View
+    {
+        public ProgressBar(Context context) : base(context) { }
+        public bool Indeterminate { get; set; } = true;
+        public virtual int Max { get; set; } = 100;
+        public virtual int Progress { get; set; }
     }
 }
