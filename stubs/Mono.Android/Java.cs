@@ -7,19 +7,52 @@ using Java.Interop;
 
 namespace Java.Lang
 {
+    /// <summary>A managed peer of a Java object. One made by managed code through Object() gets its
+    /// Java object (of its nearest registered class) when its Handle is first asked for.</summary>
     public class Object : IJavaObject, IJavaPeerable, IDisposable
     {
+        static readonly object gate = new object();
         IntPtr handle;
-        public Object() { }
+        bool peerless;
+        public Object() { peerless = true; }
         public Object(IntPtr handle, JniHandleOwnership transfer) { SetHandle(handle, transfer); }
-        public IntPtr Handle => handle;
+        public IntPtr Handle
+        {
+            get
+            {
+                lock (gate)
+                    if (peerless)
+                    {
+                        peerless = false;
+                        SetHandle(JNIEnv.NewRef(this is String s ? (object)s.ToString() : new JavaInstance(JNIEnv.JniName(GetType()))), JniHandleOwnership.TransferLocalRef);
+                    }
+                return handle;
+            }
+        }
         public virtual Java.Interop.JniPeerMembers JniPeerMembers => null;
         protected virtual IntPtr ThresholdClass => IntPtr.Zero;
         protected virtual System.Type ThresholdType => GetType();
-        protected void SetHandle(IntPtr value, JniHandleOwnership transfer) { handle = value; if (value != IntPtr.Zero) JNIEnv.Bind(value, this); }
-        public static T GetObject<T>(IntPtr handle, JniHandleOwnership transfer) where T : class, IJavaObject => JNIEnv.GetObject(handle) as T;
+        /// <summary>Takes the reference (a transferred one as is, else a new one) and becomes the peer of a Java object that has none.</summary>
+        protected void SetHandle(IntPtr value, JniHandleOwnership transfer)
+        {
+            handle = transfer == JniHandleOwnership.DoNotTransfer ? JNIEnv.NewGlobalRef(value) : value;
+            if (JNIEnv.Resolve(handle) is JavaInstance ji && ji.Peer == null) ji.Peer = this;
+        }
+        public static T GetObject<T>(IntPtr handle, JniHandleOwnership transfer) where T : class, IJavaObject => (T)JNIEnv.GetObject(handle, transfer, typeof(T));
+        public static T GetObject<T>(IntPtr jnienv, IntPtr handle, JniHandleOwnership transfer) where T : class, IJavaObject => GetObject<T>(handle, transfer);
         public T JavaCast<T>() where T : class => this as T;
-        public void Dispose() { Dispose(true); }
+        /// <summary>Releases the Java reference; the Java object no longer has this peer.</summary>
+        public void Dispose()
+        {
+            Dispose(true);
+            lock (gate)
+            {
+                if (JNIEnv.Resolve(handle) is JavaInstance ji && ji.Peer == this) ji.Peer = null;
+                JNIEnv.DeleteGlobalRef(handle);
+                handle = IntPtr.Zero;
+                peerless = false;
+            }
+        }
         protected virtual void Dispose(bool disposing) { }
         public static implicit operator Object(string s) => s == null ? null : new String(s);
     }

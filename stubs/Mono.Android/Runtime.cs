@@ -1,8 +1,18 @@
 // Stand-in of Mono.Android's Android.Runtime and Java.Interop: a JNI that lives in this process.
-// A handle table maps IntPtr <-> object (strings included); each Java object keeps its fields;
-// Java-side classes are registered by JNI name and answer "name.signature" calls.
+// A handle table maps IntPtr <-> Java value (a JavaInstance, a string or a JavaClass); each Java
+// object keeps its fields and its managed peer; Java-side classes are registered by JNI name and
+// answer "name.signature" calls. The app's Java libraries are the *.Java.dll assemblies in the
+// program's folder (its class path): every JavaClass subclass there with a public parameterless
+// constructor is registered when a class is first looked up.
+// Calls from managed code (InvokeVirtual/Nonvirtual/Abstract*) are answered by the Java class, from
+// its own state; a call made on the Java side (JavaInstance.Call) reaches the managed peer when its
+// type overrides or implements the registered member, as its Java callable wrapper would.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
 
 namespace Android.Runtime
 {
@@ -25,21 +35,25 @@ namespace Android.Runtime
     [AttributeUsage(AttributeTargets.All)]
     public sealed class PreserveAttribute : Attribute { public bool AllMembers; public bool Conditional; }
 
-    /// <summary>An object living on the Java side: its class name and its fields.</summary>
+    /// <summary>An object living on the Java side: its class name, its fields and its managed peer.</summary>
     public class JavaInstance
     {
         public JavaInstance(string className) { ClassName = className; }
         public string ClassName { get; }
         public readonly Dictionary<string, object> Fields = new Dictionary<string, object>();
         public object Peer;
+        /// <summary>A call made on the Java side (arguments and result are Java values).</summary>
+        public object Call(string encodedMember, params object[] args) => JNIEnv.CallMethod(this, encodedMember, args);
     }
 
-    /// <summary>The Java side of a bound class: its constructor and its methods by "name.signature".</summary>
+    /// <summary>The Java side of a class: its super class, interfaces, and methods by "name.signature".</summary>
     public class JavaClass
     {
+        /// <summary>An interface or java/lang/Object gives a null super.</summary>
         public JavaClass(string name, string super = "java/lang/Object") { Name = name; Super = super; }
         public string Name { get; }
         public string Super { get; }
+        public readonly List<string> Interfaces = new List<string>();
         public readonly Dictionary<string, Func<JavaInstance, object[], object>> Methods = new Dictionary<string, Func<JavaInstance, object[], object>>();
         public readonly Dictionary<string, Func<object[], object>> StaticMethods = new Dictionary<string, Func<object[], object>>();
     }
@@ -50,11 +64,38 @@ namespace Android.Runtime
         static readonly Dictionary<IntPtr, object> handles = new Dictionary<IntPtr, object>();
         static readonly Dictionary<string, JavaClass> classes = new Dictionary<string, JavaClass>();
         static long next = 0x1000;
+        static bool classPathLoaded;
+
+        static JNIEnv()
+        {
+            var o = new JavaClass("java/lang/Object", null);
+            o.Methods["toString.()Ljava/lang/String;"] = (self, a) => self.ClassName.Replace('/', '.') + "@" + System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(self).ToString("x");
+            classes[o.Name] = o;
+        }
 
         public static void RegisterClass(JavaClass c) { lock (gate) classes[c.Name] = c; }
-        public static JavaClass FindClass(string name) { lock (gate) { classes.TryGetValue(name, out var c); return c; } }
+        public static JavaClass FindClass(string name)
+        {
+            lock (gate)
+            {
+                if (!classPathLoaded) { classPathLoaded = true; LoadClassPath(); }
+                classes.TryGetValue(name ?? "", out var c);
+                return c;
+            }
+        }
+        static void LoadClassPath()
+        {
+            foreach (var file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.Java.dll"))
+            {
+                var name = Path.GetFileNameWithoutExtension(file);
+                var asm = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.GetName().Name == name) ?? Assembly.LoadFrom(file);
+                foreach (var t in asm.GetTypes())
+                    if (typeof(JavaClass).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null)
+                        RegisterClass((JavaClass)Activator.CreateInstance(t));
+            }
+        }
 
-        /// <summary>A new reference to an object (a Java string, a Java object or a managed peer).</summary>
+        /// <summary>A new reference to a Java value.</summary>
         public static IntPtr NewRef(object o)
         {
             if (o == null) return IntPtr.Zero;
@@ -65,22 +106,22 @@ namespace Android.Runtime
             if (h == IntPtr.Zero) return null;
             lock (gate) { handles.TryGetValue(h, out var o); return o; }
         }
-        internal static void Bind(IntPtr h, object peer)
-        {
-            if (Resolve(h) is JavaInstance ji) ji.Peer = peer;
-        }
         public static IntPtr NewString(string s) => NewRef(s);
         public static string GetString(IntPtr h, JniHandleOwnership transfer)
         {
             var s = Resolve(h) as string;
-            if (transfer == JniHandleOwnership.TransferLocalRef) DeleteLocalRef(h);
+            if (transfer != JniHandleOwnership.DoNotTransfer) DeleteLocalRef(h);
             return s;
         }
         public static void DeleteLocalRef(IntPtr h) { lock (gate) handles.Remove(h); }
         public static IntPtr NewGlobalRef(IntPtr h) => NewRef(Resolve(h));
         public static void DeleteGlobalRef(IntPtr h) => DeleteLocalRef(h);
-        public static IntPtr ToLocalJniHandle(IJavaObject o) => o == null ? IntPtr.Zero : NewRef(Resolve(o.Handle));
-        public static IntPtr GetObjectClass(IntPtr h) => NewRef(FindClass(GetClassNameFromInstance(h)) ?? new JavaClass(GetClassNameFromInstance(h)));
+        public static IntPtr ToLocalJniHandle(IJavaObject o) => NewRef(ToJava(o));
+        public static IntPtr GetObjectClass(IntPtr h)
+        {
+            var name = GetClassNameFromInstance(h);
+            return NewRef(FindClass(name) ?? new JavaClass(name));
+        }
         public static string GetClassNameFromInstance(IntPtr h)
         {
             var o = Resolve(h);
@@ -89,39 +130,126 @@ namespace Android.Runtime
         public static bool IsInstanceOf(IntPtr h, IntPtr classRef)
         {
             var want = (Resolve(classRef) as JavaClass)?.Name;
-            for (var name = GetClassNameFromInstance(h); name != null; name = FindClass(name)?.Super)
-                if (name == want) return true;
-            return want == "java/lang/Object";
+            return want == "java/lang/Object" || IsA(GetClassNameFromInstance(h), want);
         }
-        public static object GetObject(IntPtr h)
+        static bool IsA(string name, string want)
+        {
+            if (name == null) return false;
+            if (name == want) return true;
+            var c = FindClass(name);
+            return c != null && (IsA(c.Super, want) || c.Interfaces.Any(i => IsA(i, want)));
+        }
+
+        /// <summary>The Java value of a managed one: a peer's Java object, a Java string's text, else as is.</summary>
+        public static object ToJava(object o) => o is Java.Lang.String s ? s.ToString() : o is IJavaObject j ? Resolve(j.Handle) : o;
+
+        /// <summary>The JNI name of a managed type: that of its nearest registered class.</summary>
+        public static string JniName(Type type)
+        {
+            for (; type != null; type = type.BaseType)
+                if (type.GetCustomAttribute<RegisterAttribute>(false) is RegisterAttribute r) return r.Name;
+            return "java/lang/Object";
+        }
+
+        /// <summary>A new Java object of that class, made by its constructor of that signature.</summary>
+        public static JavaInstance NewObject(string className, string signature, params object[] args)
+        {
+            if (FindClass(className) == null) throw new Java.Lang.Exception("java.lang.NoClassDefFoundError: " + className);
+            var ji = new JavaInstance(className);
+            CallJava(ji, "<init>." + signature, args, false);
+            return ji;
+        }
+
+        /// <summary>The Java class (or a super class) answers the call.</summary>
+        internal static object CallJava(JavaInstance self, string encodedMember, object[] args, bool required)
+        {
+            for (var c = FindClass(self?.ClassName); c != null; c = FindClass(c.Super))
+                if (c.Methods.TryGetValue(encodedMember, out var m)) return m(self, args);
+            if (required) throw new Java.Lang.Exception("java.lang.NoSuchMethodError: " + encodedMember);
+            return null;
+        }
+
+        /// <summary>A call made on the Java side: the managed peer answers when its type overrides or
+        /// implements the registered member, otherwise the Java class does.</summary>
+        public static object CallMethod(JavaInstance self, string encodedMember, params object[] args)
+        {
+            var m = self.Peer == null ? null : Override(self.Peer.GetType(), encodedMember);
+            if (m == null) return CallJava(self, encodedMember, args, true);
+            var ps = m.GetParameters();
+            var values = new object[ps.Length];
+            for (int i = 0; i < ps.Length; i++)
+                values[i] = args[i] is JavaInstance ? GetObject(NewRef(args[i]), JniHandleOwnership.TransferLocalRef, ps[i].ParameterType) : args[i];
+            try { return ToJava(m.Invoke(self.Peer, values)); }
+            catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+        }
+
+        static readonly Dictionary<(Type, string), MethodInfo> overrides = new Dictionary<(Type, string), MethodInfo>();
+        /// <summary>The managed method of that type registered as the member, when it is the managed
+        /// type's own (a bound class's member is answered by its Java class).</summary>
+        static MethodInfo Override(Type type, string encodedMember)
+        {
+            lock (overrides)
+            {
+                if (overrides.TryGetValue((type, encodedMember), out var found)) return found;
+                MethodInfo m = null;
+                foreach (var i in type.GetInterfaces())
+                {
+                    var map = type.GetInterfaceMap(i);
+                    for (int k = 0; k < map.InterfaceMethods.Length; k++)
+                        if (Registers(map.InterfaceMethods[k], encodedMember)) m = map.TargetMethods[k];
+                }
+                foreach (var c in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (Registers(c, encodedMember) || Registers(c.GetBaseDefinition(), encodedMember)) m = c;
+                if (m != null && (m.IsAbstract || m.DeclaringType.GetCustomAttribute<RegisterAttribute>(false)?.DoNotGenerateAcw == true)) m = null;
+                return overrides[(type, encodedMember)] = m;
+            }
+        }
+        static bool Registers(MethodInfo m, string encodedMember)
+            => m.GetCustomAttribute<RegisterAttribute>(false) is RegisterAttribute r && r.Signature != null && r.Name + "." + r.Signature == encodedMember;
+
+        /// <summary>The managed object of a Java reference: its peer when that is a <paramref name="type"/>,
+        /// else a new wrapper (the class bound to its Java class, or the type's invoker) made through
+        /// the (IntPtr, JniHandleOwnership) constructor, which takes the reference as told.</summary>
+        public static object GetObject(IntPtr h, JniHandleOwnership transfer, Type type)
         {
             var o = Resolve(h);
-            return o is JavaInstance ji ? ji.Peer : o;
+            var peer = (o as JavaInstance)?.Peer ?? o;
+            if (!(o is JavaInstance ji) || type.IsInstanceOfType(peer))
+            {
+                if (transfer != JniHandleOwnership.DoNotTransfer) DeleteLocalRef(h);
+                return type.IsInstanceOfType(peer) ? peer : null;
+            }
+            try { return Activator.CreateInstance(WrapperType(ji.ClassName, type), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { h, transfer }, null); }
+            catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+        }
+        static Type WrapperType(string className, Type type)
+        {
+            for (var name = className; name != null; name = FindClass(name)?.Super)
+                if (BoundType(name) is Type b && type.IsAssignableFrom(b)) return b;
+            return type.IsInterface || type.IsAbstract ? type.Assembly.GetType(type.FullName + "Invoker", true) : type;
+        }
+
+        static readonly Dictionary<string, Type> bound = new Dictionary<string, Type>();
+        static readonly HashSet<Assembly> scanned = new HashSet<Assembly>();
+        /// <summary>The concrete managed class registered under that JNI name in a loaded assembly.</summary>
+        static Type BoundType(string jniName)
+        {
+            lock (bound)
+            {
+                foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
+                    if (!a.IsDynamic && scanned.Add(a) && (a == typeof(JNIEnv).Assembly || a.GetReferencedAssemblies().Any(r => r.Name == "Mono.Android")))
+                        foreach (var t in a.GetTypes())
+                            if (!t.IsInterface && !t.IsAbstract && t.GetCustomAttribute<RegisterAttribute>(false) is RegisterAttribute r && !bound.ContainsKey(r.Name))
+                                bound[r.Name] = t;
+                bound.TryGetValue(jniName, out var type);
+                return type;
+            }
         }
     }
 
     public static class JNINativeWrapper
     {
         public static Delegate CreateDelegate(Delegate dlg) => dlg;
-    }
-
-    public static class TypeManager
-    {
-        static readonly Dictionary<string, Type> mappings = new Dictionary<string, Type>();
-        public static void RegisterPackages(string[] packages, Converter<string, Type>[] lookups)
-        {
-            for (int i = 0; i < packages.Length; i++) lock (mappings) mappings["pkg:" + packages[i]] = null;
-            packageLookups.AddRange(lookups);
-        }
-        static readonly List<Converter<string, Type>> packageLookups = new List<Converter<string, Type>>();
-        public static Type LookupTypeMapping(string[] mappings, string javaType)
-        {
-            int i = Array.BinarySearch(mappings, javaType + ":", StringComparer.Ordinal);
-            i = i < 0 ? ~i : i;
-            if (i < mappings.Length && mappings[i].StartsWith(javaType + ":", StringComparison.Ordinal))
-                return Type.GetType(mappings[i].Substring(javaType.Length + 1));
-            return null;
-        }
     }
 }
 
@@ -198,33 +326,22 @@ namespace Java.Interop
         public XAPeerMembers(string jniPeerTypeName, Type managedPeerType, bool isInterface) : base(jniPeerTypeName, managedPeerType) { }
     }
 
-    /// <summary>Calls answered by the Java-side class registered under the peer's JNI name (or a super class).</summary>
+    /// <summary>Calls answered by the Java class of the object (or a super class), from its own state.</summary>
     public sealed unsafe class JniInstanceMethods
     {
         readonly JniPeerMembers members;
         internal JniInstanceMethods(JniPeerMembers members) { this.members = members; }
 
         public JniObjectReference StartCreateInstance(string constructorSignature, Type declaringType, JniArgumentValue* parameters)
-        {
-            var ji = new JavaInstance(members.JniPeerTypeName);
-            Invoke(ji, "<init>." + constructorSignature, JniPeerMembers.Values(constructorSignature, parameters), false);
-            return new JniObjectReference(JNIEnv.NewRef(ji));
-        }
+            => new JniObjectReference(JNIEnv.NewRef(JNIEnv.NewObject(members.JniPeerTypeName, constructorSignature, JniPeerMembers.Values(constructorSignature, parameters))));
         public void FinishCreateInstance(string constructorSignature, IJavaPeerable self, JniArgumentValue* parameters) { }
 
-        object Call(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters)
+        static object Call(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters)
         {
             var sig = encodedMember.Substring(encodedMember.IndexOf('.') + 1);
-            return Invoke(JniPeerMembers.Instance(self), encodedMember, JniPeerMembers.Values(sig, parameters), true);
+            return JNIEnv.CallJava(JniPeerMembers.Instance(self), encodedMember, JniPeerMembers.Values(sig, parameters), true);
         }
-        static object Invoke(JavaInstance ji, string encodedMember, object[] args, bool required)
-        {
-            for (var c = JNIEnv.FindClass(ji?.ClassName ?? ""); c != null; c = JNIEnv.FindClass(c.Super))
-                if (c.Methods.TryGetValue(encodedMember, out var m)) return m(ji, args);
-            if (required) throw new Java.Lang.Exception("NoSuchMethodError: " + encodedMember);
-            return null;
-        }
-        static JniObjectReference Ref(object o) => new JniObjectReference(JNIEnv.NewRef(o is IJavaObject j && !(o is Java.Lang.String) ? JNIEnv.Resolve(j.Handle) : o is Java.Lang.String s ? s.ToString() : o));
+        static JniObjectReference Ref(object o) => new JniObjectReference(JNIEnv.NewRef(JNIEnv.ToJava(o)));
 
         public void InvokeVirtualVoidMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => Call(encodedMember, self, parameters);
         public void InvokeNonvirtualVoidMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => Call(encodedMember, self, parameters);
@@ -232,6 +349,7 @@ namespace Java.Interop
         public bool InvokeVirtualBooleanMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => (bool)Call(encodedMember, self, parameters);
         public bool InvokeNonvirtualBooleanMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => (bool)Call(encodedMember, self, parameters);
         public bool InvokeAbstractBooleanMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => (bool)Call(encodedMember, self, parameters);
+        public int InvokeVirtualInt32Method(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => (int)Call(encodedMember, self, parameters);
         public JniObjectReference InvokeVirtualObjectMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => Ref(Call(encodedMember, self, parameters));
         public JniObjectReference InvokeNonvirtualObjectMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => Ref(Call(encodedMember, self, parameters));
         public JniObjectReference InvokeAbstractObjectMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => Ref(Call(encodedMember, self, parameters));
@@ -245,17 +363,15 @@ namespace Java.Interop
         {
             var sig = encodedMember.Substring(encodedMember.IndexOf('.') + 1);
             var c = members.Class;
-            if (c == null || !c.StaticMethods.TryGetValue(encodedMember, out var m)) throw new Java.Lang.Exception("NoSuchMethodError: " + encodedMember);
+            if (c == null || !c.StaticMethods.TryGetValue(encodedMember, out var m)) throw new Java.Lang.Exception("java.lang.NoSuchMethodError: " + encodedMember);
             return m(JniPeerMembers.Values(sig, parameters));
         }
         public void InvokeVoidMethod(string encodedMember, JniArgumentValue* parameters) => Call(encodedMember, parameters);
         public JniObjectReference InvokeObjectMethod(string encodedMember, JniArgumentValue* parameters)
-        {
-            var o = Call(encodedMember, parameters);
-            return new JniObjectReference(JNIEnv.NewRef(o is IJavaObject j ? (JNIEnv.Resolve(j.Handle) ?? o) : o));
-        }
+            => new JniObjectReference(JNIEnv.NewRef(JNIEnv.ToJava(Call(encodedMember, parameters))));
     }
 
+    /// <summary>Fields kept in the Java object's field store under "name.signature".</summary>
     public sealed class JniInstanceFields
     {
         public JniObjectReference GetObjectValue(string encodedMember, IJavaPeerable self)
@@ -269,6 +385,24 @@ namespace Java.Interop
         {
             var ji = JniPeerMembers.Instance(self);
             if (ji != null) ji.Fields[encodedMember] = JNIEnv.Resolve(value.Handle);
+        }
+    }
+
+    /// <summary>Java package to managed type lookups: kept as registered; a mapping list is searched as
+    /// the generated code lays it out (sorted "java/Type:Managed.Type, Assembly" lines).</summary>
+    public static class TypeManager
+    {
+        static readonly List<string> packages = new List<string>();
+        static readonly List<Converter<string, Type>> lookups = new List<Converter<string, Type>>();
+        public static void RegisterPackages(string[] packages, Converter<string, Type>[] lookups)
+        {
+            lock (TypeManager.packages) { TypeManager.packages.AddRange(packages); TypeManager.lookups.AddRange(lookups); }
+        }
+        public static string LookupTypeMapping(string[] mappings, string javaType)
+        {
+            int i = Array.BinarySearch(mappings, javaType + ":", StringComparer.Ordinal);
+            i = i < 0 ? ~i : i;
+            return i < mappings.Length && mappings[i].StartsWith(javaType + ":", StringComparison.Ordinal) ? mappings[i].Substring(javaType.Length + 1) : null;
         }
     }
 }

@@ -4,6 +4,11 @@ using Java.Interop;
 
 namespace Com.Renveto.ON {
 	// Metadata.xml XPath interface reference: path="/api/package[@name='com.renveto.on']/interface[@name='SceneInfo']"
+	[global::Android.Runtime.Register ("com/renveto/on/SceneInfo", "", "Com.Renveto.ON.ISceneInfoInvoker")]
+	public interface ISceneInfo : IJavaObject {
+	}
+
+	// Metadata.xml XPath interface reference: path="/api/package[@name='com.renveto.on']/interface[@name='SceneInfo']"
 	[global::Android.Runtime.Register ("com/renveto/on/SceneInfo", DoNotGenerateAcw=true)]
 	internal class ISceneInfoInvoker : global::Java.Lang.Object, global::Com.Renveto.ON.ISceneInfo {
 

@@ -1,0 +1,26 @@
+// Stand-in of the WeChat SDK's binding types that Shared.Droid names but does not hold: BaseReq and
+// BaseResp (what IWXAPIEventHandler receives) and the plugin manager interface with its invoker.
+using System;
+using Android.Runtime;
+
+namespace Com.Tencent.MM.Sdk.Openapi
+{
+    [Register("com/tencent/mm/sdk/openapi/BaseReq", DoNotGenerateAcw = true)]
+    public abstract class BaseReq : global::Java.Lang.Object { }
+
+    [Register("com/tencent/mm/sdk/openapi/BaseResp", DoNotGenerateAcw = true)]
+    public abstract class BaseResp : global::Java.Lang.Object { }
+}
+
+namespace Com.Tencent.MM.Sdk.Plugin
+{
+    [Register("com/tencent/mm/sdk/plugin/IMMPluginAPI", "", "Com.Tencent.MM.Sdk.Plugin.IMMPluginAPIInvoker")]
+    public interface IMMPluginAPI : IJavaObject { }
+
+    /// <summary>Wraps a Java object that implements IMMPluginAPI.</summary>
+    [Register("com/tencent/mm/sdk/plugin/IMMPluginAPI", DoNotGenerateAcw = true)]
+    internal class IMMPluginAPIInvoker : global::Java.Lang.Object, IMMPluginAPI
+    {
+        public IMMPluginAPIInvoker(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
+    }
+}
