@@ -2,7 +2,6 @@ using System;
 using Android.Graphics;
 using Android.OS;
 using Android.Webkit;
-using Org.Json;
 
 namespace Shared
 {

@@ -4,8 +4,6 @@ using Android.Widget;
 using Android.Views;
 using Android.App;
 using Android.Views.Animations;
-using Android.Support.V4.View;
-using Android.Support.V4.App;
 using Android.OS;
 using Android.Content;
 using Android.Content.PM;

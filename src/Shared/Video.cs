@@ -14,7 +14,7 @@ namespace Shared
         /// </summary>
         public Video()
         {
-
+            AndroidView = new VideoView(Application.Activity);
         }
         #endregion
 
@@ -24,6 +24,7 @@ namespace Shared
         /// </summary>
         public void Start()
         {
+            (AndroidView as VideoView).Start();
         }
         #endregion
 
@@ -33,9 +34,10 @@ namespace Shared
         /// </summary>
         public string URL
         {
-            // The property is write-only. The setter body is empty, so the value is not kept.
+            // The property is write-only; the address goes to the VideoView.
             set
             {
+                (AndroidView as VideoView).SetVideoURI(Android.Net.Uri.Parse(value));
             }
         }
         #endregion
@@ -46,6 +48,7 @@ namespace Shared
         /// </summary>
         public void Stop()
         {
+            (AndroidView as VideoView).StopPlayback();
         }
         #endregion
     }

@@ -1,4 +1,3 @@
-using ee.renveto.sdk;
 using System;
 using System.Threading.Tasks;
 
@@ -45,7 +44,7 @@ namespace Shared
                     }
                 }
             }
-            else if (Android.OS.Build.VERSION.SdkInt == Android.OS.BuildVersionCodes.O_MR1)
+            else if (Android.OS.Build.VERSION.SdkInt == Android.OS.BuildVersionCodes.OMr1)
             {
                 Android.Net.ConnectivityManager mConnectivityManager = (Android.Net.ConnectivityManager)
                     activity.ApplicationContext.

@@ -280,6 +280,7 @@ namespace Java.Net
         public static InetAddress GetByAddress(byte[] addr) => new InetAddress(new IPAddress(addr));
         public byte[] GetAddress() => address.GetAddressBytes();
         public string HostAddress => address.ToString();
+        public bool IsLoopbackAddress => IPAddress.IsLoopback(address);
         public override string ToString() => "/" + address;
     }
     public class Inet4Address : InetAddress { internal Inet4Address(IPAddress a) : base(a) { } }

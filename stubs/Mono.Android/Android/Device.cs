@@ -47,6 +47,7 @@ namespace Android.Net
     {
         public ConnectivityType Type { get; set; }
         public bool IsConnected { get; set; } = true;
+        public string ExtraInfo { get; set; }
         public bool IsAvailable => IsConnected;
         public string TypeName => Type == ConnectivityType.Wifi ? "WIFI" : "MOBILE";
     }
@@ -72,7 +73,7 @@ namespace Android.Net.Wifi
     public class ScanResult : Java.Lang.Object { public string Ssid; public string Bssid; public string Capabilities = ""; public int Level; public int Frequency; }
     public class WifiConfiguration : Java.Lang.Object
     {
-        public string Ssid; public string PreSharedKey; public int NetworkId = -1; public int Status; public bool HiddenSSID;
+        public string Ssid; public string PreSharedKey; public int NetworkId = -1; public int Status; public Android.Net.Wifi.WifiStatus StatusField; public bool HiddenSSID;
         public string[] WepKeys = new string[4]; public int WepTxKeyIndex;
         public Java.Util.BitSet AllowedKeyManagement = new Java.Util.BitSet();
         public Java.Util.BitSet AllowedProtocols = new Java.Util.BitSet();
@@ -147,7 +148,7 @@ namespace Android.Provider
         public const string ActionImageCapture = "android.media.action.IMAGE_CAPTURE";
         public const string ExtraOutput = "output";
         public static class Audio { public static class Media { public static Android.Net.Uri ExternalContentUri => Android.Net.Uri.Parse("content://media/external/audio/media"); } }
-        public static class Images { public static class Media { public static Android.Net.Uri ExternalContentUri => Android.Net.Uri.Parse("content://media/external/images/media"); } }
+        public static class Images { public static class Media { public static Android.Net.Uri ExternalContentUri => Android.Net.Uri.Parse("content://media/external/images/media"); public static class InterfaceConsts { public const string Data = "_data"; } } }
     }
     public static class ContactsContract
     {

@@ -101,7 +101,16 @@ namespace Android.Graphics
         public static Bitmap CreateBitmap(Bitmap source, int x, int y, int width, int height, Matrix m, bool filter)
         {
             var b = CreateBitmap(source, x, y, width, height);
-            return m == null || (m.ScaleX == 1 && m.ScaleY == 1) ? b : CreateScaledBitmap(b, Math.Max(1, (int)(width * m.ScaleX)), Math.Max(1, (int)(height * m.ScaleY)), filter);
+            b = m == null || (m.ScaleX == 1 && m.ScaleY == 1) ? b : CreateScaledBitmap(b, Math.Max(1, (int)(width * m.ScaleX)), Math.Max(1, (int)(height * m.ScaleY)), filter);
+            for (int turns = m == null ? 0 : (((int)Math.Round(m.Rotation / 90)) % 4 + 4) % 4; turns > 0; turns--) b = RotateClockwise(b);
+            return b;
+        }
+        static Bitmap RotateClockwise(Bitmap s)
+        {
+            var b = CreateBitmap(s.Height, s.Width, Config.Argb8888);
+            for (int y = 0; y < s.Height; y++)
+                for (int x = 0; x < s.Width; x++) b.pixels[x * b.Width + (s.Height - 1 - y)] = s.pixels[y * s.Width + x];
+            return b;
         }
         public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter)
         {
@@ -142,10 +151,11 @@ namespace Android.Graphics
 
     public class Matrix : Java.Lang.Object
     {
-        public float ScaleX = 1, ScaleY = 1;
+        public float ScaleX = 1, ScaleY = 1, Rotation;
         public void PostScale(float sx, float sy) { ScaleX *= sx; ScaleY *= sy; }
         public void SetScale(float sx, float sy) { ScaleX = sx; ScaleY = sy; }
-        public bool PostRotate(float degrees) => true;
+        /// <summary>Kept; CreateBitmap turns the bitmap by it in quarter turns.</summary>
+        public bool PostRotate(float degrees) { Rotation += degrees; return true; }
     }
 
     /// <summary>Decodes real PNG/JPEG bytes (StbImageSharp), with InJustDecodeBounds and InSampleSize.</summary>
