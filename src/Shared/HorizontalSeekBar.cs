@@ -18,9 +18,9 @@ namespace Shared
     /// </summary>
     public class HorizontalSeekBar : View
     {
-        ImageView backImageView;
-        ImageView progressImageView;
-        Button thumbButton;
+        Android.Widget.ImageView backImageView;
+        Android.Widget.ImageView progressImageView;
+        Android.Widget.Button thumbButton;
         AndroidHorizontalSeekBar androidHorizonetalSeekBar;
         /// <summary>
         /// 进度条改变时执行。
@@ -44,19 +44,19 @@ namespace Shared
             // Child order matters: the transparent seek bar is added last so it sits on top and
             // receives the touches; the three drawn views are disabled so they never take them.
             AndroidView = new AndroidFrameLayout(Application.Activity, null);
-            backImageView = new ImageView(Application.Activity, null) { Enabled = false };
+            backImageView = new Android.Widget.ImageView(Application.Activity, null) { Enabled = false };
             backImageView.SetBackgroundColor(Color.WhiteSmoke);
-            (AndroidView as AndroidFrameLayout).AddView(backImageView, new FrameLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, Dip2Px(2), GravityFlags.Center));
+            (AndroidView as AndroidFrameLayout).AddView(backImageView, new Android.Widget.FrameLayout.LayoutParams(Android.Views.ViewGroup.LayoutParams.MatchParent, Dip2Px(2), GravityFlags.Center));
 
-            progressImageView = new ImageView(Application.Activity, null) { Enabled = false };
+            progressImageView = new Android.Widget.ImageView(Application.Activity, null) { Enabled = false };
             progressImageView.SetBackgroundColor(Color.Rgb(254, 94, 0));
-            (AndroidView as AndroidFrameLayout).AddView(progressImageView, new FrameLayout.LayoutParams(0, Dip2Px(2), GravityFlags.Center));
+            (AndroidView as AndroidFrameLayout).AddView(progressImageView, new Android.Widget.FrameLayout.LayoutParams(0, Dip2Px(2), GravityFlags.CenterVertical));
 
-            thumbButton = new Button(Application.Activity, null) { Background = new GradientDrawable(), Enabled = false };
-            (AndroidView as AndroidFrameLayout).AddView(thumbButton, new FrameLayout.LayoutParams(Dip2Px(ThumbRadius), Dip2Px(ThumbRadius), GravityFlags.Center));
+            thumbButton = new Android.Widget.Button(Application.Activity, null) { Background = new GradientDrawable(), Enabled = false };
+            (AndroidView as AndroidFrameLayout).AddView(thumbButton, new Android.Widget.FrameLayout.LayoutParams(Dip2Px(ThumbRadius), Dip2Px(ThumbRadius), GravityFlags.CenterVertical));
 
             androidHorizonetalSeekBar = new AndroidHorizontalSeekBar(Application.Activity, this);
-            (AndroidView as AndroidFrameLayout).AddView(androidHorizonetalSeekBar, new FrameLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent));
+            (AndroidView as AndroidFrameLayout).AddView(androidHorizonetalSeekBar, new Android.Widget.FrameLayout.LayoutParams(Android.Views.ViewGroup.LayoutParams.MatchParent, Android.Views.ViewGroup.LayoutParams.MatchParent));
         }
         /// <summary>
         /// 进度条滑块颜色。
@@ -147,7 +147,7 @@ namespace Shared
                 // the thumb centre. A Max of zero would make the ratio undefined.
                 int thumbValue = (int)((androidHorizonetalSeekBar.Progress * 1.0 / androidHorizonetalSeekBar.Max) * (Width - thumbButton.LayoutParameters.Width));
                 progressImageView.LayoutParameters.Width = thumbValue + thumbButton.LayoutParameters.Width / 2;
-                FrameLayout.LayoutParams frameLayoutParams = thumbButton.LayoutParameters as FrameLayout.LayoutParams;
+                Android.Widget.FrameLayout.LayoutParams frameLayoutParams = thumbButton.LayoutParameters as Android.Widget.FrameLayout.LayoutParams;
                 frameLayoutParams.LeftMargin = thumbValue;
                 thumbButton.LayoutParameters = frameLayoutParams;
             }
@@ -224,7 +224,7 @@ namespace Shared
 
             int thumbValue = (int)((androidHorizonetalSeekBar.Progress * 1.0 / androidHorizonetalSeekBar.Max) * (Width - thumbButton.LayoutParameters.Width));
             progressImageView.LayoutParameters.Width = thumbValue + thumbButton.LayoutParameters.Width / 2;
-            FrameLayout.LayoutParams frameLayoutParams = thumbButton.LayoutParameters as FrameLayout.LayoutParams;
+            Android.Widget.FrameLayout.LayoutParams frameLayoutParams = thumbButton.LayoutParameters as Android.Widget.FrameLayout.LayoutParams;
             frameLayoutParams.LeftMargin = thumbValue;
             thumbButton.LayoutParameters = frameLayoutParams;
             // A report goes out when the value changed, when the previous value was an end point,

@@ -103,7 +103,7 @@ namespace Shared
                 return base.OnTouchEvent(e);
             }
 
-            public override ViewGroup.LayoutParams LayoutParameters { get => base.LayoutParameters; set
+            public override Android.Views.ViewGroup.LayoutParams LayoutParameters { get => base.LayoutParameters; set
                 {
                     var oldLayoutParameters = base.LayoutParameters;
                     base.LayoutParameters = value;

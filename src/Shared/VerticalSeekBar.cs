@@ -11,9 +11,9 @@ namespace Shared
     public class VerticalSeekBar : View
     {
         #region 字段
-        private ImageView btnBackgroundColor;
-        private ImageView btnProgressColor;
-        private ImageView btnThum;
+        private Android.Widget.ImageView btnBackgroundColor;
+        private Android.Widget.ImageView btnProgressColor;
+        private Android.Widget.ImageView btnThum;
         private DateTime dateTime;
         #endregion
 
@@ -38,12 +38,12 @@ namespace Shared
         public VerticalSeekBar()
         {
             verticalSeekBarAndroidFrameLayout = new VerticalSeekBarAndroidFrameLayout(Application.Activity, this);
-            btnBackgroundColor = new ImageView(Application.Activity);
-            verticalSeekBarAndroidFrameLayout.AddView(btnBackgroundColor, new FrameLayout.LayoutParams(DensityUtil.Dip2Px(1), 0, GravityFlags.CenterHorizontal));
-            btnProgressColor = new ImageView(Application.Activity);
-            verticalSeekBarAndroidFrameLayout.AddView(btnProgressColor, new FrameLayout.LayoutParams(DensityUtil.Dip2Px(1), 0, GravityFlags.CenterHorizontal));
-            btnThum = new ImageView(Application.Activity);
-            verticalSeekBarAndroidFrameLayout.AddView(btnThum, new FrameLayout.LayoutParams(DensityUtil.Dip2Px(24), DensityUtil.Dip2Px(24), GravityFlags.CenterHorizontal));
+            btnBackgroundColor = new Android.Widget.ImageView(Application.Activity);
+            verticalSeekBarAndroidFrameLayout.AddView(btnBackgroundColor, new Android.Widget.FrameLayout.LayoutParams(DensityUtil.Dip2Px(1), 0, GravityFlags.CenterHorizontal));
+            btnProgressColor = new Android.Widget.ImageView(Application.Activity);
+            verticalSeekBarAndroidFrameLayout.AddView(btnProgressColor, new Android.Widget.FrameLayout.LayoutParams(DensityUtil.Dip2Px(1), 0, GravityFlags.CenterHorizontal));
+            btnThum = new Android.Widget.ImageView(Application.Activity);
+            verticalSeekBarAndroidFrameLayout.AddView(btnThum, new Android.Widget.FrameLayout.LayoutParams(DensityUtil.Dip2Px(24), DensityUtil.Dip2Px(24), GravityFlags.CenterHorizontal));
         }
         #endregion
 
@@ -87,7 +87,7 @@ namespace Shared
             set
             {
                 base.Height = value;
-                var btnThum2 = btnBackgroundColor.LayoutParameters as FrameLayout.LayoutParams;
+                var btnThum2 = btnBackgroundColor.LayoutParameters as Android.Widget.FrameLayout.LayoutParams;
                 btnThum2.Height = base.Height;
                 btnBackgroundColor.LayoutParameters = btnThum2;
             }
@@ -161,13 +161,13 @@ namespace Shared
                     progress = Max;
                 }
                 //更改btnProgressColor的位置(高度减少)和高度(增加)
-                var btnThum2 = btnThum.LayoutParameters as FrameLayout.LayoutParams;
+                var btnThum2 = btnThum.LayoutParameters as Android.Widget.FrameLayout.LayoutParams;
                 // This is the inverse of the getter. Progress 75, Max 100 and validHeight 200 give
                 // a top margin of 0.25*200 = 50.
                 btnThum2.TopMargin = (int)(1f * (Max - progress) / Max * validHeight);
                 btnThum.LayoutParameters = btnThum2;
 
-                var btnProgressColor2 = btnProgressColor.LayoutParameters as FrameLayout.LayoutParams;
+                var btnProgressColor2 = btnProgressColor.LayoutParameters as Android.Widget.FrameLayout.LayoutParams;
                 // The fill starts at the thumb's centre and runs to the bottom of the view.
                 btnProgressColor2.TopMargin = btnThum2.TopMargin + btnThum2.Height / 2;
                 btnProgressColor2.Height = this.AndroidView.LayoutParameters.Height - btnProgressColor2.TopMargin;
@@ -294,11 +294,11 @@ namespace Shared
             {
                 y = validHeight;
             }
-            var btnThum2 = btnThum.LayoutParameters as FrameLayout.LayoutParams;
+            var btnThum2 = btnThum.LayoutParameters as Android.Widget.FrameLayout.LayoutParams;
             btnThum2.TopMargin = y;
             btnThum.LayoutParameters = btnThum2;
 
-            var btnProgressColor2 = btnProgressColor.LayoutParameters as FrameLayout.LayoutParams;
+            var btnProgressColor2 = btnProgressColor.LayoutParameters as Android.Widget.FrameLayout.LayoutParams;
             btnProgressColor2.TopMargin = btnThum2.TopMargin + btnThum2.Height / 2;
             btnProgressColor2.Height = this.AndroidView.LayoutParameters.Height - btnProgressColor2.TopMargin;
             btnProgressColor.LayoutParameters = btnProgressColor2;

@@ -105,6 +105,12 @@ namespace Java.Lang
         public static Boolean False => new Boolean(false);
         public bool BooleanValue() => value;
     }
+    public sealed class Integer : Object
+    {
+        readonly int value;
+        public Integer(int value) { this.value = value; }
+        public int IntValue() => value;
+    }
     public class IllegalStateException : Exception { public IllegalStateException(string m) : base(m) { } }
     public class Class : Object { public string Name { get; set; } }
     public partial class Throwable

@@ -46,6 +46,7 @@ namespace Android.Graphics
         public static Color Green => new Color(unchecked((int)0xFF00FF00));
         public static Color Blue => new Color(unchecked((int)0xFF0000FF));
         public static Color GhostWhite => new Color(unchecked((int)0xFFF8F8FF));
+        public static Color WhiteSmoke => new Color(unchecked((int)0xFFF5F5F5));
     }
 
     public class Point : Java.Lang.Object
@@ -380,6 +381,10 @@ namespace Android.Graphics.Drawables
         public void SetCornerRadii(float[] radii) => CornerRadii = radii;
         public void SetShape(ShapeType shape) => Shape = shape;
         public void SetOrientation(Orientation o) => GradientOrientation = o;
+        int width = -1, height = -1;
+        public void SetSize(int width, int height) { this.width = width; this.height = height; }
+        public override int IntrinsicWidth => width;
+        public override int IntrinsicHeight => height;
     }
     public sealed class Icon : Java.Lang.Object
     {

@@ -169,6 +169,7 @@ namespace Android.Widget
     public class Button : TextView
     {
         public Button(Context context) : base(context) { Clickable = true; Focusable = true; }
+        public Button(Context context, Android.Util.IAttributeSet attrs) : this(context) { }
     }
     public class CheckBox : Button { public CheckBox(Context c) : base(c) { } public bool Checked { get; set; } }
 
@@ -219,6 +220,7 @@ namespace Android.Widget
     {
         public enum ScaleType { Center, CenterCrop, CenterInside, FitCenter, FitEnd, FitStart, FitXy, Matrix }
         public ImageView(Context context) : base(context) { }
+        public ImageView(Context context, Android.Util.IAttributeSet attrs) : base(context) { }
         public Drawable Drawable { get; private set; }
         public ScaleType CurrentScaleType { get; private set; } = ScaleType.FitCenter;
         public void SetImageDrawable(Drawable d) => Drawable = d;
