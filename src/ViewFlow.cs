@@ -10,7 +10,7 @@ using Shared;
 /// width picks the page. Pages change on a fling or a drag, and each change is reported to the
 /// ViewSwitchListener.
 /// </summary>
-public class ViewFlow : FrameLayout
+public class ViewFlow : Android.Widget.FrameLayout
 {
     private int position;
 

@@ -11,14 +11,14 @@ namespace Shared
         public float Y;
     }
 
-    public class AndroidView
+    public static class AndroidView
     {
         /// <summary>
         /// 该控件可视，可响应触摸
         /// </summary>
         /// <param name="view"></param>
         /// <returns></returns>
-        public static bool IsLive(Android.Views.View view)
+        public static bool IsLive(this Android.Views.View view)
         {
             return view.Enabled && view.Visibility == Android.Views.ViewStates.Visible && view.Alpha > 0;
         }

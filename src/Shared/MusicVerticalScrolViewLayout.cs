@@ -3,8 +3,6 @@ using Android.Widget;
 using Android.Views;
 using Android.App;
 using Android.Views.Animations;
-using Android.Support.V4.View;
-using Android.Support.V4.App;
 using Android.OS;
 using Android.Content;
 using Android.Content.PM;
@@ -140,9 +138,9 @@ namespace Shared
             // absolutely placed children.
             viewGroup = new AndroidScrolView11(Application.Activity, this);
 
-            FrameLayout padding = new FrameLayout(Application.Activity);
+            Android.Widget.FrameLayout padding = new Android.Widget.FrameLayout(Application.Activity);
             viewGroup.AddView(padding);
-            realViewGroup = new FrameLayout(Application.Activity);
+            realViewGroup = new Android.Widget.FrameLayout(Application.Activity);
             padding.AddView(realViewGroup);
         }
 

@@ -65,7 +65,7 @@ namespace Shared
 
             androidLinearLayout = new AndroidLinearLayout(Application.Activity, this);
             androidLinearLayout.SetGravity(GravityFlags.Center);
-            viewGroup.AddView(androidLinearLayout, new FrameLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, DensityUtil.Dip2Px(30), GravityFlags.Bottom));
+            viewGroup.AddView(androidLinearLayout, new Android.Widget.FrameLayout.LayoutParams(Android.Views.ViewGroup.LayoutParams.MatchParent, DensityUtil.Dip2Px(30), GravityFlags.Bottom));
         }
         /// <summary>
         /// 判断指示点是否显示。
@@ -120,7 +120,7 @@ namespace Shared
         {
             view.Parent = this;
             viewList.Add(view);
-            var tempButton = new Button(Application.Activity);
+            var tempButton = new Android.Widget.Button(Application.Activity);
             int radius = DensityUtil.Dip2Px(5);
             GradientDrawable tempDrawable = new GradientDrawable();//设置点的图形。
             // The first dot starts highlighted, since a new ViewFlow shows page 0.
@@ -154,7 +154,7 @@ namespace Shared
                 {
                     tempHeight += aa.Height;
                 }
-                realViewGroup.AddView(new LinearLayout(Application.Activity) { Tag = "填充" }, new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, tempHeight < realViewGroup.LayoutParameters.Height ? realViewGroup.LayoutParameters.Height - tempHeight : 0));
+                realViewGroup.AddView(new LinearLayout(Application.Activity) { Tag = "填充" }, new Android.Views.ViewGroup.LayoutParams(Android.Views.ViewGroup.LayoutParams.MatchParent, tempHeight < realViewGroup.LayoutParameters.Height ? realViewGroup.LayoutParameters.Height - tempHeight : 0));
             }
             if (view is ViewGroup)
             {
@@ -198,9 +198,6 @@ namespace Shared
             {
                 return;
             }
-            // The dot is removed here, and RemoveFromParent likely goes through Remove, which
-            // removes a dot by index again.
-            androidLinearLayout.RemoveViewAt(index);
             GetChildren(index)?.RemoveFromParent();
         }
         /// <summary>

@@ -96,7 +96,7 @@ namespace Shared
             viewGroup.AddView(leftLinarLayout, new Android.Views.ViewGroup.LayoutParams(Android.Views.ViewGroup.LayoutParams.WrapContent, Android.Views.ViewGroup.LayoutParams.MatchParent));
             viewGroup.AddView(rightLinarLayout, new Android.Views.ViewGroup.LayoutParams(Android.Views.ViewGroup.LayoutParams.WrapContent, Android.Views.ViewGroup.LayoutParams.MatchParent));
             viewGroup.AddView(androidRowLayout, new Android.Views.ViewGroup.LayoutParams(Android.Views.ViewGroup.LayoutParams.MatchParent, Android.Views.ViewGroup.LayoutParams.MatchParent));
-            viewGroup.AddView(lineLinearLayout, new FrameLayout.LayoutParams(Android.Views.ViewGroup.LayoutParams.MatchParent, Shared.DensityUtil.Dip2Px(1), GravityFlags.Bottom));
+            viewGroup.AddView(lineLinearLayout, new Android.Widget.FrameLayout.LayoutParams(Android.Views.ViewGroup.LayoutParams.MatchParent, Shared.DensityUtil.Dip2Px(1), GravityFlags.Bottom));
         }
         /// <summary>
         /// 将其余行的菜单隐藏
@@ -153,7 +153,7 @@ namespace Shared
                 // With no buttons added nothing opens, and IsShowLeft stays false.
                 if (leftLinarLayout.ChildCount == 0) return;
                 IsShowLeft = true;
-                var para = (FrameLayout.LayoutParams)androidRowLayout.LayoutParameters;
+                var para = (Android.Widget.FrameLayout.LayoutParams)androidRowLayout.LayoutParameters;
                 // Shifting the content's left margin by the strip's total width exposes the left
                 // buttons underneath it.
                 para.LeftMargin = (leftLinarLayout.LayoutParameters.Width);
@@ -178,7 +178,7 @@ namespace Shared
         {
             IsShowLeft = false;
 
-            var para = (FrameLayout.LayoutParams)androidRowLayout.LayoutParameters;
+            var para = (Android.Widget.FrameLayout.LayoutParams)androidRowLayout.LayoutParameters;
             para.LeftMargin = (0);
             androidRowLayout.LayoutParameters = para;
             leftLinarLayout.Alpha = 0f;
@@ -200,7 +200,7 @@ namespace Shared
             {
                 if (rightLinarLayout.ChildCount == 0) return;
                 IsShowRight = true;
-                var para = (FrameLayout.LayoutParams)androidRowLayout.LayoutParameters;
+                var para = (Android.Widget.FrameLayout.LayoutParams)androidRowLayout.LayoutParameters;
                 // A negative margin slides the content left by the strip width, which uncovers the
                 // right-hand buttons.
                 para.LeftMargin = -(rightLinarLayout.LayoutParameters.Width);
@@ -223,7 +223,7 @@ namespace Shared
         public void HideRightMenu()
         {
             IsShowRight = false;
-            var para = (FrameLayout.LayoutParams)androidRowLayout.LayoutParameters;
+            var para = (Android.Widget.FrameLayout.LayoutParams)androidRowLayout.LayoutParameters;
             para.LeftMargin = (0);
             androidRowLayout.LayoutParameters = para;
             rightLinarLayout.Alpha = 0f;
@@ -361,7 +361,7 @@ namespace Shared
                 rightLinarLayout.AddView(view.AndroidView, param);
             }
             rightLinarLayout.LayoutParameters.Width = (GetAllRightViewWidth());
-            (rightLinarLayout.LayoutParameters as FrameLayout.LayoutParams).LeftMargin = (androidRowLayout.LayoutParameters.Width - rightLinarLayout.LayoutParameters.Width);
+            (rightLinarLayout.LayoutParameters as Android.Widget.FrameLayout.LayoutParams).LeftMargin = (androidRowLayout.LayoutParameters.Width - rightLinarLayout.LayoutParameters.Width);
 
 
             view.Parent = this;

@@ -11,7 +11,7 @@ namespace Shared
     {
         AndroidDrawerLayout androidDrawerLayout;
         LinearLayout leftLinarLayout;
-        FrameLayout mainLinarLayout;
+        Android.Widget.FrameLayout mainLinarLayout;
 
 
 
@@ -22,7 +22,7 @@ namespace Shared
 
 
             leftLinarLayout = new LinearLayout(Application.Activity) { Alpha = 1 };
-            mainLinarLayout = new FrameLayout(Application.Activity) { Alpha = 1 };
+            mainLinarLayout = new Android.Widget.FrameLayout(Application.Activity) { Alpha = 1 };
             // Children added through the base ViewGroup land in this content frame, not in the
             // drawer or the DrawerLayout itself.
             realViewGroup = mainLinarLayout;

@@ -21,6 +21,7 @@ namespace Android.Views.Animations
         public void Start() { StartTime = Host.Now; AnimationStart?.Invoke(this, new AnimationStartEventArgs(this)); if (AnimationEnd != null && RepeatCount == 0) Host.PostDelayed(() => AnimationEnd?.Invoke(this, new AnimationEndEventArgs(this)), Duration + StartOffset); }
         public void StartNow() => Start();
         public void Cancel() { StartTime = -1; }
+        public void Reset() { StartTime = -1; }
         public void SetAnimationListener(IAnimationListener l) { AnimationStart += (s, e) => l.OnAnimationStart(this); AnimationEnd += (s, e) => l.OnAnimationEnd(this); }
         public event EventHandler<AnimationStartEventArgs> AnimationStart;
         public event EventHandler<AnimationEndEventArgs> AnimationEnd;

@@ -344,6 +344,7 @@ namespace Android.Widget
         float lastPos, downPos;
         bool dragging;
         public ScrollView(Context context) : base(context) { scroller = new Scroller(context); }
+        public ScrollView(Context context, Android.Util.IAttributeSet attrs) : this(context) { }
         public bool FillViewport { get; set; }
         public bool SmoothScrollingEnabled { get; set; } = true;
         internal override int? ChildSize(View child, bool horizontal) => horizontal == Horizontal ? Math.Max(horizontal ? child.ContentWidth : child.ContentHeight, FillViewport ? (horizontal ? Width : Height) : 0) : (int?)null;
