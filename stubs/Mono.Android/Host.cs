@@ -250,9 +250,10 @@ public static partial class Host
         v?.ChangeFocus(true);
     }
     static long downTime;
-    /// <summary>One touch event at a screen point, dispatched through the top activity.</summary>
+    /// <summary>One touch event at a screen point, dispatched through the top activity after the UI work and frame that are due.</summary>
     public static bool Touch(MotionEventActions action, float x, float y)
     {
+        RunPending();
         if (action == MotionEventActions.Down) downTime = Now;
         var e = new MotionEvent(action, x, y, x, y, downTime, Now);
         bool handled = Current?.DispatchTouchEvent(e) ?? false;

@@ -127,8 +127,8 @@ namespace Shared.Droid.Tests
         {
             App.Run(() =>
             {
-                var decor = App.Activity.Window.DecorView;
-                BaseActivity.HideVirtualButtons(App.Activity);
+                var decor = Application.Activity.Window.DecorView;
+                BaseActivity.HideVirtualButtons(Application.Activity);
                 Assert.True(((SystemUiFlags)decor.SystemUiVisibility).HasFlag(SystemUiFlags.HideNavigation | SystemUiFlags.ImmersiveSticky));
                 Application.SetStatusBarTextBlack(true);
                 Assert.True(((SystemUiFlags)decor.SystemUiVisibility).HasFlag(SystemUiFlags.LightStatusBar));
