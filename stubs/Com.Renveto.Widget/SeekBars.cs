@@ -7,8 +7,36 @@ using Android.Views;
 
 namespace Com.Renveto.Widget
 {
+    /// <summary>What every seek bar has: its track (range, touch, thumb), the progress text and the offline flag.</summary>
+    public abstract class SeekBarView : View
+    {
+        private protected readonly SeekTrack track;
+        private protected SeekBarView(Context context, Along along) : base(context)
+        {
+            track = new SeekTrack(this, along, ProgressChanged, StartTracking, StopTracking);
+        }
+        protected abstract void ProgressChanged(int value, bool fromUser);
+        protected abstract void StartTracking();
+        protected abstract void StopTracking();
+        public int Progress { get => track.Progress; set => track.Set(value, false); }
+        public void SetMaxValue(int max) => track.SetMax(max);
+        public void SetMinValue(int min) => track.SetMin(min);
+        public void SetIsClickable(bool clickable) => track.Clickable = clickable;
+        public override bool OnTouchEvent(MotionEvent e) => track.Touch(e);
+        public string UnitString { get; private set; }
+        public Color ProgressTextColor { get; private set; }
+        public int ProgressTextSize { get; private set; }
+        public bool ProgressTextShow { get; private set; }
+        public void SetProgressBarUnitSring(string unit) => UnitString = unit;
+        public void SetProgressTextColor(Color color) => ProgressTextColor = color;
+        public void SetProgressTextSize(int size) => ProgressTextSize = size;
+        public void SetProgressTextShow(bool show) => ProgressTextShow = show;
+        public bool Offline { get; private set; }
+        public void SetOffline(bool offline) => Offline = offline;
+    }
+
     /// <summary>An arc of 270 degrees with its gap at the bottom, min at the gap's left.</summary>
-    public class RENVETOArcScaleSeekBar : View
+    public class RENVETOArcScaleSeekBar : SeekBarView
     {
         public interface IOnProgressChangeListener : Android.Runtime.IJavaObject
         {
@@ -16,29 +44,12 @@ namespace Com.Renveto.Widget
             void OnStartTrackingTouch(RENVETOArcScaleSeekBar p0);
             void OnStopTrackingTouch(RENVETOArcScaleSeekBar p0);
         }
-        readonly SeekTrack track;
         IOnProgressChangeListener listener;
-        public RENVETOArcScaleSeekBar(Context context) : base(context)
-        {
-            track = new SeekTrack(this, Along.Arc, (v, fromUser) => listener?.OnProgressChanged(this, v, fromUser),
-                () => listener?.OnStartTrackingTouch(this), () => listener?.OnStopTrackingTouch(this));
-        }
+        public RENVETOArcScaleSeekBar(Context context) : base(context, Along.Arc) { }
         public void SetOnProgressChangeListener(IOnProgressChangeListener l) => listener = l;
-        public int Progress { get => track.Progress; set => track.Set(value, false); }
-        public void SetMaxValue(int max) => track.SetMax(max);
-        public void SetMinValue(int min) => track.SetMin(min);
-        public void SetIsClickable(bool clickable) => track.Clickable = clickable;
-        public override bool OnTouchEvent(MotionEvent e) => track.Touch(e);
-        public string UnitString { get; private set; }
-        public Color ProgressTextColor { get; private set; }
-        public int ProgressTextSize { get; private set; }
-        public bool ProgressTextShow { get; private set; }
-        public void SetProgressBarUnitSring(string unit) => UnitString = unit;
-        public void SetProgressTextColor(Color color) => ProgressTextColor = color;
-        public void SetProgressTextSize(int size) => ProgressTextSize = size;
-        public void SetProgressTextShow(bool show) => ProgressTextShow = show;
-        public bool Offline { get; private set; }
-        public void SetOffline(bool offline) => Offline = offline;
+        protected override void ProgressChanged(int value, bool fromUser) => listener?.OnProgressChanged(this, value, fromUser);
+        protected override void StartTracking() => listener?.OnStartTrackingTouch(this);
+        protected override void StopTracking() => listener?.OnStopTrackingTouch(this);
         public Color StartColor { get; private set; }
         public void SetStartColor(Color color) => StartColor = color;
         public Color EndColor { get; private set; }
@@ -46,7 +57,7 @@ namespace Com.Renveto.Widget
     }
 
     /// <summary>A curtain bar, min at the left.</summary>
-    public class HDLOACCurtainSeekBar : View
+    public class HDLOACCurtainSeekBar : SeekBarView
     {
         public interface IOnProgressChangeListener : Android.Runtime.IJavaObject
         {
@@ -54,35 +65,18 @@ namespace Com.Renveto.Widget
             void OnStartTrackingTouch(HDLOACCurtainSeekBar p0);
             void OnStopTrackingTouch(HDLOACCurtainSeekBar p0);
         }
-        readonly SeekTrack track;
         IOnProgressChangeListener listener;
-        public HDLOACCurtainSeekBar(Context context) : base(context)
-        {
-            track = new SeekTrack(this, Along.Across, (v, fromUser) => listener?.OnProgressChanged(this, v, fromUser),
-                () => listener?.OnStartTrackingTouch(this), () => listener?.OnStopTrackingTouch(this));
-        }
+        public HDLOACCurtainSeekBar(Context context) : base(context, Along.Across) { }
         public void SetOnProgressChangeListener(IOnProgressChangeListener l) => listener = l;
-        public int Progress { get => track.Progress; set => track.Set(value, false); }
-        public void SetMaxValue(int max) => track.SetMax(max);
-        public void SetMinValue(int min) => track.SetMin(min);
-        public void SetIsClickable(bool clickable) => track.Clickable = clickable;
-        public override bool OnTouchEvent(MotionEvent e) => track.Touch(e);
-        public string UnitString { get; private set; }
-        public Color ProgressTextColor { get; private set; }
-        public int ProgressTextSize { get; private set; }
-        public bool ProgressTextShow { get; private set; }
-        public void SetProgressBarUnitSring(string unit) => UnitString = unit;
-        public void SetProgressTextColor(Color color) => ProgressTextColor = color;
-        public void SetProgressTextSize(int size) => ProgressTextSize = size;
-        public void SetProgressTextShow(bool show) => ProgressTextShow = show;
-        public bool Offline { get; private set; }
-        public void SetOffline(bool offline) => Offline = offline;
+        protected override void ProgressChanged(int value, bool fromUser) => listener?.OnProgressChanged(this, value, fromUser);
+        protected override void StartTracking() => listener?.OnStartTrackingTouch(this);
+        protected override void StopTracking() => listener?.OnStopTrackingTouch(this);
         /// <summary>The thumb's x in pixels.</summary>
         public float ProgressX => track.Position;
     }
 
     /// <summary>A curtain bar, min at the left unless inverted.</summary>
-    public class RENVETOOnOACCurtainSeekBar : View
+    public class RENVETOOnOACCurtainSeekBar : SeekBarView
     {
         public interface IOnProgressChangeListener : Android.Runtime.IJavaObject
         {
@@ -90,36 +84,19 @@ namespace Com.Renveto.Widget
             void OnStartTrackingTouch(RENVETOOnOACCurtainSeekBar p0);
             void OnStopTrackingTouch(RENVETOOnOACCurtainSeekBar p0);
         }
-        readonly SeekTrack track;
         IOnProgressChangeListener listener;
-        public RENVETOOnOACCurtainSeekBar(Context context) : base(context)
-        {
-            track = new SeekTrack(this, Along.Across, (v, fromUser) => listener?.OnProgressChanged(this, v, fromUser),
-                () => listener?.OnStartTrackingTouch(this), () => listener?.OnStopTrackingTouch(this));
-        }
+        public RENVETOOnOACCurtainSeekBar(Context context) : base(context, Along.Across) { }
         public void SetOnProgressChangeListener(IOnProgressChangeListener l) => listener = l;
-        public int Progress { get => track.Progress; set => track.Set(value, false); }
-        public void SetMaxValue(int max) => track.SetMax(max);
-        public void SetMinValue(int min) => track.SetMin(min);
-        public void SetIsClickable(bool clickable) => track.Clickable = clickable;
-        public override bool OnTouchEvent(MotionEvent e) => track.Touch(e);
-        public string UnitString { get; private set; }
-        public Color ProgressTextColor { get; private set; }
-        public int ProgressTextSize { get; private set; }
-        public bool ProgressTextShow { get; private set; }
-        public void SetProgressBarUnitSring(string unit) => UnitString = unit;
-        public void SetProgressTextColor(Color color) => ProgressTextColor = color;
-        public void SetProgressTextSize(int size) => ProgressTextSize = size;
-        public void SetProgressTextShow(bool show) => ProgressTextShow = show;
-        public bool Offline { get; private set; }
-        public void SetOffline(bool offline) => Offline = offline;
+        protected override void ProgressChanged(int value, bool fromUser) => listener?.OnProgressChanged(this, value, fromUser);
+        protected override void StartTracking() => listener?.OnStartTrackingTouch(this);
+        protected override void StopTracking() => listener?.OnStopTrackingTouch(this);
         public void SetInvertedProgress(bool inverted) => track.Inverted = inverted;
         /// <summary>The thumb's x in pixels.</summary>
         public float ProgressX => track.Position;
     }
 
     /// <summary>A single-curtain bar, min at the left.</summary>
-    public class HDLOACSingleCurtainSeekBar : View
+    public class HDLOACSingleCurtainSeekBar : SeekBarView
     {
         public interface IOnProgressChangeListener : Android.Runtime.IJavaObject
         {
@@ -127,36 +104,19 @@ namespace Com.Renveto.Widget
             void OnStartTrackingTouch(HDLOACSingleCurtainSeekBar p0);
             void OnStopTrackingTouch(HDLOACSingleCurtainSeekBar p0);
         }
-        readonly SeekTrack track;
         IOnProgressChangeListener listener;
-        public HDLOACSingleCurtainSeekBar(Context context) : base(context)
-        {
-            track = new SeekTrack(this, Along.Across, (v, fromUser) => listener?.OnProgressChanged(this, v, fromUser),
-                () => listener?.OnStartTrackingTouch(this), () => listener?.OnStopTrackingTouch(this));
-        }
+        public HDLOACSingleCurtainSeekBar(Context context) : base(context, Along.Across) { }
         public void SetOnProgressChangeListener(IOnProgressChangeListener l) => listener = l;
-        public int Progress { get => track.Progress; set => track.Set(value, false); }
-        public void SetMaxValue(int max) => track.SetMax(max);
-        public void SetMinValue(int min) => track.SetMin(min);
-        public void SetIsClickable(bool clickable) => track.Clickable = clickable;
-        public override bool OnTouchEvent(MotionEvent e) => track.Touch(e);
-        public string UnitString { get; private set; }
-        public Color ProgressTextColor { get; private set; }
-        public int ProgressTextSize { get; private set; }
-        public bool ProgressTextShow { get; private set; }
-        public void SetProgressBarUnitSring(string unit) => UnitString = unit;
-        public void SetProgressTextColor(Color color) => ProgressTextColor = color;
-        public void SetProgressTextSize(int size) => ProgressTextSize = size;
-        public void SetProgressTextShow(bool show) => ProgressTextShow = show;
-        public bool Offline { get; private set; }
-        public void SetOffline(bool offline) => Offline = offline;
+        protected override void ProgressChanged(int value, bool fromUser) => listener?.OnProgressChanged(this, value, fromUser);
+        protected override void StartTracking() => listener?.OnStartTrackingTouch(this);
+        protected override void StopTracking() => listener?.OnStopTrackingTouch(this);
         /// <summary>The thumb's x in pixels.</summary>
         public float ProgressX => track.Position;
         public bool FromLeftToRightOpen { get; set; }
     }
 
     /// <summary>A roller blind, min at the top.</summary>
-    public class RENVETORollCurtainSeekBar : View
+    public class RENVETORollCurtainSeekBar : SeekBarView
     {
         public interface IOnProgressChangeListener : Android.Runtime.IJavaObject
         {
@@ -164,35 +124,18 @@ namespace Com.Renveto.Widget
             void OnStartTrackingTouch(RENVETORollCurtainSeekBar p0);
             void OnStopTrackingTouch(RENVETORollCurtainSeekBar p0);
         }
-        readonly SeekTrack track;
         IOnProgressChangeListener listener;
-        public RENVETORollCurtainSeekBar(Context context) : base(context)
-        {
-            track = new SeekTrack(this, Along.Down, (v, fromUser) => listener?.OnProgressChanged(this, v, fromUser),
-                () => listener?.OnStartTrackingTouch(this), () => listener?.OnStopTrackingTouch(this));
-        }
+        public RENVETORollCurtainSeekBar(Context context) : base(context, Along.Down) { }
         public void SetOnProgressChangeListener(IOnProgressChangeListener l) => listener = l;
-        public int Progress { get => track.Progress; set => track.Set(value, false); }
-        public void SetMaxValue(int max) => track.SetMax(max);
-        public void SetMinValue(int min) => track.SetMin(min);
-        public void SetIsClickable(bool clickable) => track.Clickable = clickable;
-        public override bool OnTouchEvent(MotionEvent e) => track.Touch(e);
-        public string UnitString { get; private set; }
-        public Color ProgressTextColor { get; private set; }
-        public int ProgressTextSize { get; private set; }
-        public bool ProgressTextShow { get; private set; }
-        public void SetProgressBarUnitSring(string unit) => UnitString = unit;
-        public void SetProgressTextColor(Color color) => ProgressTextColor = color;
-        public void SetProgressTextSize(int size) => ProgressTextSize = size;
-        public void SetProgressTextShow(bool show) => ProgressTextShow = show;
-        public bool Offline { get; private set; }
-        public void SetOffline(bool offline) => Offline = offline;
+        protected override void ProgressChanged(int value, bool fromUser) => listener?.OnProgressChanged(this, value, fromUser);
+        protected override void StartTracking() => listener?.OnStartTrackingTouch(this);
+        protected override void StopTracking() => listener?.OnStopTrackingTouch(this);
         /// <summary>The thumb's y in pixels.</summary>
         public float ProgressY => track.Position;
     }
 
     /// <summary>A roller blind, min at the top unless inverted.</summary>
-    public class RENVETOOnRollCurtainSeekBar : View
+    public class RENVETOOnRollCurtainSeekBar : SeekBarView
     {
         public interface IOnProgressChangeListener : Android.Runtime.IJavaObject
         {
@@ -200,29 +143,12 @@ namespace Com.Renveto.Widget
             void OnStartTrackingTouch(RENVETOOnRollCurtainSeekBar p0);
             void OnStopTrackingTouch(RENVETOOnRollCurtainSeekBar p0);
         }
-        readonly SeekTrack track;
         IOnProgressChangeListener listener;
-        public RENVETOOnRollCurtainSeekBar(Context context) : base(context)
-        {
-            track = new SeekTrack(this, Along.Down, (v, fromUser) => listener?.OnProgressChanged(this, v, fromUser),
-                () => listener?.OnStartTrackingTouch(this), () => listener?.OnStopTrackingTouch(this));
-        }
+        public RENVETOOnRollCurtainSeekBar(Context context) : base(context, Along.Down) { }
         public void SetOnProgressChangeListener(IOnProgressChangeListener l) => listener = l;
-        public int Progress { get => track.Progress; set => track.Set(value, false); }
-        public void SetMaxValue(int max) => track.SetMax(max);
-        public void SetMinValue(int min) => track.SetMin(min);
-        public void SetIsClickable(bool clickable) => track.Clickable = clickable;
-        public override bool OnTouchEvent(MotionEvent e) => track.Touch(e);
-        public string UnitString { get; private set; }
-        public Color ProgressTextColor { get; private set; }
-        public int ProgressTextSize { get; private set; }
-        public bool ProgressTextShow { get; private set; }
-        public void SetProgressBarUnitSring(string unit) => UnitString = unit;
-        public void SetProgressTextColor(Color color) => ProgressTextColor = color;
-        public void SetProgressTextSize(int size) => ProgressTextSize = size;
-        public void SetProgressTextShow(bool show) => ProgressTextShow = show;
-        public bool Offline { get; private set; }
-        public void SetOffline(bool offline) => Offline = offline;
+        protected override void ProgressChanged(int value, bool fromUser) => listener?.OnProgressChanged(this, value, fromUser);
+        protected override void StartTracking() => listener?.OnStartTrackingTouch(this);
+        protected override void StopTracking() => listener?.OnStopTrackingTouch(this);
         public void SetInvertedProgress(bool inverted) => track.Inverted = inverted;
         /// <summary>The thumb's y in pixels.</summary>
         public float ProgressY => track.Position;
@@ -231,7 +157,7 @@ namespace Com.Renveto.Widget
     }
 
     /// <summary>An arc with its gap (OpenAngle) at the bottom, min at the gap's left.</summary>
-    public class RENVETODiyArcSeekBar : View
+    public class RENVETODiyArcSeekBar : SeekBarView
     {
         public interface IOnProgressChangeListener : Android.Runtime.IJavaObject
         {
@@ -239,21 +165,12 @@ namespace Com.Renveto.Widget
             void OnStartTrackingTouch(RENVETODiyArcSeekBar p0);
             void OnStopTrackingTouch(RENVETODiyArcSeekBar p0);
         }
-        readonly SeekTrack track;
         IOnProgressChangeListener listener;
-        public RENVETODiyArcSeekBar(Context context) : base(context)
-        {
-            track = new SeekTrack(this, Along.Arc, (v, fromUser) => listener?.OnProgressChanged(this, v, fromUser),
-                () => listener?.OnStartTrackingTouch(this), () => listener?.OnStopTrackingTouch(this));
-        }
+        public RENVETODiyArcSeekBar(Context context) : base(context, Along.Arc) { }
         public void SetOnProgressChangeListener(IOnProgressChangeListener l) => listener = l;
-        public int Progress { get => track.Progress; set => track.Set(value, false); }
-        public void SetMaxValue(int max) => track.SetMax(max);
-        public void SetMinValue(int min) => track.SetMin(min);
-        public void SetIsClickable(bool clickable) => track.Clickable = clickable;
-        public override bool OnTouchEvent(MotionEvent e) => track.Touch(e);
-        public bool Offline { get; private set; }
-        public void SetOffline(bool offline) => Offline = offline;
+        protected override void ProgressChanged(int value, bool fromUser) => listener?.OnProgressChanged(this, value, fromUser);
+        protected override void StartTracking() => listener?.OnStartTrackingTouch(this);
+        protected override void StopTracking() => listener?.OnStopTrackingTouch(this);
         public Color ArcColor { get; private set; }
         public void SetArcColor(Color color) => ArcColor = color;
         public Color ProgressBarColor { get; private set; }
@@ -276,7 +193,7 @@ namespace Com.Renveto.Widget
     }
 
     /// <summary>A bar with an image thumb, min at the left unless inverted.</summary>
-    public class RENVETODiyImageSeekBar : View
+    public class RENVETODiyImageSeekBar : SeekBarView
     {
         public interface IOnProgressChangeListener : Android.Runtime.IJavaObject
         {
@@ -284,29 +201,12 @@ namespace Com.Renveto.Widget
             void OnStartTrackingTouch(RENVETODiyImageSeekBar p0);
             void OnStopTrackingTouch(RENVETODiyImageSeekBar p0);
         }
-        readonly SeekTrack track;
         IOnProgressChangeListener listener;
-        public RENVETODiyImageSeekBar(Context context) : base(context)
-        {
-            track = new SeekTrack(this, Along.Across, (v, fromUser) => listener?.OnProgressChanged(this, v, fromUser),
-                () => listener?.OnStartTrackingTouch(this), () => listener?.OnStopTrackingTouch(this));
-        }
+        public RENVETODiyImageSeekBar(Context context) : base(context, Along.Across) { }
         public void SetOnProgressChangeListener(IOnProgressChangeListener l) => listener = l;
-        public int Progress { get => track.Progress; set => track.Set(value, false); }
-        public void SetMaxValue(int max) => track.SetMax(max);
-        public void SetMinValue(int min) => track.SetMin(min);
-        public void SetIsClickable(bool clickable) => track.Clickable = clickable;
-        public override bool OnTouchEvent(MotionEvent e) => track.Touch(e);
-        public string UnitString { get; private set; }
-        public Color ProgressTextColor { get; private set; }
-        public int ProgressTextSize { get; private set; }
-        public bool ProgressTextShow { get; private set; }
-        public void SetProgressBarUnitSring(string unit) => UnitString = unit;
-        public void SetProgressTextColor(Color color) => ProgressTextColor = color;
-        public void SetProgressTextSize(int size) => ProgressTextSize = size;
-        public void SetProgressTextShow(bool show) => ProgressTextShow = show;
-        public bool Offline { get; private set; }
-        public void SetOffline(bool offline) => Offline = offline;
+        protected override void ProgressChanged(int value, bool fromUser) => listener?.OnProgressChanged(this, value, fromUser);
+        protected override void StartTracking() => listener?.OnStartTrackingTouch(this);
+        protected override void StopTracking() => listener?.OnStopTrackingTouch(this);
         public void SetInvertedProgress(bool inverted) => track.Inverted = inverted;
         /// <summary>The thumb's x in pixels.</summary>
         public float ProgressX => track.Position;
@@ -324,7 +224,7 @@ namespace Com.Renveto.Widget
     }
 
     /// <summary>A vertical bar with an image thumb, max at the top.</summary>
-    public class RENVETODiyImageVerticalSeekBar : View
+    public class RENVETODiyImageVerticalSeekBar : SeekBarView
     {
         public interface IOnProgressChangeListener : Android.Runtime.IJavaObject
         {
@@ -332,29 +232,12 @@ namespace Com.Renveto.Widget
             void OnStartTrackingTouch(RENVETODiyImageVerticalSeekBar p0);
             void OnStopTrackingTouch(RENVETODiyImageVerticalSeekBar p0);
         }
-        readonly SeekTrack track;
         IOnProgressChangeListener listener;
-        public RENVETODiyImageVerticalSeekBar(Context context) : base(context)
-        {
-            track = new SeekTrack(this, Along.Up, (v, fromUser) => listener?.OnProgressChanged(this, v, fromUser),
-                () => listener?.OnStartTrackingTouch(this), () => listener?.OnStopTrackingTouch(this));
-        }
+        public RENVETODiyImageVerticalSeekBar(Context context) : base(context, Along.Up) { }
         public void SetOnProgressChangeListener(IOnProgressChangeListener l) => listener = l;
-        public int Progress { get => track.Progress; set => track.Set(value, false); }
-        public void SetMaxValue(int max) => track.SetMax(max);
-        public void SetMinValue(int min) => track.SetMin(min);
-        public void SetIsClickable(bool clickable) => track.Clickable = clickable;
-        public override bool OnTouchEvent(MotionEvent e) => track.Touch(e);
-        public string UnitString { get; private set; }
-        public Color ProgressTextColor { get; private set; }
-        public int ProgressTextSize { get; private set; }
-        public bool ProgressTextShow { get; private set; }
-        public void SetProgressBarUnitSring(string unit) => UnitString = unit;
-        public void SetProgressTextColor(Color color) => ProgressTextColor = color;
-        public void SetProgressTextSize(int size) => ProgressTextSize = size;
-        public void SetProgressTextShow(bool show) => ProgressTextShow = show;
-        public bool Offline { get; private set; }
-        public void SetOffline(bool offline) => Offline = offline;
+        protected override void ProgressChanged(int value, bool fromUser) => listener?.OnProgressChanged(this, value, fromUser);
+        protected override void StartTracking() => listener?.OnStartTrackingTouch(this);
+        protected override void StopTracking() => listener?.OnStopTrackingTouch(this);
         /// <summary>The thumb's y in pixels.</summary>
         public float ProgressY => track.Position;
         public Color ProgressBarColor { get; private set; }
@@ -371,7 +254,7 @@ namespace Com.Renveto.Widget
     }
 
     /// <summary>A wave level, max at the top.</summary>
-    public class RENVETOWaveSeekBar : View
+    public class RENVETOWaveSeekBar : SeekBarView
     {
         public interface IOnProgressChangeListener : Android.Runtime.IJavaObject
         {
@@ -379,27 +262,12 @@ namespace Com.Renveto.Widget
             void OnStartTrackingTouch(RENVETOWaveSeekBar p0);
             void OnStopTrackingTouch(RENVETOWaveSeekBar p0);
         }
-        readonly SeekTrack track;
         IOnProgressChangeListener listener;
-        public RENVETOWaveSeekBar(Context context) : base(context)
-        {
-            track = new SeekTrack(this, Along.Up, (v, fromUser) => listener?.OnProgressChanged(this, v, fromUser),
-                () => listener?.OnStartTrackingTouch(this), () => listener?.OnStopTrackingTouch(this));
-        }
+        public RENVETOWaveSeekBar(Context context) : base(context, Along.Up) { }
         public void SetOnProgressChangeListener(IOnProgressChangeListener l) => listener = l;
-        public int Progress { get => track.Progress; set => track.Set(value, false); }
-        public void SetMaxValue(int max) => track.SetMax(max);
-        public void SetMinValue(int min) => track.SetMin(min);
-        public void SetIsClickable(bool clickable) => track.Clickable = clickable;
-        public override bool OnTouchEvent(MotionEvent e) => track.Touch(e);
-        public string UnitString { get; private set; }
-        public Color ProgressTextColor { get; private set; }
-        public int ProgressTextSize { get; private set; }
-        public bool ProgressTextShow { get; private set; }
-        public void SetProgressBarUnitSring(string unit) => UnitString = unit;
-        public void SetProgressTextColor(Color color) => ProgressTextColor = color;
-        public void SetProgressTextSize(int size) => ProgressTextSize = size;
-        public void SetProgressTextShow(bool show) => ProgressTextShow = show;
+        protected override void ProgressChanged(int value, bool fromUser) => listener?.OnProgressChanged(this, value, fromUser);
+        protected override void StartTracking() => listener?.OnStartTrackingTouch(this);
+        protected override void StopTracking() => listener?.OnStopTrackingTouch(this);
         /// <summary>The thumb's y in pixels.</summary>
         public float ProgressY => track.Position;
         public int BorderWidth { get; private set; }
@@ -414,7 +282,7 @@ namespace Com.Renveto.Widget
     }
 
     /// <summary>A wave level, max at the top.</summary>
-    public class RENVETOOnWaveSeekBar : View
+    public class RENVETOOnWaveSeekBar : SeekBarView
     {
         public interface IOnProgressChangeListener : Android.Runtime.IJavaObject
         {
@@ -422,29 +290,12 @@ namespace Com.Renveto.Widget
             void OnStartTrackingTouch(RENVETOOnWaveSeekBar p0);
             void OnStopTrackingTouch(RENVETOOnWaveSeekBar p0);
         }
-        readonly SeekTrack track;
         IOnProgressChangeListener listener;
-        public RENVETOOnWaveSeekBar(Context context) : base(context)
-        {
-            track = new SeekTrack(this, Along.Up, (v, fromUser) => listener?.OnProgressChanged(this, v, fromUser),
-                () => listener?.OnStartTrackingTouch(this), () => listener?.OnStopTrackingTouch(this));
-        }
+        public RENVETOOnWaveSeekBar(Context context) : base(context, Along.Up) { }
         public void SetOnProgressChangeListener(IOnProgressChangeListener l) => listener = l;
-        public int Progress { get => track.Progress; set => track.Set(value, false); }
-        public void SetMaxValue(int max) => track.SetMax(max);
-        public void SetMinValue(int min) => track.SetMin(min);
-        public void SetIsClickable(bool clickable) => track.Clickable = clickable;
-        public override bool OnTouchEvent(MotionEvent e) => track.Touch(e);
-        public string UnitString { get; private set; }
-        public Color ProgressTextColor { get; private set; }
-        public int ProgressTextSize { get; private set; }
-        public bool ProgressTextShow { get; private set; }
-        public void SetProgressBarUnitSring(string unit) => UnitString = unit;
-        public void SetProgressTextColor(Color color) => ProgressTextColor = color;
-        public void SetProgressTextSize(int size) => ProgressTextSize = size;
-        public void SetProgressTextShow(bool show) => ProgressTextShow = show;
-        public bool Offline { get; private set; }
-        public void SetOffline(bool offline) => Offline = offline;
+        protected override void ProgressChanged(int value, bool fromUser) => listener?.OnProgressChanged(this, value, fromUser);
+        protected override void StartTracking() => listener?.OnStartTrackingTouch(this);
+        protected override void StopTracking() => listener?.OnStopTrackingTouch(this);
         /// <summary>The thumb's y in pixels.</summary>
         public float ProgressY => track.Position;
         public int CornerRadius { get; private set; }
