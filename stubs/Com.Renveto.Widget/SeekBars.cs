@@ -192,8 +192,25 @@ namespace Com.Renveto.Widget
         public void SetThumbImgBtnShow(bool show) => ThumbImgBtnShow = show;
     }
 
+    /// <summary>What both image-thumb bars have: their colours, padding, heights and thumb image.</summary>
+    public abstract class DiyImageSeekBarView : SeekBarView
+    {
+        private protected DiyImageSeekBarView(Context context, Along along) : base(context, along) { }
+        public Color ProgressBarColor { get; private set; }
+        public void SetProgressBarColor(Color color) => ProgressBarColor = color;
+        public Color BarBackgroundColor { get; private set; }
+        public void SetBarBackgroundColor(Color color) => BarBackgroundColor = color;
+        public void SetDiySeekBarPadding(int padding) => track.Padding = padding;
+        public int DiySeekBarViewHeight { get; private set; }
+        public void SetDiySeekBarViewHeight(int height) => DiySeekBarViewHeight = height;
+        public int BitmapButtonHeight { get; private set; }
+        public void SetBitmapButtonHeight(int height) => BitmapButtonHeight = height;
+        public Bitmap BgBitmapButton { get; private set; }
+        public void SetBgBitmapButton(Bitmap bitmap) => BgBitmapButton = bitmap;
+    }
+
     /// <summary>A bar with an image thumb, min at the left unless inverted.</summary>
-    public class RENVETODiyImageSeekBar : SeekBarView
+    public class RENVETODiyImageSeekBar : DiyImageSeekBarView
     {
         public interface IOnProgressChangeListener : Android.Runtime.IJavaObject
         {
@@ -210,21 +227,10 @@ namespace Com.Renveto.Widget
         public void SetInvertedProgress(bool inverted) => track.Inverted = inverted;
         /// <summary>The thumb's x in pixels.</summary>
         public float ProgressX => track.Position;
-        public Color ProgressBarColor { get; private set; }
-        public void SetProgressBarColor(Color color) => ProgressBarColor = color;
-        public Color BarBackgroundColor { get; private set; }
-        public void SetBarBackgroundColor(Color color) => BarBackgroundColor = color;
-        public void SetDiySeekBarPadding(int padding) => track.Padding = padding;
-        public int DiySeekBarViewHeight { get; private set; }
-        public void SetDiySeekBarViewHeight(int height) => DiySeekBarViewHeight = height;
-        public int BitmapButtonHeight { get; private set; }
-        public void SetBitmapButtonHeight(int height) => BitmapButtonHeight = height;
-        public Bitmap BgBitmapButton { get; private set; }
-        public void SetBgBitmapButton(Bitmap bitmap) => BgBitmapButton = bitmap;
     }
 
     /// <summary>A vertical bar with an image thumb, max at the top.</summary>
-    public class RENVETODiyImageVerticalSeekBar : SeekBarView
+    public class RENVETODiyImageVerticalSeekBar : DiyImageSeekBarView
     {
         public interface IOnProgressChangeListener : Android.Runtime.IJavaObject
         {
@@ -240,17 +246,6 @@ namespace Com.Renveto.Widget
         protected override void StopTracking() => listener?.OnStopTrackingTouch(this);
         /// <summary>The thumb's y in pixels.</summary>
         public float ProgressY => track.Position;
-        public Color ProgressBarColor { get; private set; }
-        public void SetProgressBarColor(Color color) => ProgressBarColor = color;
-        public Color BarBackgroundColor { get; private set; }
-        public void SetBarBackgroundColor(Color color) => BarBackgroundColor = color;
-        public void SetDiySeekBarPadding(int padding) => track.Padding = padding;
-        public int DiySeekBarViewHeight { get; private set; }
-        public void SetDiySeekBarViewHeight(int height) => DiySeekBarViewHeight = height;
-        public int BitmapButtonHeight { get; private set; }
-        public void SetBitmapButtonHeight(int height) => BitmapButtonHeight = height;
-        public Bitmap BgBitmapButton { get; private set; }
-        public void SetBgBitmapButton(Bitmap bitmap) => BgBitmapButton = bitmap;
     }
 
     /// <summary>A wave level, max at the top.</summary>
