@@ -87,6 +87,7 @@ public static partial class Host
         int w = v.Width, h = v.Height;
         bool changed = w != v.laidWidth || h != v.laidHeight;
         if (changed) { int ow = v.laidWidth, oh = v.laidHeight; v.laidWidth = w; v.laidHeight = h; v.SizeChanged(w, h, ow, oh); }
+        v.placed = true;
         if (v is ViewGroup g)
         {
             g.LayoutChildren(changed);

@@ -127,6 +127,8 @@ namespace Shared.Droid.Tests
                 Host.Tap(100, 650);
                 Assert.Equal(new[] { "focus False" }, seen.Skip(6));
                 Assert.Equal(700, EditText.FocusBottom);
+                other.Foucs = false;
+                Assert.Equal(new object[] { false, 0 }, new object[] { other.Foucs, EditText.FocusBottom });
                 android.OnEditorAction(Android.Views.InputMethods.ImeAction.Search);
                 Host.ShowKeyboard(true);
                 Application.HideSoftInput();
@@ -153,6 +155,8 @@ namespace Shared.Droid.Tests
                 Assert.Equal("one\ntwo", texts.Last());
                 Assert.Equal(new[] { true }, focus);
                 Assert.Equal(500, EditTextView.FocusBottom);
+                area.Foucs = false;
+                Assert.Equal(new object[] { false, 0, false }, new object[] { area.Foucs, EditTextView.FocusBottom, focus.Last() });
                 area.SecureTextEntry = false;
                 Assert.False(area.SecureTextEntry);
                 area.HideSoftInput();
@@ -331,20 +335,33 @@ namespace Shared.Droid.Tests
             App.Run(() =>
             {
                 var progress = Add(new ProgressLoading { Width = 100, Height = 100 });
-                var seen = new List<float>();
+                var seen = Sample(() => progress.Progress);
                 progress.StartLoading(500);
-                Assert.True(Host.RunUntil(() => { seen.Add(progress.Progress); return progress.Parent == null; }));
+                Assert.True(Host.RunUntil(() => progress.Parent == null));
                 Assert.Contains(seen, p => p > 0.5f);
                 Assert.Equal(0, progress.Progress);
 
                 var kept = Add(new ProgressLoading { Width = 100, Height = 100, IsNeedRemove = false });
+                var keptSeen = Sample(() => kept.Progress);
                 kept.StartLoading(60000);
                 kept.StartLoading(500);
-                Assert.True(Host.RunUntil(() => kept.Progress > 0.5f, 2000));
+                Assert.True(Host.RunUntil(() => keptSeen.Any(p => p > 0.5f), 2000));
                 kept.EndLoading();
                 Host.Run(50);
                 Assert.Equal(new object[] { 0f, Application.MainPage }, new object[] { kept.Progress, kept.Parent });
             });
+        }
+
+        /// <summary>Values read on the UI thread between the updates queued there, however late a busy machine runs them.</summary>
+        static List<float> Sample(System.Func<float> value)
+        {
+            var seen = new List<float>();
+            var end = System.DateTime.Now.AddSeconds(3);
+            new System.Threading.Thread(() =>
+            {
+                while (System.DateTime.Now < end) { Application.RunOnMainThread(() => seen.Add(value())); System.Threading.Thread.Sleep(1); }
+            }) { IsBackground = true }.Start();
+            return seen;
         }
 
         [Fact]

@@ -276,11 +276,20 @@ namespace Shared.Droid.Tests
             App.Run(() =>
             {
                 var refresh = Add(new VerticalRefreshLayout { Width = 1080, Height = 1200 });
-                refresh.AddChidren(new FrameLayout { Width = 1080, Height = 300 });
+                var tapped = new List<int>();
+                for (int i = 0; i < 3; i++)
+                {
+                    int n = i;
+                    var button = new Button { Width = 1080, Height = 300 };
+                    button.MouseUpEventHandler += (s, e) => tapped.Add(n);
+                    refresh.AddChidren(button);
+                }
                 int begun = 0;
                 refresh.BeginHeaderRefreshingAction += () => begun++;
                 var header = (Android.Widget.TextView)((Android.Views.ViewGroup)refresh.AndroidView).GetChildAt(0);
 
+                Host.Tap(540, 450);
+                Assert.Equal(new[] { 1 }, tapped);
                 Host.Drag(540, 200, 540, 700, 400);
                 Assert.Equal(new object[] { 1, "Refreshing..." }, new object[] { begun, header.Text });
                 refresh.BeginHeaderRefreshing();

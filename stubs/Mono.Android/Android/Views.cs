@@ -109,6 +109,7 @@ namespace Android.Views
         ViewStates visibility;
         internal bool attached;
         internal int laidWidth, laidHeight;
+        internal bool placed;
 
         public View(Context context) { Context = context; }
         public View(Context context, Android.Util.IAttributeSet attrs) : this(context) { }
@@ -123,7 +124,9 @@ namespace Android.Views
         public virtual bool Enabled { get; set; } = true;
         public bool Clickable { get; set; }
         public bool LongClickable { get; set; }
-        public bool Focusable { get; set; }
+        bool focusable;
+        /// <summary>Turning it off also turns off focus in touch mode and takes the focus away.</summary>
+        public bool Focusable { get => focusable; set { focusable = value; if (!value) { FocusableInTouchMode = false; ClearFocus(); } } }
         public bool FocusableInTouchMode { get; set; }
         public bool KeepScreenOn { get; set; }
         public bool HapticFeedbackEnabled { get; set; }
@@ -212,7 +215,7 @@ namespace Android.Views
             int ow = Width, oh = Height;
             frameLeft = l; frameTop = t; frameWidth = r - l; frameHeight = b - t;
             if (changed && (ow != r - l || oh != b - t)) OnSizeChanged(r - l, b - t, ow, oh);
-            laidWidth = r - l; laidHeight = b - t;
+            laidWidth = r - l; laidHeight = b - t; placed = true;
             OnLayout(changed, l, t, r, b);
         }
         protected virtual void OnLayout(bool changed, int left, int top, int right, int bottom) { }
@@ -224,8 +227,9 @@ namespace Android.Views
 
         public float GetX() => Left + TranslationX;
         public float GetY() => Top + TranslationY;
-        public void SetX(float x) => TranslationX = x - Left;
-        public void SetY(float y) => TranslationY = y - Top;
+        // Left and Top are 0 on a device until a layout pass places the view.
+        public void SetX(float x) => TranslationX = x - (placed ? Left : 0);
+        public void SetY(float y) => TranslationY = y - (placed ? Top : 0);
         public float GetX(int unused) => GetX();
 
         public int PaddingLeft { get; private set; }
