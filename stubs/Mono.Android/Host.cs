@@ -85,6 +85,10 @@ public static partial class Host
     static void Layout(Android.Views.View v)
     {
         int w = v.Width, h = v.Height;
+        var size = v.LayoutParameters;
+        // A view of fixed or parent's size is measured with it exactly (wrap-content ones measure as they size).
+        if (size == null || (size.Width != Android.Views.ViewGroup.LayoutParams.WrapContent && size.Height != Android.Views.ViewGroup.LayoutParams.WrapContent))
+            v.Measure(Android.Views.MeasureSpec.MakeMeasureSpec(w, Android.Views.MeasureSpecMode.Exactly), Android.Views.MeasureSpec.MakeMeasureSpec(h, Android.Views.MeasureSpecMode.Exactly));
         bool changed = w != v.laidWidth || h != v.laidHeight;
         if (changed) { int ow = v.laidWidth, oh = v.laidHeight; v.laidWidth = w; v.laidHeight = h; v.SizeChanged(w, h, ow, oh); }
         v.placed = true;

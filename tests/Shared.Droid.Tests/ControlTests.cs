@@ -208,6 +208,11 @@ namespace Shared.Droid.Tests
                 canvas = new Canvas();
                 android.Draw(canvas);
                 Assert.Equal(new[] { "RoundRect 0,0,200,100,8,8", "Rect 192,0,200,8", "Rect 0,92,8,100", "Rect 192,92,200,100" }, canvas.Drawn);
+                ((AndroidImageView)android).setType(AndroidImageView.TYPE_CIRCLE);
+                Host.RunPending();
+                canvas = new Canvas();
+                android.Draw(canvas);
+                Assert.Equal(new[] { "Circle 50,50,50" }, canvas.Drawn);
 
                 int downs = 0;
                 image.MouseDownEventHandler += (s, e) => downs++;
