@@ -28,16 +28,17 @@ namespace Shared.Droid.Tests
             Host.Tap(at[0] + v.Width / 2, at[1] + v.Height / 2);
         }
 
-        /// <summary>A PNG file whose left half is red and right half blue, with a little noise.</summary>
-        static string Picture(string name, int width, int height, int noise = 0)
+        /// <summary>A PNG file red where told (by default its left half) and blue elsewhere, with a little noise.</summary>
+        static string Picture(string name, int width, int height, int noise = 0, Func<int, int, bool> red = null)
         {
+            red = red ?? ((x, y) => x < width / 2);
             var b = Bitmap.CreateBitmap(width, height, Bitmap.Config.Argb8888);
             var random = new Random(7);
             for (int y = 0; y < height; y++)
                 for (int x = 0; x < width; x++)
                 {
                     int n = noise == 0 ? 0 : random.Next(noise);
-                    b.SetPixel(x, y, x < width / 2 ? Color.Rgb(255 - n, n, n) : Color.Rgb(n, n, 255 - n));
+                    b.SetPixel(x, y, red(x, y) ? Color.Rgb(255 - n, n, n) : Color.Rgb(n, n, 255 - n));
                 }
             var path = System.IO.Path.Combine(Host.Scratch("pictures"), name);
             using (var f = File.Create(path)) b.Compress(Bitmap.CompressFormat.Png, 100, f);
@@ -130,8 +131,11 @@ namespace Shared.Droid.Tests
         [Fact]
         public void CameraTakePictureWritesTheCentre16By9UnderRootPathWithin200KB()
         {
-            var photo = Picture("photo.png", 1600, 1200, 120);
-            WithAnswer(i => Gives(photo), () => App.Run(() =>
+            // Red only in the centre 16:9 band of rows, blue above and below it.
+            var photo = Picture("photo.png", 1600, 1200, 120, (x, y) => y >= 150 && y < 1050);
+            var thumbnail = BitmapFactory.DecodeFile(Picture("thumbnail.png", 2000, 500));
+            int asked = 0;
+            WithAnswer(i => asked++ == 0 ? Gives(photo) : (Result.Ok, new Intent().PutExtra("data", thumbnail)), () => App.Run(() =>
             {
                 string path = null;
                 Camera.TakePicture(p => path = p, "photo.jpg");
@@ -140,8 +144,19 @@ namespace Shared.Droid.Tests
                 Assert.Equal(Shared.Application.RootPath + "photo.jpg", path);
                 Assert.True(new FileInfo(path).Length / 1024 <= 200);
                 var saved = BitmapFactory.DecodeFile(path);
-                Assert.Equal((Shared.Application.GetRealWidth(640), Shared.Application.GetRealHeight(360)), (saved.Width, saved.Height));
+                var size = (Shared.Application.GetRealWidth(640), Shared.Application.GetRealHeight(360));
+                Assert.Equal(size, (saved.Width, saved.Height));
+                var top = new Color(saved.GetPixel(saved.Width / 2, 2));
+                var bottom = new Color(saved.GetPixel(saved.Width / 2, saved.Height - 3));
+                Assert.True(top.R > 100 && top.B < 150 && bottom.R > 100 && bottom.B < 150, top + " " + bottom);
                 Assert.Same(App.Activity, Host.Current);
+
+                path = null;
+                Camera.TakePicture(p => path = p, "thumbnail.jpg");
+                Assert.True(Host.RunUntil(() => path != null, 20000));
+                saved = BitmapFactory.DecodeFile(path);
+                // The crop keeps 888 whole columns of 888.9, scaled by 1080 / 888.9 and rounded.
+                Assert.Equal((1079, size.Item2), (saved.Width, saved.Height));
             }));
         }
 

@@ -83,7 +83,7 @@ namespace Android.Graphics
         public float Height() => Bottom - Top;
     }
 
-    public sealed class Bitmap : Java.Lang.Object
+    public sealed class Bitmap : Java.Lang.Object, Android.OS.IParcelable
     {
         public enum Config { Argb8888, Rgb565, Alpha8, Argb4444 }
         public enum CompressFormat { Jpeg, Png, Webp }
@@ -103,7 +103,7 @@ namespace Android.Graphics
         public static Bitmap CreateBitmap(Bitmap source, int x, int y, int width, int height, Matrix m, bool filter)
         {
             var b = CreateBitmap(source, x, y, width, height);
-            b = m == null || (m.ScaleX == 1 && m.ScaleY == 1) ? b : CreateScaledBitmap(b, Math.Max(1, (int)(width * m.ScaleX)), Math.Max(1, (int)(height * m.ScaleY)), filter);
+            b = m == null || (m.ScaleX == 1 && m.ScaleY == 1) ? b : CreateScaledBitmap(b, Math.Max(1, (int)Math.Round(width * m.ScaleX, MidpointRounding.AwayFromZero)), Math.Max(1, (int)Math.Round(height * m.ScaleY, MidpointRounding.AwayFromZero)), filter);
             for (int turns = m == null ? 0 : (((int)Math.Round(m.Rotation / 90)) % 4 + 4) % 4; turns > 0; turns--) b = RotateClockwise(b);
             return b;
         }
