@@ -30,6 +30,10 @@ namespace Shared.Droid.Tests
                 Host.RunPending();
                 Assert.Contains("function loadEcharts(", android.Data);
                 Assert.Equal(3, finished);
+
+                web.LoadFileUrl("file:///android_asset/missing.html");
+                Host.RunPending();
+                Assert.Equal(("net::ERR_FILE_NOT_FOUND", 4), (android.Data, finished));
             });
         }
 

@@ -47,7 +47,9 @@ namespace Android.Webkit
         {
             if (url.StartsWith("javascript:")) { Scripts.Add(url.Substring("javascript:".Length)); return; }
             Url = url; Data = null;
-            if (url.StartsWith("file:///android_asset/")) Data = System.IO.File.ReadAllText(System.IO.Path.Combine(Host.Assets.Root, url.Substring("file:///android_asset/".Length)));
+            var asset = url.StartsWith("file:///android_asset/") ? System.IO.Path.Combine(Host.Assets.Root, url.Substring("file:///android_asset/".Length)) : null;
+            // A file that is not there shows the error page, as a device does.
+            if (asset != null) Data = System.IO.File.Exists(asset) ? System.IO.File.ReadAllText(asset) : "net::ERR_FILE_NOT_FOUND";
             PageLoaded(url);
         }
         public void LoadData(string data, string mimeType, string encoding) => LoadDataWithBaseURL(null, data, mimeType, encoding, null);
