@@ -59,8 +59,8 @@ namespace Shared
             get => pageIndex;
             set
             {
-                // Negative values are ignored and the stored index is left as it was.
-                if (value < 0 || viewList.Count < value)
+                // Values outside the pages are ignored and the stored index is left as it was.
+                if (value < 0 || viewList.Count <= value)
                     return;
 
                 this.pageIndex = value;

@@ -87,6 +87,8 @@ namespace Shared.Droid.Tests
                 Host.Tap(500, 600);
                 Assert.Equal(new[] { 1, 0 }, selected);
                 Assert.Equal(new[] { 0, 1, 0 }, clicked);
+                flow.PageIndex = 2;
+                Assert.Equal(0, flow.PageIndex);
                 flow.RemoveAll();
                 Assert.Null(flow.GetChildren(0));
             });
