@@ -244,7 +244,7 @@ namespace Shared.Droid.Tests
             {
                 Assert.True(Host.RunUntil(() => MusicInfo.MusicInfoList.Count == 500));
                 var first = MusicInfo.MusicInfoList[0];
-                Assert.Equal(new[] { "0", "Song 0", "Band&Co" }, new[] { first.ID, first.Title, first.Artist.Replace("BandCo", "Band&Co") });
+                Assert.Equal(new[] { "0", "Song 0", "BandCo" }, new[] { first.ID, first.Title, first.Artist });
                 Assert.Equal("Local", first.SourceType);
                 Assert.EndsWith("song0.mp3", first.Data);
             });

@@ -129,9 +129,9 @@ namespace Shared.Droid.Tests
                 Assert.Equal(700, EditText.FocusBottom);
                 other.Foucs = false;
                 Assert.Equal(new object[] { false, 0 }, new object[] { other.Foucs, EditText.FocusBottom });
-                android.OnEditorAction(Android.Views.InputMethods.ImeAction.Search);
                 Host.ShowKeyboard(true);
-                Application.HideSoftInput();
+                android.OnEditorAction(Android.Views.InputMethods.ImeAction.Search);
+                Assert.Equal(new[] { "focus False", "enter" }, seen.Skip(6));
                 Assert.False(Host.KeyboardShown);
             });
         }
@@ -377,8 +377,13 @@ namespace Shared.Droid.Tests
                 var mask = Add(new GradientMaskView { Width = 100, Height = 100, GradientColors = new uint[] { 0x00000000, 0xFF000000 } });
                 var android = (GradientMaskView.GradientButton)mask.AndroidView;
                 Assert.Equal(new[] { 0, unchecked((int)0xFF000000) }, android.GradientColors);
+                var canvas = new Canvas();
+                android.Draw(canvas);
+                Assert.Contains("Rect 0,0,100,100", canvas.Drawn);
                 mask.IsShow = false;
-                Assert.False(mask.IsShow);
+                canvas = new Canvas();
+                android.Draw(canvas);
+                Assert.DoesNotContain("Rect 0,0,100,100", canvas.Drawn);
                 int downs = 0;
                 mask.MouseDownEventHandler += (s, e) => downs++;
                 Host.Tap(50, 50);

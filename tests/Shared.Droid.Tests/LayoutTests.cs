@@ -161,9 +161,16 @@ namespace Shared.Droid.Tests
                 Assert.Equal(0, pages.PageIndex);
                 Assert.Equal("page 0", seen[seen.Count - 2]);
 
+                var framed = Add(new HorizontalPages { Width = 1080, Height = 600 });
+                framed.TCBJ = 100;
+                framed.JMBJ = 20;
                 var left = new ImageView();
-                pages.SetLeftAndRightImageView(left, new ImageView());
-                Assert.True(pages.IsSetLeftAndRightImageView);
+                var right = new ImageView();
+                framed.SetLeftAndRightImageView(left, right);
+                for (int i = 0; i < 2; i++) framed.AddChidren(new FrameLayout { Width = 840, Height = 600 });
+                // Left just before the first page (x 120), right just after the second (x 980), both 840 x 560 at y 20.
+                Assert.Equal(new[] { -740, 20, 840, 560, 1840, 20, 840, 560 }, new[] { left.X, left.Y, left.AndroidView.LayoutParameters.Width, left.AndroidView.LayoutParameters.Height,
+                    right.X, right.Y, right.AndroidView.LayoutParameters.Width, right.AndroidView.LayoutParameters.Height });
             });
         }
 
@@ -213,14 +220,18 @@ namespace Shared.Droid.Tests
         {
             App.Run(() =>
             {
-                var list = Add(new VerticalScrolViewLayout { Width = 1080, Height = 1000 });
-                for (int i = 0; i < 3; i++) list.AddChidren(new FrameLayout { Width = 1080, Height = 300 });
+                var refresh = Add(new VerticalRefreshLayout { Width = 1080, Height = 1000 });
+                int pulled = 0;
+                refresh.BeginHeaderRefreshingAction += () => pulled++;
+                var list = new VerticalScrolViewLayout { Width = 1080, Height = 1000 };
+                refresh.AddChidren(list);
+                for (int i = 0; i < 3; i++) list.AddChidren(new Button { Width = 1080, Height = 300 });
                 var scroll = (Android.Views.ViewGroup)list.AndroidView;
                 var inner = (Android.Views.ViewGroup)scroll.GetChildAt(0);
                 Assert.Equal(new[] { 0, 300, 600 }, new[] { list.GetChildren(0).AndroidView.Top, list.GetChildren(1).AndroidView.Top, list.GetChildren(2).AndroidView.Top });
                 Assert.Equal(4, inner.ChildCount);
                 Assert.Equal(110, inner.GetChildAt(3).Height);
-                for (int i = 0; i < 3; i++) list.AddChidren(new FrameLayout { Width = 1080, Height = 300 });
+                for (int i = 0; i < 3; i++) list.AddChidren(new Button { Width = 1080, Height = 300 });
                 Assert.Equal(7, inner.ChildCount);
                 Assert.Equal(0, inner.GetChildAt(6).Height);
 
@@ -230,8 +241,16 @@ namespace Shared.Droid.Tests
                 Assert.InRange(scroll.ScrollY, 400, 500);
                 list.ScrollToViewIndex(1);
                 Assert.Equal(300, scroll.ScrollY);
+                Host.Drag(540, 300, 540, 500, 500);
+                Assert.InRange(scroll.ScrollY, 1, 299);
+                Assert.Equal(0, pulled);
+                Host.Run(1000);
                 list.ScrollToY(-1);
                 Assert.Equal(0, scroll.ScrollY);
+                // At the top a drag down is the parent's: the refresh layout pulls.
+                Host.Drag(540, 300, 540, 800, 500);
+                Assert.Equal((0, 1), (scroll.ScrollY, pulled));
+                refresh.EndHeaderRefreshing();
                 list.ScrollEnabled = false;
                 Host.Drag(540, 900, 540, 400, 500);
                 Assert.Equal(0, scroll.ScrollY);
