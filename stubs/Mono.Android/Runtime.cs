@@ -6,7 +6,8 @@
 // constructor is registered when a class is first looked up.
 // Calls from managed code (InvokeVirtual/Nonvirtual/Abstract*) are answered by the Java class, from
 // its own state; a call made on the Java side (JavaInstance.Call) reaches the managed peer when its
-// type overrides or implements the registered member, as its Java callable wrapper would.
+// type overrides or implements the registered member, as its Java callable wrapper would: through
+// the native method the member's connector registers.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -170,11 +171,14 @@ namespace Android.Runtime
         }
 
         /// <summary>A call made on the Java side: the managed peer answers when its type overrides or
-        /// implements the registered member, otherwise the Java class does.</summary>
+        /// implements the registered member, otherwise the Java class does. The peer is reached
+        /// through the native method the member's connector gives, as the runtime registers it; an
+        /// interface whose connector type is not loaded is answered by the override itself.</summary>
         public static object CallMethod(JavaInstance self, string encodedMember, params object[] args)
         {
-            var m = self.Peer == null ? null : Override(self.Peer.GetType(), encodedMember);
+            var (m, native) = self.Peer == null ? default : Override(self.Peer.GetType(), encodedMember);
             if (m == null) return CallJava(self, encodedMember, args, true);
+            if (native != null) return CallNative(native, self, args);
             var ps = m.GetParameters();
             var values = new object[ps.Length];
             for (int i = 0; i < ps.Length; i++)
@@ -183,25 +187,50 @@ namespace Android.Runtime
             catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
         }
 
-        static readonly Dictionary<(Type, string), MethodInfo> overrides = new Dictionary<(Type, string), MethodInfo>();
+        /// <summary>Java calls the native method with (JNIEnv, this, arguments), objects as local
+        /// references freed when it returns; a returned reference is taken over.</summary>
+        static object CallNative(Delegate native, JavaInstance self, object[] args)
+        {
+            var ps = native.Method.GetParameters();
+            var values = new object[ps.Length];
+            values[0] = IntPtr.Zero;
+            for (int i = 1; i < ps.Length; i++)
+                values[i] = ps[i].ParameterType == typeof(IntPtr) ? NewRef(i == 1 ? self : args[i - 2]) : args[i - 2];
+            object result;
+            try { result = native.DynamicInvoke(values); }
+            catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+            finally { foreach (var v in values.Skip(1)) if (v is IntPtr h) DeleteLocalRef(h); }
+            if (!(result is IntPtr r)) return result;
+            var o = Resolve(r);
+            DeleteLocalRef(r);
+            return o;
+        }
+
+        static readonly Dictionary<(Type, string), (MethodInfo, Delegate)> overrides = new Dictionary<(Type, string), (MethodInfo, Delegate)>();
         /// <summary>The managed method of that type registered as the member, when it is the managed
-        /// type's own (a bound class's member is answered by its Java class).</summary>
-        static MethodInfo Override(Type type, string encodedMember)
+        /// type's own (a bound class's member is answered by its Java class), and the native method
+        /// the registered member's connector gives: its Get…Handler, a static method of the member's
+        /// declaring type or of the type named after a colon (none when that type is not loaded).</summary>
+        static (MethodInfo, Delegate) Override(Type type, string encodedMember)
         {
             lock (overrides)
             {
                 if (overrides.TryGetValue((type, encodedMember), out var found)) return found;
-                MethodInfo m = null;
+                MethodInfo m = null, registered = null;
                 foreach (var i in type.GetInterfaces())
                 {
                     var map = type.GetInterfaceMap(i);
                     for (int k = 0; k < map.InterfaceMethods.Length; k++)
-                        if (Registers(map.InterfaceMethods[k], encodedMember)) m = map.TargetMethods[k];
+                        if (Registers(map.InterfaceMethods[k], encodedMember)) { m = map.TargetMethods[k]; registered = map.InterfaceMethods[k]; }
                 }
                 foreach (var c in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (Registers(c, encodedMember) || Registers(c.GetBaseDefinition(), encodedMember)) m = c;
-                if (m != null && (m.IsAbstract || m.DeclaringType.GetCustomAttribute<RegisterAttribute>(false)?.DoNotGenerateAcw == true)) m = null;
-                return overrides[(type, encodedMember)] = m;
+                    foreach (var r in new[] { c, c.GetBaseDefinition() })
+                        if (Registers(r, encodedMember)) { m = c; registered = r; }
+                if (m == null || m.IsAbstract || m.DeclaringType.GetCustomAttribute<RegisterAttribute>(false)?.DoNotGenerateAcw == true) return overrides[(type, encodedMember)] = default;
+                var connector = (registered.GetCustomAttribute<RegisterAttribute>(false).Connector ?? "").Split(':');
+                var holder = connector.Length > 1 ? Type.GetType(connector[1]) : registered.DeclaringType;
+                var native = holder?.GetMethod(connector[0], BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(null, null) as Delegate;
+                return overrides[(type, encodedMember)] = (m, native);
             }
         }
         static bool Registers(MethodInfo m, string encodedMember)
@@ -214,12 +243,12 @@ namespace Android.Runtime
         {
             var o = Resolve(h);
             var peer = (o as JavaInstance)?.Peer ?? o;
-            if (!(o is JavaInstance ji) || type.IsInstanceOfType(peer))
+            if (o == null || type.IsInstanceOfType(peer))
             {
                 if (transfer != JniHandleOwnership.DoNotTransfer) DeleteLocalRef(h);
-                return type.IsInstanceOfType(peer) ? peer : null;
+                return peer;
             }
-            try { return Activator.CreateInstance(WrapperType(ji.ClassName, type), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { h, transfer }, null); }
+            try { return Activator.CreateInstance(WrapperType(GetClassNameFromInstance(h), type), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { h, transfer }, null); }
             catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
         }
         static Type WrapperType(string className, Type type)

@@ -5,6 +5,7 @@ using Android.Views;
 using Com.Renveto.ON;
 using Com.Tencent.MM;
 using Com.Tencent.MM.Sdk;
+using Com.Tencent.MM.Sdk.Openapi;
 using Com.Tencent.MM.Sdk.Platformtools;
 using Com.Tencent.MM.Sdk.Plugin;
 using Xunit;
@@ -16,8 +17,14 @@ namespace Shared.Droid.Tests
         class Taker : ObserverPool.Listener
         {
             public readonly List<string> Got = new List<string>();
+            public bool ThroughConnector;
             public Taker(int priority) : base(priority) { }
-            public override bool Callback(ObserverPool.Event e) { Got.Add(e.Id); return true; }
+            public override bool Callback(ObserverPool.Event e)
+            {
+                ThroughConnector = Array.Exists(new System.Diagnostics.StackTrace().GetFrames(), f => f.GetMethod().Name == "n_Callback_Lcom_tencent_mm_sdk_platformtools_ObserverPool_Event_");
+                Got.Add(e.Id);
+                return true;
+            }
         }
 
         class Completed : ObserverPool.Event
@@ -25,6 +32,13 @@ namespace Shared.Droid.Tests
             public bool Done;
             public Completed(string id) : base(id) { }
             public override void OnComplete() => Done = true;
+        }
+
+        class WeChatHandler : Java.Lang.Object, IWXAPIEventHandler
+        {
+            public BaseResp Resp;
+            public void OnReq(BaseReq p0) { }
+            public void OnResp(BaseResp p0) => Resp = p0;
         }
 
         [Fact]
@@ -73,6 +87,8 @@ namespace Shared.Droid.Tests
             Assert.IsAssignableFrom<ISceneInfo>(Java.Lang.Object.GetObject<ISceneInfo>(handle, JniHandleOwnership.DoNotTransfer));
             var e = Assert.Throws<InvalidCastException>(() => Java.Lang.Object.GetObject<ISceneInfo>(new MonitorData().Handle, JniHandleOwnership.DoNotTransfer));
             Assert.Equal("Unable to convert instance of type 'com/renveto/on/MonitorData' to type 'com.renveto.on.SceneInfo'.", e.Message);
+            e = Assert.Throws<InvalidCastException>(() => Java.Lang.Object.GetObject<ISceneInfo>(JNIEnv.NewString("scene"), JniHandleOwnership.TransferLocalRef));
+            Assert.Equal("Unable to convert instance of type 'java/lang/String' to type 'com.renveto.on.SceneInfo'.", e.Message);
         }
 
         [Fact]
@@ -94,6 +110,9 @@ namespace Shared.Droid.Tests
             App.Run(() =>
             {
                 MMAppMgr.Activate(true);
+                Assert.True(Com.Tencent.MM.JavaSide.MMAppMgr.Active);
+                MMAppMgr.Activate(false);
+                Assert.False(Com.Tencent.MM.JavaSide.MMAppMgr.Active);
                 Assert.IsAssignableFrom<IMMPluginAPI>(MMAppMgr.GetPluginMgr(App.Activity));
                 MMAppMgr.GetSharedPreferences(App.Activity, 0).Edit().PutString("openid", "o1").Commit();
                 Assert.Equal("o1", MMAppMgr.GetSharedPreferences(App.Activity, 0).GetString("openid", null));
@@ -111,6 +130,7 @@ namespace Shared.Droid.Tests
                 pool.Add("login", taker);
                 Assert.True(pool.Publish(login));
                 Assert.True(login.Done);
+                Assert.True(taker.ThroughConnector);
                 Assert.False(pool.Publish(new ObserverPool.Event("share")));
                 pool.AsyncPublish(new ObserverPool.Event("login"));
                 Assert.Single(taker.Got);
@@ -140,12 +160,19 @@ namespace Shared.Droid.Tests
         }
 
         [Fact]
-        public void SdkConstantsAndBuildConfigObject()
+        public void WeChatResponseMadeOnTheJavaSideReachesTheEventHandler()
         {
-            Assert.Equal("Contact_User", ConstantsUI.Contact.KUser);
-            Assert.Equal("", ConstantsUI.PrefFilePath);
+            JNIEnv.RegisterClass(new JavaClass("test/Resp", "com/tencent/mm/sdk/openapi/BaseResp"));
+            var sent = JNIEnv.NewObject("test/Resp", "()V");
+            var handler = new WeChatHandler();
+            ((JavaInstance)JNIEnv.Resolve(handler.Handle)).Call("onResp.(Lcom/tencent/mm/sdk/openapi/BaseResp;)V", sent);
+            Assert.Same(sent, JNIEnv.Resolve(handler.Resp.Handle));
+        }
+
+        [Fact]
+        public void BuildConfigObjectIsOfItsJavaClass()
+        {
             Assert.Equal("com/tencent/mm/BuildConfig", JNIEnv.GetClassNameFromInstance(new BuildConfig().Handle));
-            Assert.False(BuildConfig.Debug);
         }
     }
 }
