@@ -28,7 +28,6 @@ namespace Com.Renveto.Widget.Gesturelock
         public bool SolidType { get; private set; }
         /// <summary>Null while no result is shown; true for the matched look, false for the unmatched.</summary>
         public bool? MatchedState { get; private set; }
-        public IReadOnlyList<int> Selected => selected;
 
         public void SetOnLockVerifyListener(IOnLockVerifyListener l) => listener = l;
         public void SetMatchedPathColor(Color c) => MatchedPathColor = c;

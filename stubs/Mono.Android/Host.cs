@@ -46,7 +46,6 @@ public static partial class Host
 
     public static void Post(Action action) => PostDelayed(action, 0);
     public static void PostDelayed(Action action, long delayMillis) { lock (queue) queue.Add((Now + delayMillis, seq++, action)); }
-    public static bool RemoveCallbacks(Action action) { lock (queue) return queue.RemoveAll(q => q.action == action) > 0; }
     internal static void Invalidate(Android.Views.View v) { lock (queue) invalidated.Add(v); }
     internal static void RequestFrame() { lock (queue) frameRequested = true; }
 

@@ -309,20 +309,14 @@ namespace Java.Net
     {
         readonly TcpClient client;
         internal Socket(TcpClient c) { client = c; }
-        public Socket(string host, int port) { client = new TcpClient(host, port); }
         public Stream InputStream => client.GetStream();
         public Stream OutputStream => client.GetStream();
-        public bool IsConnected => client.Connected;
         public void Close() => client.Close();
     }
     public class InetAddress : Java.Lang.Object
     {
         internal readonly IPAddress address;
         internal InetAddress(IPAddress a) { address = a; }
-        public static InetAddress LocalHost => new InetAddress(IPAddress.Loopback);
-        public static InetAddress GetByName(string host) => new InetAddress(Dns.GetHostAddresses(host)[0]);
-        public static InetAddress GetByAddress(byte[] addr) => new InetAddress(new IPAddress(addr));
-        public byte[] GetAddress() => address.GetAddressBytes();
         public string HostAddress => address.ToString();
         public bool IsLoopbackAddress => IPAddress.IsLoopback(address);
         public override string ToString() => "/" + address;
@@ -333,21 +327,16 @@ namespace Java.Net
     public class InetSocketAddress : SocketAddress
     {
         internal readonly IPEndPoint endPoint;
-        public InetSocketAddress(InetAddress addr, int port) { endPoint = new IPEndPoint(addr.address, port); }
         public InetSocketAddress(int port) { endPoint = new IPEndPoint(IPAddress.Any, port); }
     }
     /// <summary>A TCP listener on this machine; ServerSocket(port) listens on all interfaces.</summary>
     public class ServerSocket : Java.Lang.Object
     {
         TcpListener listener;
-        public ServerSocket() { }
         public ServerSocket(int port) { Bind(new InetSocketAddress(port)); }
-        public bool ReuseAddress { get; set; }
-        public int LocalPort => ((IPEndPoint)listener.LocalEndpoint).Port;
         public void Bind(SocketAddress address)
         {
             listener = new TcpListener(((InetSocketAddress)address).endPoint);
-            if (ReuseAddress) listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
             try { listener.Start(); } catch (System.Net.Sockets.SocketException e) { throw new SocketException(e.Message); }
         }
         public Socket Accept()

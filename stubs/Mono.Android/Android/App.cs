@@ -17,26 +17,16 @@ namespace Android.App
     public sealed class ActivityAttribute : Attribute
     {
         public bool MainLauncher { get; set; }
-        public string Label { get; set; }
-        public string Icon { get; set; }
         public string Theme { get; set; }
-        public string Name { get; set; }
-        public bool Exported { get; set; }
-        public bool NoHistory { get; set; }
         public Android.Content.PM.ConfigChanges ConfigurationChanges { get; set; }
         public SoftInput WindowSoftInputMode { get; set; }
-        public Android.Content.PM.ScreenOrientation ScreenOrientation { get; set; }
-        public Android.Content.PM.LaunchMode LaunchMode { get; set; }
     }
     [AttributeUsage(AttributeTargets.Class)]
-    public sealed class ServiceAttribute : Attribute { public string Name { get; set; } public bool Exported { get; set; } public bool Enabled { get; set; } public string Process { get; set; } }
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Assembly)]
-    public sealed class ApplicationAttribute : Attribute { public string Label { get; set; } public bool Debuggable { get; set; } }
+    public sealed class ServiceAttribute : Attribute { }
 
     public class Application : ContextWrapper
     {
         public Application() { }
-        public virtual void OnCreate() { }
         public override string PackageName => Host.PackageName;
     }
 
@@ -52,12 +42,8 @@ namespace Android.App
         public Intent Intent { get => intent; set => intent = value; }
         public Android.Content.PM.ScreenOrientation RequestedOrientation { get; set; } = Android.Content.PM.ScreenOrientation.Unspecified;
         public Android.Media.Stream VolumeControlStream { get; set; }
-        public string Title { get; set; }
         public bool IsFinishing { get; internal set; }
         public bool IsDestroyed { get; internal set; }
-        public View CurrentFocus => Host.Focused;
-        public LayoutInflater LayoutInflater => new LayoutInflater();
-        public FragmentManager FragmentManager => new FragmentManager();
         internal Result resultCode = Result.Canceled;
         internal Intent resultData;
         internal Activity caller;
@@ -65,15 +51,11 @@ namespace Android.App
 
         protected virtual void OnCreate(Bundle savedInstanceState) { }
         protected virtual void OnStart() { }
-        protected virtual void OnRestart() { }
         protected virtual void OnResume() { }
         protected virtual void OnPause() { }
         protected virtual void OnStop() { }
         protected virtual void OnDestroy() { }
-        protected virtual void OnNewIntent(Intent intent) { }
-        protected virtual void OnSaveInstanceState(Bundle outState) { }
         public virtual void OnWindowFocusChanged(bool hasFocus) { }
-        public virtual void OnConfigurationChanged(Android.Content.Res.Configuration newConfig) { }
         public virtual void OnBackPressed() => Finish();
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Android.Content.PM.Permission[] grantResults) { }
         protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data) { }
@@ -93,10 +75,7 @@ namespace Android.App
         internal void DeliverResult(int code, Result result, Intent data) => OnActivityResult(code, result, data);
 
         public void SetContentView(View view) => ((ViewGroup)Window.DecorView).AddView(view, new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent));
-        public void SetContentView(int layoutResID) { }
-        public T FindViewById<T>(int id) where T : View => Window.DecorView.FindViewById<T>(id);
         public void RequestPermissions(string[] permissions, int requestCode) => Host.RequestPermissions(this, permissions, requestCode);
-        public bool ShouldShowRequestPermissionRationale(string permission) => false;
         public void RunOnUiThread(Action action) { if (Host.IsUiThread) action(); else Host.Post(action); }
         public virtual bool DispatchKeyEvent(KeyEvent e)
         {
@@ -121,12 +100,7 @@ namespace Android.App
         public void SetResult(Result resultCode) => SetResult(resultCode, null);
         public void SetResult(Result resultCode, Intent data) { this.resultCode = resultCode; resultData = data; }
         public virtual void Finish() { if (!IsFinishing) { IsFinishing = true; Host.Finish(this); } }
-        public void FinishAffinity() => Finish();
-        public void OverridePendingTransition(int enterAnim, int exitAnim) { }
-        public void Recreate() { }
     }
-
-    public class FragmentManager : Java.Lang.Object { }
 
     public abstract class Service : ContextWrapper
     {
@@ -139,13 +113,12 @@ namespace Android.App
         public int ForegroundId { get; private set; }
         public void StartForeground(int id, Notification notification) { ForegroundId = id; ForegroundNotification = notification; }
         public void StopForeground(bool removeNotification) { ForegroundNotification = null; }
-        public void StopSelf() => Host.StopService(this);
     }
 
     public class ActivityManager : Java.Lang.Object
     {
-        public class RunningTaskInfo : Java.Lang.Object { public int Id; public ComponentName TopActivity; public ComponentName BaseActivity; }
-        public class RunningAppProcessInfo : Java.Lang.Object { public Importance Importance; public string ProcessName; public int Pid; }
+        public class RunningTaskInfo : Java.Lang.Object { public int Id; public ComponentName TopActivity; }
+        public class RunningAppProcessInfo : Java.Lang.Object { public Importance Importance; public string ProcessName; }
         public IList<RunningTaskInfo> GetRunningTasks(int maxNum) => Host.RunningTasks();
         public IList<RunningAppProcessInfo> RunningAppProcesses => new List<RunningAppProcessInfo> { new RunningAppProcessInfo { Importance = Host.InForeground ? Importance.Foreground : Importance.Background, ProcessName = Host.PackageName } };
         public void MoveTaskToFront(int taskId, int flags) => Host.MoveTaskToFront();
@@ -162,10 +135,8 @@ namespace Android.App
             public Builder(Context context, string channelId) { n.ChannelId = channelId; }
             public Builder SetContentTitle(string t) { n.Title = t; return this; }
             public Builder SetContentText(string t) { n.Text = t; return this; }
-            public Builder SetSmallIcon(int icon) => this;
             public Builder SetSmallIcon(Android.Graphics.Drawables.Icon icon) => this;
             public Builder SetContentIntent(PendingIntent i) => this;
-            public Builder SetWhen(long when) => this;
             public Builder SetAutoCancel(bool b) => this;
             public Builder SetOngoing(bool b) => this;
             public Builder SetChannelId(string id) { n.ChannelId = id; return this; }
@@ -177,7 +148,6 @@ namespace Android.App
     {
         public NotificationChannel(string id, string name, NotificationImportance importance) { Id = id; Name = name; Importance = importance; }
         public string Id { get; } public string Name { get; } public NotificationImportance Importance { get; }
-        public string Description { get; set; }
         public int LightColor { get; set; }
         public NotificationVisibility LockscreenVisibility { get; set; }
         public bool LightsEnabled { get; private set; }
@@ -189,17 +159,13 @@ namespace Android.App
     public class NotificationManager : Java.Lang.Object
     {
         public readonly List<NotificationChannel> Channels = new List<NotificationChannel>();
-        public readonly Dictionary<int, Notification> Shown = new Dictionary<int, Notification>();
         public void CreateNotificationChannel(NotificationChannel c) => Channels.Add(c);
-        public void Notify(int id, Notification n) => Shown[id] = n;
-        public void Cancel(int id) => Shown.Remove(id);
     }
     [Flags] public enum PendingIntentFlags { UpdateCurrent = 134217728, Immutable = 67108864, CancelCurrent = 268435456, OneShot = 1073741824 }
     public class PendingIntent : Java.Lang.Object
     {
         public Intent Intent { get; private set; }
         public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent { Intent = intent };
-        public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent { Intent = intent };
     }
 
     /// <summary>A dialog the device shows: title, message and its buttons, pressable through Host.</summary>
@@ -226,10 +192,7 @@ namespace Android.App
             public Builder SetCancelable(bool cancelable) { d.SetCancelable(cancelable); return this; }
             public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { d.buttons[-1] = (text, handler); return this; }
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { d.buttons[-2] = (text, handler); return this; }
-            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { d.buttons[-3] = (text, handler); return this; }
-            public Builder SetView(View view) => this;
             public AlertDialog Create() => d;
-            public AlertDialog Show() { d.Show(); return d; }
         }
     }
     public class Dialog : Java.Lang.Object, IDialogInterface
@@ -238,13 +201,9 @@ namespace Android.App
         public Context Context { get; }
         public bool IsShowing { get; private set; }
         public bool Cancelable { get; private set; } = true;
-        public Window Window { get; } = null;
         public void SetCancelable(bool flag) => Cancelable = flag;
-        public void SetCanceledOnTouchOutside(bool flag) { }
         public virtual void Show() { IsShowing = true; Host.ShowDialog(this); }
         public virtual void Dismiss() { IsShowing = false; Host.DismissDialog(this); }
-        public void Cancel() => Dismiss();
-        public void Hide() => Dismiss();
     }
 }
 
@@ -259,8 +218,7 @@ namespace Android
                 ReadCallLog = "android.permission.READ_CALL_LOG", WriteCallLog = "android.permission.WRITE_CALL_LOG", AddVoicemail = "com.android.voicemail.permission.ADD_VOICEMAIL",
                 UseSip = "android.permission.USE_SIP", ProcessOutgoingCalls = "android.permission.PROCESS_OUTGOING_CALLS", ReadContacts = "android.permission.READ_CONTACTS",
                 WriteContacts = "android.permission.WRITE_CONTACTS", GetAccounts = "android.permission.GET_ACCOUNTS", RecordAudio = "android.permission.RECORD_AUDIO",
-                AccessFineLocation = "android.permission.ACCESS_FINE_LOCATION", AccessCoarseLocation = "android.permission.ACCESS_COARSE_LOCATION",
-                AccessWifiState = "android.permission.ACCESS_WIFI_STATE", ChangeWifiState = "android.permission.CHANGE_WIFI_STATE", Internet = "android.permission.INTERNET";
+                AccessFineLocation = "android.permission.ACCESS_FINE_LOCATION", AccessCoarseLocation = "android.permission.ACCESS_COARSE_LOCATION";
         }
     }
 }

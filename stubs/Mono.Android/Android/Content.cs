@@ -18,22 +18,18 @@ namespace Android.Content
         NewTask = 268435456, ClearTop = 67108864, SingleTop = 536870912, ClearTask = 32768, ResetTaskIfNeeded = 2097152,
         GrantReadUriPermission = 1, GrantWriteUriPermission = 2, NoHistory = 1073741824, ReorderToFront = 131072
     }
-    [Flags] public enum Bind { AutoCreate = 1 }
 
     public class Context : Java.Lang.Object
     {
         public const string AudioService = "audio", InputMethodService = "input_method", WifiService = "wifi", ActivityService = "activity",
             LocationService = "location", ConnectivityService = "connectivity", NotificationService = "notification", WindowService = "window",
-            TelephonyService = "phone", VibratorService = "vibrator", PowerService = "power", ClipboardService = "clipboard", LayoutInflaterService = "layout_inflater";
+            VibratorService = "vibrator";
 
         public virtual Java.Lang.Object GetSystemService(string name) => Host.GetSystemService(name);
-        public virtual Java.Lang.Object GetSystemService(Java.Lang.Class serviceClass) => null;
         public virtual ComponentName StartService(Intent service) => Host.StartService(this, service);
-        public virtual ComponentName StartForegroundService(Intent service) => Host.StartService(this, service);
         public virtual bool StopService(Intent service) => Host.StopService(service);
         public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) { Host.RegisterReceiver(this, receiver, filter); return null; }
         public virtual void UnregisterReceiver(BroadcastReceiver receiver) => Host.UnregisterReceiver(receiver);
-        public virtual void SendBroadcast(Intent intent) => Host.SendBroadcast(intent);
         public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => Host.GetSharedPreferences(name);
         public virtual PackageManager PackageManager => Host.PackageManager;
         public virtual string PackageName => Host.PackageName;
@@ -45,11 +41,6 @@ namespace Android.Content
         public virtual Permission CheckSelfPermission(string permission) => Host.IsGranted(permission) ? Permission.Granted : Permission.Denied;
         public virtual void StartActivity(Intent intent) => Host.StartActivity(this, intent, -1);
         public virtual Java.IO.File FilesDir => new Java.IO.File(Host.Scratch("files"));
-        public virtual Java.IO.File CacheDir => new Java.IO.File(Host.Scratch("cache"));
-        public virtual Java.IO.File GetExternalFilesDir(string type) => new Java.IO.File(Host.Scratch(Path.Combine("sdcard", "Android", "data", Host.PackageName, "files", type ?? "")));
-        public virtual Java.IO.File ExternalCacheDir => new Java.IO.File(Host.Scratch(Path.Combine("sdcard", "Android", "data", Host.PackageName, "cache")));
-        public virtual string GetString(int resId) => "";
-        public virtual Theme Theme => null;
     }
 
     public class ContextWrapper : Context
@@ -63,7 +54,6 @@ namespace Android.Content
     {
         public ComponentName(string pkg, string cls) { PackageName = pkg; ClassName = cls; }
         public ComponentName(Context context, Type cls) { PackageName = context?.PackageName ?? Host.PackageName; ClassName = cls.FullName; Type = cls; }
-        public ComponentName(Context context, Java.Lang.Class cls) { PackageName = context?.PackageName ?? Host.PackageName; ClassName = cls.Name; }
         public string PackageName { get; }
         public string ClassName { get; }
         internal Type Type { get; }
@@ -73,16 +63,11 @@ namespace Android.Content
     public class Intent : Java.Lang.Object
     {
         public const string ActionMain = "android.intent.action.MAIN", ActionView = "android.intent.action.VIEW", ActionPick = "android.intent.action.PICK",
-            ActionGetContent = "android.intent.action.GET_CONTENT", ActionSend = "android.intent.action.SEND", ActionDial = "android.intent.action.DIAL",
-            ActionCall = "android.intent.action.CALL", ActionEdit = "android.intent.action.EDIT", CategoryLauncher = "android.intent.category.LAUNCHER",
-            CategoryDefault = "android.intent.category.DEFAULT", CategoryHome = "android.intent.category.HOME", CategoryOpenable = "android.intent.category.OPENABLE",
-            ExtraStream = "android.intent.extra.STREAM", ExtraText = "android.intent.extra.TEXT", ActionScreenOn = "android.intent.action.SCREEN_ON",
-            ActionScreenOff = "android.intent.action.SCREEN_OFF", ActionNewOutgoingCall = "android.intent.action.NEW_OUTGOING_CALL";
+            CategoryLauncher = "android.intent.category.LAUNCHER";
         public Intent() { }
         public Intent(string action) { Action = action; }
         public Intent(string action, Android.Net.Uri uri) { Action = action; Data = uri; }
         public Intent(Context packageContext, Type type) { Component = new ComponentName(packageContext, type); }
-        public Intent(Intent o) { Action = o.Action; Data = o.Data; Component = o.Component; Flags = o.Flags; Type = o.Type; Package = o.Package; foreach (var kv in o.extras.Map) extras.Map[kv.Key] = kv.Value; categories.AddRange(o.categories); }
         readonly Bundle extras = new Bundle();
         readonly List<string> categories = new List<string>();
         public string Action { get; set; }
@@ -96,85 +81,46 @@ namespace Android.Content
         public Intent SetAction(string action) { Action = action; return this; }
         public Intent SetData(Android.Net.Uri data) { Data = data; return this; }
         public Intent SetType(string type) { Type = type; return this; }
-        public Intent SetDataAndType(Android.Net.Uri data, string type) { Data = data; Type = type; return this; }
         public Intent SetPackage(string pkg) { Package = pkg; return this; }
         public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
         public Intent SetComponent(ComponentName c) { Component = c; return this; }
-        public Intent SetClass(Context c, Type t) { Component = new ComponentName(c, t); return this; }
-        public Intent SetClassName(string pkg, string cls) { Component = new ComponentName(pkg, cls); return this; }
         public Intent AddCategory(string category) { categories.Add(category); return this; }
         public bool HasCategory(string category) => categories.Contains(category);
         public Intent PutExtra(string name, string value) { extras.Map[name] = value; return this; }
         public Intent PutExtra(string name, int value) { extras.Map[name] = value; return this; }
-        public Intent PutExtra(string name, long value) { extras.Map[name] = value; return this; }
         public Intent PutExtra(string name, bool value) { extras.Map[name] = value; return this; }
-        public Intent PutExtra(string name, float value) { extras.Map[name] = value; return this; }
-        public Intent PutExtra(string name, double value) { extras.Map[name] = value; return this; }
         public Intent PutExtra(string name, IParcelable value) { extras.Map[name] = value; return this; }
-        public Intent PutExtras(Bundle b) { foreach (var kv in b.Map) extras.Map[kv.Key] = kv.Value; return this; }
         public string GetStringExtra(string name) => extras.Map.TryGetValue(name, out var v) ? v as string : null;
         public int GetIntExtra(string name, int def) => extras.Map.TryGetValue(name, out var v) && v is int i ? i : def;
-        public long GetLongExtra(string name, long def) => extras.Map.TryGetValue(name, out var v) && v is long i ? i : def;
-        public bool GetBooleanExtra(string name, bool def) => extras.Map.TryGetValue(name, out var v) && v is bool b ? b : def;
-        public float GetFloatExtra(string name, float def) => extras.Map.TryGetValue(name, out var v) && v is float f ? f : def;
-        public double GetDoubleExtra(string name, double def) => extras.Map.TryGetValue(name, out var v) && v is double d ? d : def;
-        public Java.Lang.Object GetParcelableExtra(string name) => extras.Map.TryGetValue(name, out var v) ? v as Java.Lang.Object : null;
-        public bool HasExtra(string name) => extras.Map.ContainsKey(name);
-        public static Intent CreateChooser(Intent target, string title) => target;
     }
 
     public class IntentFilter : Java.Lang.Object
     {
         readonly List<string> actions = new List<string>();
         public IntentFilter() { }
-        public IntentFilter(string action) { actions.Add(action); }
         public void AddAction(string action) => actions.Add(action);
         public bool HasAction(string action) => actions.Contains(action);
-        public int Priority { get; set; }
     }
 
     public abstract class BroadcastReceiver : Java.Lang.Object
     {
         public abstract void OnReceive(Context context, Intent intent);
-        public bool IsOrderedBroadcast => false;
     }
 
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class BroadcastReceiverAttribute : Attribute { public bool Enabled; public bool Exported; public string Name; }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class IntentFilterAttribute : Attribute
-    {
-        public IntentFilterAttribute(string[] actions) { Actions = actions; }
-        public string[] Actions { get; }
-        public string[] Categories { get; set; }
-        public int Priority { get; set; }
-    }
-
-    public interface IServiceConnection : Android.Runtime.IJavaObject { }
-    public interface IDialogInterface : Android.Runtime.IJavaObject { void Dismiss(); void Cancel(); }
+    public interface IDialogInterface : Android.Runtime.IJavaObject { void Dismiss(); }
     public class DialogClickEventArgs : EventArgs { public DialogClickEventArgs(int which) { Which = which; } public int Which { get; } }
 
     public interface ISharedPreferences : Android.Runtime.IJavaObject
     {
         int GetInt(string key, int defValue);
         string GetString(string key, string defValue);
-        bool GetBoolean(string key, bool defValue);
-        long GetLong(string key, long defValue);
-        float GetFloat(string key, float defValue);
-        bool Contains(string key);
-        IDictionary<string, object> All { get; }
         ISharedPreferencesEditor Edit();
     }
     public interface ISharedPreferencesEditor : Android.Runtime.IJavaObject
     {
         ISharedPreferencesEditor PutInt(string key, int value);
         ISharedPreferencesEditor PutString(string key, string value);
-        ISharedPreferencesEditor PutBoolean(string key, bool value);
-        ISharedPreferencesEditor PutLong(string key, long value);
-        ISharedPreferencesEditor PutFloat(string key, float value);
-        ISharedPreferencesEditor Remove(string key);
-        ISharedPreferencesEditor Clear();
         bool Commit();
         void Apply();
     }
@@ -185,31 +131,19 @@ namespace Android.Content
         T Get<T>(string key, T def) { lock (values) return values.TryGetValue(key, out var v) && v is T t ? t : def; }
         public int GetInt(string key, int defValue) => Get(key, defValue);
         public string GetString(string key, string defValue) => Get(key, defValue);
-        public bool GetBoolean(string key, bool defValue) => Get(key, defValue);
-        public long GetLong(string key, long defValue) => Get(key, defValue);
-        public float GetFloat(string key, float defValue) => Get(key, defValue);
-        public bool Contains(string key) { lock (values) return values.ContainsKey(key); }
-        public IDictionary<string, object> All { get { lock (values) return new Dictionary<string, object>(values); } }
         public ISharedPreferencesEditor Edit() => new Editor(this);
         class Editor : Java.Lang.Object, ISharedPreferencesEditor
         {
             readonly SharedPreferences owner;
             readonly Dictionary<string, object> changes = new Dictionary<string, object>();
-            bool clear;
             public Editor(SharedPreferences owner) { this.owner = owner; }
             ISharedPreferencesEditor Put(string k, object v) { changes[k] = v; return this; }
             public ISharedPreferencesEditor PutInt(string key, int value) => Put(key, value);
             public ISharedPreferencesEditor PutString(string key, string value) => Put(key, value);
-            public ISharedPreferencesEditor PutBoolean(string key, bool value) => Put(key, value);
-            public ISharedPreferencesEditor PutLong(string key, long value) => Put(key, value);
-            public ISharedPreferencesEditor PutFloat(string key, float value) => Put(key, value);
-            public ISharedPreferencesEditor Remove(string key) => Put(key, null);
-            public ISharedPreferencesEditor Clear() { clear = true; return this; }
             public bool Commit()
             {
                 lock (owner.values)
                 {
-                    if (clear) owner.values.Clear();
                     foreach (var kv in changes) if (kv.Value == null) owner.values.Remove(kv.Key); else owner.values[kv.Key] = kv.Value;
                 }
                 return true;
@@ -231,8 +165,6 @@ namespace Android.Content
             if (rows == null) return null;
             return new Android.Database.ListCursor(projection ?? rows.SelectMany(r => r.Keys).Distinct().ToArray(), rows);
         }
-        public Stream OpenInputStream(Android.Net.Uri uri) => File.OpenRead(uri.Path);
-        public Stream OpenOutputStream(Android.Net.Uri uri) => File.Create(uri.Path);
         public void RegisterContentObserver(Android.Net.Uri uri, bool notifyForDescendants, Android.Database.ContentObserver observer) { lock (observers) observers.Add((uri, observer)); }
         public void UnregisterContentObserver(Android.Database.ContentObserver observer) { lock (observers) observers.RemoveAll(o => o.observer == observer); }
         public void NotifyChange(Android.Net.Uri uri, Android.Database.ContentObserver observer)
@@ -249,7 +181,6 @@ namespace Android.Content.PM
     public enum Permission { Granted = 0, Denied = -1 }
     [Flags] public enum ConfigChanges { Mcc = 1, Mnc = 2, Locale = 4, Touchscreen = 8, Keyboard = 16, KeyboardHidden = 32, Navigation = 64, Orientation = 128, ScreenLayout = 256, UiMode = 512, ScreenSize = 1024, SmallestScreenSize = 2048 }
     public enum ScreenOrientation { Unspecified = -1, Landscape = 0, Portrait = 1, User = 2, Behind = 3, Sensor = 4, Nosensor = 5, SensorLandscape = 6, SensorPortrait = 7 }
-    public enum LaunchMode { Multiple = 0, SingleTop = 1, SingleTask = 2, SingleInstance = 3 }
     [Flags] public enum PackageInfoFlags { Activities = 1 }
 
     public class PackageInfo : Java.Lang.Object
@@ -257,10 +188,9 @@ namespace Android.Content.PM
         public string PackageName;
         public int VersionCode;
         public string VersionName;
-        public ApplicationInfo ApplicationInfo;
     }
     public class PackageItemInfo : Java.Lang.Object { public string Name; public string PackageName; }
-    public class ApplicationInfo : PackageItemInfo { public string ProcessName; public string DataDir; }
+    public class ApplicationInfo : PackageItemInfo { public string ProcessName; }
     public class ActivityInfo : PackageItemInfo { }
     public class ResolveInfo : Java.Lang.Object { public ActivityInfo ActivityInfo; }
 
@@ -270,7 +200,6 @@ namespace Android.Content.PM
         public class NameNotFoundException : Java.Lang.Exception { public NameNotFoundException(string name) : base(name) { } }
         internal readonly Dictionary<string, string> packages = new Dictionary<string, string>();
         internal int versionCode = 1;
-        public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags) => GetPackageInfo(packageName, (int)flags);
         public PackageInfo GetPackageInfo(string packageName, int flags)
         {
             if (packageName == Host.PackageName) return new PackageInfo { PackageName = packageName, VersionCode = versionCode, VersionName = versionCode + ".0" };
@@ -297,9 +226,7 @@ namespace Android.Content.PM
             lock (packages)
                 return packages.TryGetValue(packageName, out var activity) ? new Intent(Intent.ActionMain).SetComponent(new ComponentName(packageName, activity)) : null;
         }
-        public bool HasSystemFeature(string name) => true;
         public ApplicationInfo GetApplicationInfo(string packageName, int flags) => new ApplicationInfo { PackageName = GetPackageInfo(packageName, flags).PackageName, ProcessName = packageName };
-        public ApplicationInfo GetApplicationInfo(string packageName, PackageInfoFlags flags) => GetApplicationInfo(packageName, (int)flags);
         /// <summary>The app's icon: a plain 48 x 48 bitmap.</summary>
         public Android.Graphics.Drawables.Drawable GetApplicationIcon(ApplicationInfo info) => new Android.Graphics.Drawables.BitmapDrawable(Android.Graphics.Bitmap.CreateBitmap(48, 48, Android.Graphics.Bitmap.Config.Argb8888));
     }
@@ -307,21 +234,9 @@ namespace Android.Content.PM
 
 namespace Android.Content.Res
 {
-    public class Theme : Java.Lang.Object { }
-    public enum Orientation { Undefined = 0, Portrait = 1, Landscape = 2 }
-    public class Configuration : Java.Lang.Object
-    {
-        public Java.Util.Locale Locale { get => Java.Util.Locale.Default; set { } }
-        public Orientation Orientation { get; set; } = Orientation.Portrait;
-    }
     public class Resources : Java.Lang.Object
     {
         public Android.Util.DisplayMetrics DisplayMetrics { get { var m = new Android.Util.DisplayMetrics(); Host.FillMetrics(m); return m; } }
-        public Configuration Configuration { get; } = new Configuration();
-        public static Resources System => Host.Resources;
-        public int GetIdentifier(string name, string defType, string defPackage) => 0;
-        public int GetDimensionPixelSize(int id) => 0;
-        public string GetString(int id) => "";
     }
     /// <summary>Reads the assets from the Assets folder beside the program.</summary>
     public class AssetManager : Java.Lang.Object
@@ -346,16 +261,11 @@ namespace Android.Database
 {
     public interface ICursor : Android.Runtime.IJavaObject
     {
-        int Count { get; }
         bool MoveToFirst();
         bool MoveToNext();
-        bool MoveToPosition(int position);
         bool IsAfterLast { get; }
         int GetColumnIndex(string columnName);
-        int GetColumnIndexOrThrow(string columnName);
         string GetString(int columnIndex);
-        int GetInt(int columnIndex);
-        long GetLong(int columnIndex);
         void Close();
     }
     /// <summary>A cursor over rows of a table kept in memory.</summary>
@@ -363,17 +273,12 @@ namespace Android.Database
     {
         readonly string[] columns; readonly List<Dictionary<string, object>> rows; int position = -1;
         public ListCursor(string[] columns, List<Dictionary<string, object>> rows) { this.columns = columns; this.rows = rows; }
-        public int Count => rows.Count;
         public bool MoveToFirst() { position = 0; return rows.Count > 0; }
         public bool MoveToNext() { if (position < rows.Count) position++; return position < rows.Count; }
-        public bool MoveToPosition(int p) { position = p; return p >= 0 && p < rows.Count; }
         public bool IsAfterLast => position >= rows.Count;
         public int GetColumnIndex(string columnName) => Array.IndexOf(columns, columnName);
-        public int GetColumnIndexOrThrow(string columnName) { int i = GetColumnIndex(columnName); if (i < 0) throw new ArgumentException(columnName); return i; }
         object Value(int i) => i >= 0 && i < columns.Length && rows[position].TryGetValue(columns[i], out var v) ? v : null;
         public string GetString(int columnIndex) => Value(columnIndex)?.ToString();
-        public int GetInt(int columnIndex) => Convert.ToInt32(Value(columnIndex) ?? 0);
-        public long GetLong(int columnIndex) => Convert.ToInt64(Value(columnIndex) ?? 0);
         public void Close() { }
     }
     public abstract class ContentObserver : Java.Lang.Object

@@ -7,7 +7,6 @@ using Android.Content;
 namespace Android.Media
 {
     public enum Stream { VoiceCall = 0, System = 1, Ring = 2, Music = 3, Alarm = 4, Notification = 5 }
-    [Flags] public enum VolumeNotificationFlags { ShowUi = 1, PlaySound = 4 }
     /// <summary>Stream volumes; a change of one notifies the settings observers, as Android does.</summary>
     public class AudioManager : Java.Lang.Object
     {
@@ -15,7 +14,6 @@ namespace Android.Media
         readonly Dictionary<Stream, int> max = new Dictionary<Stream, int> { [Stream.Music] = 15, [Stream.Ring] = 7, [Stream.System] = 7, [Stream.Alarm] = 7, [Stream.VoiceCall] = 5, [Stream.Notification] = 7 };
         public int GetStreamVolume(Stream s) { lock (volumes) return volumes[s]; }
         public int GetStreamMaxVolume(Stream s) => max[s];
-        public void SetStreamVolume(Stream s, int index, VolumeNotificationFlags flags) => SetStreamVolume(s, index, (int)flags);
         public void SetStreamVolume(Stream s, int index, int flags)
         {
             bool changed;
@@ -33,14 +31,10 @@ namespace Android.Net
         Uri(string s) { text = s; }
         public static Uri Parse(string s) => new Uri(s);
         public static Uri FromFile(Java.IO.File f) => new Uri("file://" + f.AbsolutePath);
-        public string Scheme => text.Contains(":") ? text.Substring(0, text.IndexOf(':')) : null;
         public string Path { get { try { return new System.Uri(text).LocalPath; } catch { return text; } } }
-        public string Host { get { try { return new System.Uri(text).Host; } catch { return null; } } }
-        public string LastPathSegment => text.TrimEnd('/').Substring(text.TrimEnd('/').LastIndexOf('/') + 1);
         public override string ToString() => text;
         public override bool Equals(object o) => o is Uri u && u.text == text;
         public override int GetHashCode() => text.GetHashCode();
-        public static Uri WithAppendedPath(Uri baseUri, string pathSegment) => new Uri(baseUri.text.TrimEnd('/') + "/" + pathSegment);
     }
     public enum ConnectivityType { Mobile = 0, Wifi = 1, Ethernet = 9 }
     public class NetworkInfo : Java.Lang.Object
@@ -48,51 +42,36 @@ namespace Android.Net
         public ConnectivityType Type { get; set; }
         public bool IsConnected { get; set; } = true;
         public string ExtraInfo { get; set; }
-        public bool IsAvailable => IsConnected;
-        public string TypeName => Type == ConnectivityType.Wifi ? "WIFI" : "MOBILE";
     }
     public class ConnectivityManager : Java.Lang.Object
     {
-        public const string ConnectivityAction = "android.net.conn.CONNECTIVITY_CHANGE";
         public NetworkInfo ActiveNetworkInfo => Host.ActiveNetwork;
-        public NetworkInfo GetNetworkInfo(ConnectivityType type) => Host.ActiveNetwork?.Type == type ? Host.ActiveNetwork : new NetworkInfo { Type = type, IsConnected = false };
     }
 }
 
 namespace Android.Net.Wifi
 {
-    public enum WifiState { Disabling = 0, Disabled = 1, Enabling = 2, Enabled = 3, Unknown = 4 }
     public class WifiInfo : Java.Lang.Object
     {
         public string SSID { get; set; } = "<unknown ssid>";
-        public string BSSID { get; set; }
         public int IpAddress { get; set; }
         public int NetworkId { get; set; } = -1;
-        public string MacAddress { get; set; } = "02:00:00:00:00:00";
     }
-    public class ScanResult : Java.Lang.Object { public string Ssid; public string Bssid; public string Capabilities = ""; public int Level; public int Frequency; }
+    public class ScanResult : Java.Lang.Object { public string Ssid; }
     public class WifiConfiguration : Java.Lang.Object
     {
-        public string Ssid; public string PreSharedKey; public int NetworkId = -1; public int Status; public Android.Net.Wifi.WifiStatus StatusField; public bool HiddenSSID;
-        public string[] WepKeys = new string[4]; public int WepTxKeyIndex;
+        public string Ssid; public string PreSharedKey; public int NetworkId = -1; public Android.Net.Wifi.WifiStatus StatusField;
         public Java.Util.BitSet AllowedKeyManagement = new Java.Util.BitSet();
         public Java.Util.BitSet AllowedProtocols = new Java.Util.BitSet();
         public Java.Util.BitSet AllowedAuthAlgorithms = new Java.Util.BitSet();
         public Java.Util.BitSet AllowedPairwiseCiphers = new Java.Util.BitSet();
         public Java.Util.BitSet AllowedGroupCiphers = new Java.Util.BitSet();
-        public static class KeyMgmt { public const int None = 0, WpaPsk = 1, WpaEap = 2, IEEE8021X = 3; }
-        public static class Protocol { public const int Wpa = 0, Rsn = 1; }
-        public static class AuthAlgorithm { public const int Open = 0, Shared = 1, Leap = 2; }
-        public static class PairwiseCipher { public const int None = 0, Tkip = 1, Ccmp = 2; }
-        public static class GroupCipher { public const int Wep40 = 0, Wep104 = 1, Tkip = 2, Ccmp = 3; }
-        public static class WifiStatus { public const int Current = 0, Disabled = 1, Enabled = 2; }
     }
     /// <summary>The Wi-Fi radio: on or off, the connection, scan results and saved networks.</summary>
     public class WifiManager : Java.Lang.Object
     {
         public static WifiManager FromContext(Context context) => (WifiManager)context.GetSystemService(Context.WifiService);
         public bool IsWifiEnabled { get; set; } = true;
-        public WifiState WifiState => IsWifiEnabled ? WifiState.Enabled : WifiState.Disabled;
         public bool SetWifiEnabled(bool enabled) { IsWifiEnabled = enabled; return true; }
         public WifiInfo ConnectionInfo { get; set; } = new WifiInfo();
         public IList<ScanResult> ScanResults { get; } = new List<ScanResult>();
@@ -105,22 +84,14 @@ namespace Android.Net.Wifi
                 if (c.NetworkId == netId) { if (attemptConnect) ConnectionInfo = new WifiInfo { SSID = c.Ssid, NetworkId = netId, IpAddress = ConnectionInfo.IpAddress }; return true; }
             return false;
         }
-        public bool DisableNetwork(int netId) => true;
-        public bool RemoveNetwork(int netId) { for (int i = 0; i < ConfiguredNetworks.Count; i++) if (ConfiguredNetworks[i].NetworkId == netId) { ConfiguredNetworks.RemoveAt(i); return true; } return false; }
-        public bool SaveConfiguration() => true;
-        public bool Disconnect() => true;
-        public bool Reconnect() => true;
-        public DhcpInfo DhcpInfo { get; } = new DhcpInfo();
         public MulticastLock CreateMulticastLock(string tag) => new MulticastLock();
         public class MulticastLock : Java.Lang.Object
         {
             public bool IsHeld { get; private set; }
             public void Acquire() => IsHeld = true;
             public void Release() => IsHeld = false;
-            public void SetReferenceCounted(bool b) { }
         }
     }
-    public class DhcpInfo : Java.Lang.Object { public int IpAddress; public int Netmask; public int Gateway; }
 }
 
 namespace Java.Util
@@ -139,30 +110,24 @@ namespace Android.Provider
     public static class Settings
     {
         public static class System { public static Android.Net.Uri ContentUri => Android.Net.Uri.Parse("content://settings/system"); }
-        public const string ActionLocationSourceSettings = "android.settings.LOCATION_SOURCE_SETTINGS";
-        public const string ActionWifiSettings = "android.settings.WIFI_SETTINGS";
-        public const string ActionSettings = "android.settings.SETTINGS";
     }
     public static class MediaStore
     {
         public const string ActionImageCapture = "android.media.action.IMAGE_CAPTURE";
-        public const string ExtraOutput = "output";
         public static class Audio { public static class Media { public static Android.Net.Uri ExternalContentUri => Android.Net.Uri.Parse("content://media/external/audio/media"); } }
-        public static class Images { public static class Media { public static Android.Net.Uri ExternalContentUri => Android.Net.Uri.Parse("content://media/external/images/media"); public static class InterfaceConsts { public const string Data = "_data"; } } }
+        public static class Images { public static class Media { public static class InterfaceConsts { public const string Data = "_data"; } } }
     }
     public static class ContactsContract
     {
         public static class Contacts
         {
-            public static Android.Net.Uri ContentUri => Android.Net.Uri.Parse("content://com.android.contacts/contacts");
-            public static class InterfaceConsts { public const string DisplayName = "display_name"; public const string Id = "_id"; }
+            public static class InterfaceConsts { public const string DisplayName = "display_name"; }
         }
         public static class CommonDataKinds
         {
             public static class Phone
             {
                 public const string Number = "data1";
-                public static Android.Net.Uri ContentUri => Android.Net.Uri.Parse("content://com.android.contacts/data/phones");
             }
         }
     }
@@ -176,8 +141,6 @@ namespace Android.Locations
         public string Provider { get; }
         public double Latitude { get; set; }
         public double Longitude { get; set; }
-        public float Accuracy { get; set; }
-        public long Time { get; set; }
     }
     public interface ILocationListener : Android.Runtime.IJavaObject
     {
@@ -187,25 +150,17 @@ namespace Android.Locations
         void OnStatusChanged(string provider, Availability status, Android.OS.Bundle extras);
     }
     public enum Availability { OutOfService = 0, TemporarilyUnavailable = 1, Available = 2 }
-    public class Criteria : Java.Lang.Object { public Accuracy Accuracy { get; set; } public bool AltitudeRequired { get; set; } public bool BearingRequired { get; set; } public bool CostAllowed { get; set; } public Power PowerRequirement { get; set; } }
-    public enum Accuracy { NoRequirement = 0, Fine = 1, Coarse = 2 }
-    public enum Power { NoRequirement = 0, Low = 1, Medium = 2, High = 3 }
     /// <summary>Providers on or off and the listeners asking for updates; Host reports fixes to them.</summary>
     public class LocationManager : Java.Lang.Object
     {
-        public const string GpsProvider = "gps", NetworkProvider = "network", PassiveProvider = "passive";
+        public const string GpsProvider = "gps", NetworkProvider = "network";
         public readonly Dictionary<string, bool> Providers = new Dictionary<string, bool> { [GpsProvider] = true, [NetworkProvider] = true };
         public readonly List<(string provider, ILocationListener listener)> Listeners = new List<(string, ILocationListener)>();
         public bool IsProviderEnabled(string provider) => Providers.TryGetValue(provider, out var on) && on;
         public void RequestLocationUpdates(string provider, long minTime, float minDistance, ILocationListener listener) { lock (Listeners) Listeners.Add((provider, listener)); }
-        public void RemoveUpdates(ILocationListener listener) { lock (Listeners) Listeners.RemoveAll(l => l.listener == listener); }
-        public Location GetLastKnownLocation(string provider) => LastKnown;
-        public Location LastKnown;
-        public string GetBestProvider(Criteria criteria, bool enabledOnly) => GpsProvider;
         /// <summary>A fix the device reports: each listener of that provider hears it on the UI queue.</summary>
         public void Report(Location location)
         {
-            LastKnown = location;
             (string provider, ILocationListener listener)[] list;
             lock (Listeners) list = Listeners.ToArray();
             foreach (var l in list) if (l.provider == location.Provider) Host.Post(() => l.listener.OnLocationChanged(location));
@@ -217,7 +172,6 @@ namespace Android.Telephony
 {
     public class TelephonyManager : Java.Lang.Object
     {
-        public const string ActionPhoneStateChanged = "android.intent.action.PHONE_STATE";
-        public const string ExtraState = "state", ExtraStateRinging = "RINGING", ExtraStateOffhook = "OFFHOOK", ExtraStateIdle = "IDLE", ExtraIncomingNumber = "incoming_number";
+        public const string ExtraState = "state", ExtraStateRinging = "RINGING", ExtraStateOffhook = "OFFHOOK", ExtraStateIdle = "IDLE";
     }
 }

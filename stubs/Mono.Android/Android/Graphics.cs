@@ -15,27 +15,12 @@ namespace Android.Graphics
         public Color(int argb) { this.argb = argb; }
         public Color(int r, int g, int b) : this(r, g, b, 255) { }
         public Color(int r, int g, int b, int a) { argb = (a & 255) << 24 | (r & 255) << 16 | (g & 255) << 8 | (b & 255); }
-        public byte A => (byte)(argb >> 24);
         public byte R => (byte)(argb >> 16);
-        public byte G => (byte)(argb >> 8);
         public byte B => (byte)argb;
         public int ToArgb() => argb;
         public static Color Argb(int a, int r, int g, int b) => new Color(r, g, b, a);
         public static Color Rgb(int r, int g, int b) => new Color(r, g, b);
-        public static int GetRedComponent(int color) => (color >> 16) & 255;
-        public static int GetGreenComponent(int color) => (color >> 8) & 255;
-        public static int GetBlueComponent(int color) => color & 255;
-        public static int GetAlphaComponent(int color) => (color >> 24) & 255;
-        public static Color ParseColor(string s)
-        {
-            s = s.TrimStart('#');
-            uint v = Convert.ToUInt32(s, 16);
-            if (s.Length == 6) v |= 0xFF000000;
-            return new Color((int)v);
-        }
         public static implicit operator int(Color c) => c.argb;
-        public static bool operator ==(Color a, Color b) => a.argb == b.argb;
-        public static bool operator !=(Color a, Color b) => a.argb != b.argb;
         public override bool Equals(object o) => o is Color c && c.argb == argb;
         public override int GetHashCode() => argb;
         public override string ToString() => "#" + ((uint)argb).ToString("X8");
@@ -52,15 +37,8 @@ namespace Android.Graphics
 
     public class Point : Java.Lang.Object
     {
-        public Point() { }
         public Point(int x, int y) { X = x; Y = y; }
         public int X; public int Y;
-    }
-    public class PointF : Java.Lang.Object
-    {
-        public PointF() { }
-        public PointF(float x, float y) { X = x; Y = y; }
-        public float X; public float Y;
     }
     public class Rect : Java.Lang.Object
     {
@@ -70,17 +48,11 @@ namespace Android.Graphics
         public void Set(int left, int top, int right, int bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
         public int Width() => Right - Left;
         public int Height() => Bottom - Top;
-        public int CenterX() => (Left + Right) / 2;
-        public int CenterY() => (Top + Bottom) / 2;
-        public bool Contains(int x, int y) => x >= Left && x < Right && y >= Top && y < Bottom;
     }
     public class RectF : Java.Lang.Object
     {
-        public RectF() { }
         public RectF(float left, float top, float right, float bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
         public float Left, Top, Right, Bottom;
-        public float Width() => Right - Left;
-        public float Height() => Bottom - Top;
     }
 
     public sealed class Bitmap : Java.Lang.Object, Android.OS.IParcelable
@@ -91,7 +63,6 @@ namespace Android.Graphics
         Bitmap(int width, int height, int[] pixels) { Width = width; Height = height; this.pixels = pixels; }
         public int Width { get; }
         public int Height { get; }
-        public int ByteCount => Width * Height * 4;
         public bool IsRecycled { get; private set; }
         public static Bitmap CreateBitmap(int width, int height, Config config) => new Bitmap(width, height, new int[width * height]);
         public static Bitmap CreateBitmap(Bitmap source, int x, int y, int width, int height)
@@ -169,11 +140,6 @@ namespace Android.Graphics
             public int InSampleSize;
             public int OutWidth;
             public int OutHeight;
-            public Bitmap.Config InPreferredConfig;
-            public bool InPurgeable;
-            public bool InInputShareable;
-            public bool InDither;
-            public bool InScaled;
         }
         public static Bitmap DecodeByteArray(byte[] data, int offset, int length) => DecodeByteArray(data, offset, length, null);
         public static Bitmap DecodeByteArray(byte[] data, int offset, int length, Options opts)
@@ -186,12 +152,6 @@ namespace Android.Graphics
         public static Bitmap DecodeFile(string pathName, Options opts)
         {
             try { return Decode(File.ReadAllBytes(pathName), opts); } catch (IOException) { return null; }
-        }
-        public static Bitmap DecodeStream(Stream stream) => DecodeStream(stream, null, null);
-        public static Bitmap DecodeStream(Stream stream, Rect outPadding, Options opts)
-        {
-            var ms = new MemoryStream(); stream.CopyTo(ms);
-            return Decode(ms.ToArray(), opts);
         }
         public static Bitmap DecodeFileDescriptor(Java.IO.FileDescriptor fd, Rect outPadding, Options opts) => Decode(fd.ReadAll(), opts);
         static Bitmap Decode(byte[] bytes, Options opts)
@@ -220,19 +180,6 @@ namespace Android.Graphics
         readonly Bitmap bitmap;
         public Canvas() { }
         public Canvas(Bitmap bitmap) { this.bitmap = bitmap; }
-        public int Width => bitmap?.Width ?? 0;
-        public int Height => bitmap?.Height ?? 0;
-        /// <summary>Copies the bitmap's pixels in at (left, top).</summary>
-        public void DrawBitmap(Bitmap b, float left, float top, Paint paint)
-        {
-            if (bitmap == null || b == null) return;
-            for (int y = 0; y < b.Height; y++)
-                for (int x = 0; x < b.Width; x++)
-                {
-                    int tx = (int)left + x, ty = (int)top + y;
-                    if (tx >= 0 && ty >= 0 && tx < bitmap.Width && ty < bitmap.Height) bitmap.Pixels[ty * bitmap.Width + tx] = b.Pixels[y * b.Width + x];
-                }
-        }
         /// <summary>Copies the source rectangle of the bitmap, scaled, into the destination rectangle.</summary>
         public void DrawBitmap(Bitmap b, Rect src, Rect dst, Paint paint)
         {
@@ -246,40 +193,16 @@ namespace Android.Graphics
                     if (sx >= 0 && sy >= 0 && sx < b.Width && sy < b.Height) bitmap.Pixels[y * bitmap.Width + x] = b.Pixels[sy * b.Width + sx];
                 }
         }
-        public void DrawBitmap(Bitmap b, Matrix m, Paint paint) => DrawBitmap(b, 0, 0, paint);
         /// <summary>Shapes and text are not drawn: each call is kept here, as "Name arguments".</summary>
         public readonly List<string> Drawn = new List<string>();
         void Keep(string name, params object[] args) => Drawn.Add(name + " " + string.Join(",", args));
-        public void DrawColor(Color c) { Keep("Color", c); bitmap?.EraseColor(c); }
-        public void DrawRect(RectF r, Paint p) => Keep("Rect", r.Left, r.Top, r.Right, r.Bottom);
         public void DrawRect(float l, float t, float r, float b, Paint p) => Keep("Rect", l, t, r, b);
         public void DrawRoundRect(RectF r, float rx, float ry, Paint p) => Keep("RoundRect", r.Left, r.Top, r.Right, r.Bottom, rx, ry);
         public void DrawCircle(float cx, float cy, float radius, Paint p) => Keep("Circle", cx, cy, radius);
-        public void DrawLine(float x1, float y1, float x2, float y2, Paint p) => Keep("Line", x1, y1, x2, y2);
-        public void DrawText(string text, float x, float y, Paint p) => Keep("Text", text, x, y);
-        public void DrawPath(Path path, Paint p) => Keep("Path");
         public void DrawArc(RectF oval, float start, float sweep, bool useCenter, Paint p) => Keep("Arc", start, sweep);
         public int Save() => 1;
         public void Restore() { }
-        public void Translate(float dx, float dy) { }
-        public void Rotate(float degrees) { }
         public void Rotate(float degrees, float px, float py) { }
-        public void Scale(float sx, float sy) { }
-        public bool ClipRect(Rect r) => true;
-        public bool ClipRect(RectF r) => true;
-        public bool ClipPath(Path p) => true;
-    }
-
-    public class Path : Java.Lang.Object
-    {
-        public enum Direction { Cw, Ccw }
-        public void MoveTo(float x, float y) { }
-        public void LineTo(float x, float y) { }
-        public void Close() { }
-        public void Reset() { }
-        public void AddRoundRect(RectF rect, float[] radii, Direction dir) { }
-        public void AddRoundRect(RectF rect, float rx, float ry, Direction dir) { }
-        public void AddCircle(float x, float y, float r, Direction dir) { }
     }
 
     public enum TypefaceStyle { Normal = 0, Bold = 1, Italic = 2, BoldItalic = 3 }
@@ -289,8 +212,6 @@ namespace Android.Graphics
         public string Source { get; }
         public TypefaceStyle Style { get; }
         public bool IsBold => (Style & TypefaceStyle.Bold) != 0;
-        public static Typeface Default => new Typeface("default", TypefaceStyle.Normal);
-        public static Typeface DefaultBold => new Typeface("default", TypefaceStyle.Bold);
         public static Typeface DefaultFromStyle(TypefaceStyle style) => new Typeface("default", style);
         public static Typeface Create(Typeface family, TypefaceStyle style) => new Typeface(family?.Source ?? "default", style);
         public static Typeface CreateFromAsset(Android.Content.Res.AssetManager mgr, string path)
@@ -300,27 +221,20 @@ namespace Android.Graphics
         }
     }
 
-    public enum PaintFlags { AntiAlias = 1 }
     public class Paint : Java.Lang.Object
     {
         public enum Style { Fill, Stroke, FillAndStroke }
-        public enum Align { Left, Center, Right }
         public enum Cap { Butt, Round, Square }
         public enum Join { Miter, Round, Bevel }
         public Cap StrokeCap { get; set; }
         public Join StrokeJoin { get; set; }
         public Paint() { }
-        public Paint(PaintFlags flags) { AntiAlias = true; }
         public Color Color { get; set; }
         public float TextSize { get; set; } = 12;
         public float StrokeWidth { get; set; }
         public bool AntiAlias { get; set; }
         public Typeface Typeface { get; set; }
-        public Align TextAlign { get; set; }
-        public int Alpha { get; set; } = 255;
-        public bool FakeBoldText { get; set; }
         public void SetStyle(Style style) { }
-        public Typeface SetTypeface(Typeface t) => Typeface = t;
         /// <summary>A plain measure: each character takes half the text size, a wide (CJK) one the whole size.</summary>
         public float MeasureText(string text)
         {
@@ -328,11 +242,7 @@ namespace Android.Graphics
             foreach (var ch in text ?? "") w += ch > 0x2E80 ? TextSize : TextSize * 0.5f;
             return w;
         }
-        public void GetTextBounds(string text, int start, int end, Rect bounds) => bounds.Set(0, (int)-TextSize, (int)MeasureText(text.Substring(start, end - start)), 0);
-        public FontMetrics GetFontMetrics() => new FontMetrics { Ascent = -TextSize * 0.9f, Descent = TextSize * 0.25f, Top = -TextSize, Bottom = TextSize * 0.3f };
-        public class FontMetrics : Java.Lang.Object { public float Ascent, Descent, Top, Bottom, Leading; }
         public void SetShader(Shader s) { }
-        public void SetARGB(int a, int r, int g, int b) => Color = Color.Argb(a, r, g, b);
     }
     public class Shader : Java.Lang.Object { public enum TileMode { Clamp, Repeat, Mirror } }
     public class BitmapShader : Shader
@@ -358,20 +268,15 @@ namespace Android.Graphics.Drawables
         public void SetBounds(int l, int t, int r, int b) => Bounds = new Rect(l, t, r, b);
         public virtual int IntrinsicWidth => -1;
         public virtual int IntrinsicHeight => -1;
-        public virtual int Alpha { get; set; } = 255;
-        public virtual void SetAlpha(int alpha) => Alpha = alpha;
-        public void SetColorFilter(Color color, PorterDuff.Mode mode) { }
     }
     public class ColorDrawable : Drawable
     {
-        public ColorDrawable() { }
         public ColorDrawable(Color color) { Color = color; }
         public Color Color { get; set; }
     }
     public class BitmapDrawable : Drawable
     {
         public BitmapDrawable(Bitmap bitmap) { Bitmap = bitmap; }
-        public BitmapDrawable(Android.Content.Res.Resources res, Bitmap bitmap) { Bitmap = bitmap; }
         public Bitmap Bitmap { get; }
         public override void Draw(Canvas canvas) => canvas.DrawBitmap(Bitmap, null, Bounds, null);
         public override int IntrinsicWidth => Bitmap?.Width ?? -1;
@@ -380,26 +285,18 @@ namespace Android.Graphics.Drawables
     /// <summary>Keeps its colour(s), stroke and corner radii.</summary>
     public class GradientDrawable : Drawable
     {
-        public enum Orientation { TopBottom, BottomTop, LeftRight, RightLeft, TlBr, TrBl, BlTr, BrTl }
         public GradientDrawable() { }
-        public GradientDrawable(Orientation orientation, int[] colors) { GradientOrientation = orientation; Colors = colors; }
-        public Orientation GradientOrientation { get; set; }
         public int[] Colors { get; private set; }
         public int Color { get; private set; }
         public int StrokeWidth { get; private set; }
         public int StrokeColor { get; private set; }
         public float CornerRadius { get; private set; }
         public float[] CornerRadii { get; private set; }
-        public ShapeType Shape { get; set; }
         public void SetColor(int argb) { Color = argb; Colors = null; }
         public void SetColor(Color c) => SetColor(c.ToArgb());
-        public void SetColors(int[] colors) => Colors = colors;
         public void SetStroke(int width, Color color) { StrokeWidth = width; StrokeColor = color.ToArgb(); }
-        public void SetStroke(int width, int color) { StrokeWidth = width; StrokeColor = color; }
         public void SetCornerRadius(float radius) { CornerRadius = radius; CornerRadii = null; }
         public void SetCornerRadii(float[] radii) => CornerRadii = radii;
-        public void SetShape(ShapeType shape) => Shape = shape;
-        public void SetOrientation(Orientation o) => GradientOrientation = o;
         int width = -1, height = -1;
         public void SetSize(int width, int height) { this.width = width; this.height = height; }
         public override int IntrinsicWidth => width;
@@ -410,21 +307,4 @@ namespace Android.Graphics.Drawables
         public Bitmap Bitmap { get; private set; }
         public static Icon CreateWithBitmap(Bitmap bits) => new Icon { Bitmap = bits };
     }
-    public enum ShapeType { Rectangle = 0, Oval = 1, Line = 2, Ring = 3 }
-    public class StateListDrawable : Drawable
-    {
-        public void AddState(int[] stateSet, Drawable drawable) { }
-    }
-    public class AnimationDrawable : Drawable
-    {
-        public void Start() { IsRunning = true; }
-        public void Stop() { IsRunning = false; }
-        public bool IsRunning { get; private set; }
-        public void AddFrame(Drawable frame, int duration) { }
-    }
-}
-
-namespace Android.Graphics
-{
-    public static class PorterDuff { public enum Mode { Clear, Src, Dst, SrcOver, DstOver, SrcIn, DstIn, SrcOut, DstOut, SrcAtop, DstAtop, Xor, Multiply, Screen } }
 }

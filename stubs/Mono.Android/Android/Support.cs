@@ -16,7 +16,6 @@ namespace Android.Support.V4.Widget
         float downX;
         bool dragging;
         public DrawerLayout(Context context) : base(context) { }
-        public int DrawerLockMode => lockMode;
         public void SetDrawerLockMode(int mode)
         {
             lockMode = mode;

@@ -33,14 +33,9 @@ namespace Android.Views
     public enum StatusBarVisibility { Visible = 0, Hidden = 1 }
     [Flags]
     public enum SoftInput { StateUnspecified = 0, StateUnchanged = 1, StateHidden = 2, StateAlwaysHidden = 3, StateVisible = 4, StateAlwaysVisible = 5, AdjustUnspecified = 0, AdjustResize = 16, AdjustPan = 32, AdjustNothing = 48 }
-    [Flags]
-    public enum WindowManagerFlags { KeepScreenOn = 128, Fullscreen = 1024, TranslucentStatus = 67108864, TranslucentNavigation = 134217728, DrawsSystemBarBackgrounds = unchecked((int)0x80000000) }
     public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3, Outside = 4, PointerDown = 5, PointerUp = 6, Mask = 255 }
     public enum KeyEventActions { Down = 0, Up = 1, Multiple = 2 }
     public enum Keycode { Unknown = 0, Back = 4, Num0 = 7, Num1 = 8, Num9 = 16, DpadCenter = 23, VolumeUp = 24, VolumeDown = 25, Enter = 66, Del = 67, Menu = 82, Search = 84 }
-    public enum LayoutDirection { Ltr = 0, Rtl = 1 }
-    public enum ScrollbarStyles { InsideOverlay = 0 }
-    public enum OverScrollMode { Always = 0, IfContentScrolls = 1, Never = 2 }
     public enum FocusSearchDirection { Backward = 1, Forward = 2, Left = 17, Up = 33, Right = 66, Down = 130 }
     public enum MeasureSpecMode { Unspecified = 0, Exactly = 1073741824, AtMost = int.MinValue }
 
@@ -56,27 +51,14 @@ namespace Android.Views
         float x, y;
         public MotionEvent(MotionEventActions action, float x, float y, float rawX, float rawY, long downTime, long eventTime)
         { Action = action; this.x = x; this.y = y; RawX = rawX; RawY = rawY; DownTime = downTime; EventTime = eventTime; }
-        public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, int metaState)
-            => new MotionEvent(action, x, y, x, y, downTime, eventTime);
         public static MotionEvent Obtain(MotionEvent e) => new MotionEvent(e.Action, e.x, e.y, e.RawX, e.RawY, e.DownTime, e.EventTime);
         public MotionEventActions Action { get; set; }
-        public MotionEventActions ActionMasked => Action;
         public float RawX { get; }
         public float RawY { get; }
         public long DownTime { get; }
         public long EventTime { get; }
-        public int PointerCount => 1;
         public float GetX() => x;
         public float GetY() => y;
-        public float GetX(int pointerIndex) => x;
-        public float GetY(int pointerIndex) => y;
-        public int GetPointerId(int index) => 0;
-        public int FindPointerIndex(int id) => 0;
-        public int ActionIndex => 0;
-        public void SetLocation(float x, float y) { this.x = x; this.y = y; }
-        public void OffsetLocation(float dx, float dy) { x += dx; y += dy; }
-        public void SetAction(MotionEventActions action) => Action = action;
-        public void Recycle() { }
     }
 
     public partial class KeyEvent : Java.Lang.Object
@@ -84,7 +66,6 @@ namespace Android.Views
         public KeyEvent(KeyEventActions action, Keycode code) { Action = action; KeyCode = code; }
         public KeyEventActions Action { get; }
         public Keycode KeyCode { get; }
-        public int RepeatCount => 0;
     }
 
     public class ViewTreeObserver : Java.Lang.Object
@@ -92,8 +73,6 @@ namespace Android.Views
         public interface IOnGlobalLayoutListener : Android.Runtime.IJavaObject { void OnGlobalLayout(); }
         internal readonly List<IOnGlobalLayoutListener> layoutListeners = new List<IOnGlobalLayoutListener>();
         public void AddOnGlobalLayoutListener(IOnGlobalLayoutListener l) => layoutListeners.Add(l);
-        public void RemoveOnGlobalLayoutListener(IOnGlobalLayoutListener l) => layoutListeners.Remove(l);
-        public void RemoveGlobalOnLayoutListener(IOnGlobalLayoutListener l) => layoutListeners.Remove(l);
         public event EventHandler GlobalLayout;
         internal void DispatchOnGlobalLayout()
         {
@@ -112,14 +91,11 @@ namespace Android.Views
         internal bool placed;
 
         public View(Context context) { Context = context; }
-        public View(Context context, Android.Util.IAttributeSet attrs) : this(context) { }
-        public View(Context context, Android.Util.IAttributeSet attrs, int defStyle) : this(context) { }
         protected View(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) { }
 
         public Context Context { get; }
         public virtual ViewGroup.LayoutParams LayoutParameters { get => layoutParameters; set { layoutParameters = value; RequestLayout(); } }
         public IViewParent Parent { get; internal set; }
-        public int Id { get; set; }
         public Java.Lang.Object Tag { get; set; }
         public virtual bool Enabled { get; set; } = true;
         public bool Clickable { get; set; }
@@ -129,23 +105,12 @@ namespace Android.Views
         public bool Focusable { get => focusable; set { focusable = value; if (!value) { FocusableInTouchMode = false; ClearFocus(); } } }
         public bool FocusableInTouchMode { get; set; }
         public bool KeepScreenOn { get; set; }
-        public bool HapticFeedbackEnabled { get; set; }
-        public bool SoundEffectsEnabled { get; set; }
         public virtual bool Selected { get; set; }
-        public bool Activated { get; set; }
         public bool VerticalScrollBarEnabled { get; set; } = true;
         public bool HorizontalScrollBarEnabled { get; set; } = true;
-        public bool VerticalFadingEdgeEnabled { get; set; }
-        public bool HorizontalFadingEdgeEnabled { get; set; }
-        public OverScrollMode OverScrollMode { get; set; }
-        public ScrollbarStyles ScrollBarStyle { get; set; }
         public float Alpha { get; set; } = 1;
         public float Rotation { get; set; }
         public float Elevation { get; set; }
-        public float ScaleX { get; set; } = 1;
-        public float ScaleY { get; set; } = 1;
-        public float PivotX { get; set; }
-        public float PivotY { get; set; }
         public float TranslationX { get; set; }
         public float TranslationY { get; set; }
         public virtual Drawable Background { get; set; }
@@ -154,8 +119,6 @@ namespace Android.Views
         public int MinimumHeight { get; set; }
         public int MinimumWidth { get; set; }
         public void SetMinimumWidth(int minWidth) => MinimumWidth = minWidth;
-        public void SetMinimumHeight(int minHeight) => MinimumHeight = minHeight;
-        public LayoutDirection LayoutDirection { get; set; }
         public TextAlignment TextAlignment { get; set; }
         public int HorizontalFadingEdgeLength { get; set; }
         public Android.Content.Res.Resources Resources => Context.Resources;
@@ -165,8 +128,6 @@ namespace Android.Views
         ViewTreeObserver treeObserver;
         public View RootView { get { View v = this; while (v.Parent is View p) v = p; return v; } }
         public ViewStates Visibility { get => visibility; set { visibility = value; } }
-        public bool IsShown { get { for (View v = this; v != null; v = v.Parent as View) if (v.visibility != ViewStates.Visible) return false; return attached; } }
-        public bool IsAttachedToWindow => attached;
 
         // --- layout ---
         public int Left => frameLeft ?? (Parent as ViewGroup)?.ChildLeft(this) ?? 0;
@@ -223,14 +184,12 @@ namespace Android.Views
         internal void SizeChanged(int w, int h, int oldw, int oldh) => OnSizeChanged(w, h, oldw, oldh);
         internal void LayoutChildren(bool changed) => OnLayout(changed, Left, Top, Right, Bottom);
         public virtual void RequestLayout() { Host.RequestFrame(); }
-        public virtual void ForceLayout() { }
 
         public float GetX() => Left + TranslationX;
         public float GetY() => Top + TranslationY;
         // Left and Top are 0 on a device until a layout pass places the view.
         public void SetX(float x) => TranslationX = x - (placed ? Left : 0);
         public void SetY(float y) => TranslationY = y - (placed ? Top : 0);
-        public float GetX(int unused) => GetX();
 
         public int PaddingLeft { get; private set; }
         public int PaddingTop { get; private set; }
@@ -249,15 +208,6 @@ namespace Android.Views
             }
             location[0] = (int)x; location[1] = (int)y;
         }
-        public void GetLocationInWindow(int[] location) => GetLocationOnScreen(location);
-        public bool GetGlobalVisibleRect(Rect r)
-        {
-            var l = new int[2]; GetLocationOnScreen(l);
-            r.Set(l[0], l[1], l[0] + Width, l[1] + Height);
-            return IsShown;
-        }
-        public void GetHitRect(Rect r) => r.Set((int)GetX(), (int)GetY(), (int)GetX() + Width, (int)GetY() + Height);
-        public void GetDrawingRect(Rect r) => r.Set(ScrollX, ScrollY, ScrollX + Width, ScrollY + Height);
         public void GetWindowVisibleDisplayFrame(Rect r) => r.Set(0, 0, Host.ScreenWidth, Host.ScreenHeight - Host.KeyboardHeight);
 
         // --- scrolling ---
@@ -280,43 +230,24 @@ namespace Android.Views
             public int ScrollX { get; } public int ScrollY { get; } public int OldScrollX { get; } public int OldScrollY { get; }
         }
         public virtual void ComputeScroll() { }
-        protected virtual bool OverScrollBy(int deltaX, int deltaY, int scrollX, int scrollY, int scrollRangeX, int scrollRangeY, int maxOverScrollX, int maxOverScrollY, bool isTouchEvent)
-        {
-            int nx = Math.Max(0, Math.Min(scrollRangeX, scrollX + deltaX)), ny = Math.Max(0, Math.Min(scrollRangeY, scrollY + deltaY));
-            bool clamped = nx != scrollX + deltaX || ny != scrollY + deltaY;
-            OnOverScrolled(nx, ny, clamped && deltaX != 0, clamped && deltaY != 0);
-            return clamped;
-        }
         protected virtual void OnOverScrolled(int scrollX, int scrollY, bool clampedX, bool clampedY) => ScrollTo(scrollX, scrollY);
         public virtual bool CanScrollVertically(int direction) => false;
-        public virtual bool CanScrollHorizontally(int direction) => false;
 
         // --- drawing (kept, not drawn) ---
         public void Invalidate() => Host.Invalidate(this);
-        public void Invalidate(Rect dirty) => Invalidate();
         public void PostInvalidate() => Host.Invalidate(this);
-        public void PostInvalidateDelayed(long delay) => Host.Invalidate(this);
         protected virtual void OnDraw(Canvas canvas) { }
         protected virtual void DispatchDraw(Canvas canvas) { }
         public virtual void Draw(Canvas canvas) { Background?.Draw(canvas); OnDraw(canvas); DispatchDraw(canvas); }
         public void SetBackgroundColor(Color color) => Background = new ColorDrawable(color);
-        public void SetBackgroundResource(int resid) { }
-        public void SetBackgroundDrawable(Drawable d) => Background = d;
-        public void SetLayerType(LayerType type, Paint paint) { }
-        public void SetWillNotDraw(bool willNotDraw) { }
         public void ClearAnimation() => Animation = null;
-        public void StartAnimation(Android.Views.Animations.Animation animation) { Animation = animation; animation.Start(); }
-        public ViewPropertyAnimator Animate() => new ViewPropertyAnimator(this);
         public void BringToFront() => (Parent as ViewGroup)?.BringChildToFront(this);
 
         // --- posting ---
         public bool Post(Action action) { Host.Post(action); return true; }
-        public bool PostDelayed(Action action, long delayMillis) { Host.PostDelayed(action, delayMillis); return true; }
-        public bool RemoveCallbacks(Action action) => Host.RemoveCallbacks(action);
 
         // --- focus ---
         public virtual bool IsFocused => Host.Focused == this;
-        public bool HasFocus => IsFocused;
         public bool RequestFocus() => RequestFocus(FocusSearchDirection.Down);
         public bool RequestFocus(FocusSearchDirection direction)
         {
@@ -356,24 +287,15 @@ namespace Android.Views
         // --- touch ---
         public event EventHandler<TouchEventArgs> Touch;
         public event EventHandler Click;
-        public event EventHandler<LongClickEventArgs> LongClick;
         public class TouchEventArgs : EventArgs
         {
             public TouchEventArgs(bool handled, MotionEvent e) { Handled = handled; Event = e; }
             public bool Handled { get; set; }
             public MotionEvent Event { get; }
         }
-        public class LongClickEventArgs : EventArgs { public LongClickEventArgs(bool handled) { Handled = handled; } public bool Handled { get; set; } }
-        public void SetOnClickListener(IOnClickListener l) { clickListener = l; Clickable = true; }
-        IOnClickListener clickListener;
-        public interface IOnClickListener : Android.Runtime.IJavaObject { void OnClick(View v); }
-        public interface IOnTouchListener : Android.Runtime.IJavaObject { bool OnTouch(View v, MotionEvent e); }
-        public void SetOnTouchListener(IOnTouchListener l) => touchListener = l;
-        IOnTouchListener touchListener;
 
         public virtual bool DispatchTouchEvent(MotionEvent e)
         {
-            if (Enabled && touchListener != null && touchListener.OnTouch(this, e)) return true;
             if (Enabled && Touch != null)
             {
                 var args = new TouchEventArgs(true, e);
@@ -384,20 +306,17 @@ namespace Android.Views
         }
         public virtual bool OnTouchEvent(MotionEvent e)
         {
-            bool clickable = Clickable || Click != null || clickListener != null || LongClickable;
+            bool clickable = Clickable || Click != null || LongClickable;
             if (!Enabled) return clickable;
             if (clickable && e.Action == MotionEventActions.Up && e.GetX() >= 0 && e.GetY() >= 0 && e.GetX() <= Width && e.GetY() <= Height) PerformClick();
             return clickable;
         }
         public virtual bool PerformClick()
         {
-            if (clickListener == null && Click == null) return false;
-            clickListener?.OnClick(this);
+            if (Click == null) return false;
             Click?.Invoke(this, EventArgs.Empty);
             return true;
         }
-        public bool PerformLongClick() { var a = new LongClickEventArgs(true); LongClick?.Invoke(this, a); return LongClick != null && a.Handled; }
-        public bool PerformHapticFeedback(FeedbackConstants feedback) => true;
 
         // --- keys ---
         public event EventHandler<KeyEventArgs> KeyPress;
@@ -415,36 +334,11 @@ namespace Android.Views
         public virtual bool OnKeyUp(Keycode keyCode, KeyEvent e) => false;
 
         public override string ToString() => GetType().Name;
-        public static View Inflate(Context context, int resource, ViewGroup root) => new FrameLayoutProxy(context);
-        class FrameLayoutProxy : ViewGroup { public FrameLayoutProxy(Context c) : base(c) { } }
-        public T FindViewById<T>(int id) where T : View => FindViewTraversal(id) as T;
-        public View FindViewById(int id) => FindViewTraversal(id);
-        internal virtual View FindViewTraversal(int id) => Id == id ? this : null;
     }
-
-    public enum LayerType { None = 0, Software = 1, Hardware = 2 }
-    public enum FeedbackConstants { LongPress = 0, VirtualKey = 1, KeyboardTap = 3 }
 
     public partial class KeyEvent
     {
         public interface ICallback { }
-    }
-
-    public class ViewPropertyAnimator : Java.Lang.Object
-    {
-        readonly View view;
-        internal ViewPropertyAnimator(View v) { view = v; }
-        public ViewPropertyAnimator Alpha(float v) { view.Alpha = v; return this; }
-        public ViewPropertyAnimator TranslationX(float v) { view.TranslationX = v; return this; }
-        public ViewPropertyAnimator TranslationY(float v) { view.TranslationY = v; return this; }
-        public ViewPropertyAnimator X(float v) { view.SetX(v); return this; }
-        public ViewPropertyAnimator Y(float v) { view.SetY(v); return this; }
-        public ViewPropertyAnimator ScaleX(float v) { view.ScaleX = v; return this; }
-        public ViewPropertyAnimator ScaleY(float v) { view.ScaleY = v; return this; }
-        public ViewPropertyAnimator Rotation(float v) { view.Rotation = v; return this; }
-        public ViewPropertyAnimator SetDuration(long d) => this;
-        public ViewPropertyAnimator SetInterpolator(Android.Animation.ITimeInterpolator i) => this;
-        public void Start() { }
     }
 
     public class ViewGroup : View, IViewParent
@@ -454,21 +348,14 @@ namespace Android.Views
         View touchTarget;
 
         public ViewGroup(Context context) : base(context) { }
-        public ViewGroup(Context context, Android.Util.IAttributeSet attrs) : base(context) { }
         protected ViewGroup(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public int ChildCount => children.Count;
         public View GetChildAt(int index) => index >= 0 && index < children.Count ? children[index] : null;
-        public int IndexOfChild(View child) => children.IndexOf(child);
-        public bool ClipChildren { get; set; } = true;
-        public bool ClipToPadding { get; set; } = true;
-        public bool MotionEventSplittingEnabled { get; set; }
-        public DescendantFocusability DescendantFocusability { get; set; }
 
         public virtual void AddView(View child) => AddView(child, -1);
         public virtual void AddView(View child, int index) => AddView(child, index, child.LayoutParameters ?? GenerateDefaultLayoutParams());
         public virtual void AddView(View child, LayoutParams lp) => AddView(child, -1, lp);
-        public virtual void AddView(View child, int width, int height) { var lp = GenerateDefaultLayoutParams(); lp.Width = width; lp.Height = height; AddView(child, -1, lp); }
         public virtual void AddView(View child, int index, LayoutParams lp)
         {
             if (child.Parent != null) throw new Java.Lang.Exception("IllegalStateException: The specified child already has a parent. You must call removeView() on the child's parent first.");
@@ -500,7 +387,6 @@ namespace Android.Views
             RequestLayout();
         }
         public virtual void RemoveAllViews() { while (children.Count > 0) RemoveViewAt(children.Count - 1); }
-        public void RemoveAllViewsInLayout() => RemoveAllViews();
         public void BringChildToFront(View child)
         {
             if (children.Remove(child)) children.Add(child);
@@ -509,12 +395,6 @@ namespace Android.Views
         {
             base.SetAttached(value);
             foreach (var c in children.ToArray()) c.SetAttached(value);
-        }
-        internal override View FindViewTraversal(int id)
-        {
-            if (Id == id) return this;
-            foreach (var c in children) { var v = c.FindViewTraversal(id); if (v != null) return v; }
-            return null;
         }
 
         // --- plain layout: a frame by its margins (and gravity), overridden by LinearLayout ---
@@ -554,8 +434,6 @@ namespace Android.Views
             return total;
         }
         protected override void OnLayout(bool changed, int l, int t, int r, int b) { }
-        protected void MeasureChildren(int widthMeasureSpec, int heightMeasureSpec) { foreach (var c in children) c.Measure(widthMeasureSpec, heightMeasureSpec); }
-        protected void MeasureChild(View child, int widthMeasureSpec, int heightMeasureSpec) => child.Measure(widthMeasureSpec, heightMeasureSpec);
 
         // --- touch dispatch, as Android does it ---
         public virtual bool OnInterceptTouchEvent(MotionEvent ev) => false;
@@ -622,7 +500,6 @@ namespace Android.Views
         public class LayoutParams : Java.Lang.Object
         {
             public const int MatchParent = -1;
-            public const int FillParent = -1;
             public const int WrapContent = -2;
             public LayoutParams(int width, int height) { Width = width; Height = height; }
             public LayoutParams(LayoutParams source) { Width = source.Width; Height = source.Height; }
@@ -643,22 +520,11 @@ namespace Android.Views
             public void SetMargins(int left, int top, int right, int bottom) { LeftMargin = left; TopMargin = top; RightMargin = right; BottomMargin = bottom; }
         }
     }
-    public enum DescendantFocusability { BeforeDescendants = 131072, AfterDescendants = 262144, BlockDescendants = 393216 }
 
     public class Window : Java.Lang.Object
     {
         internal Window(Context context) { DecorView = new DecorViewLayout(context); }
         public View DecorView { get; }
-        public WindowManagerFlags Flags { get; private set; }
-        public SoftInput SoftInputMode { get; private set; }
-        public Color StatusBarColor { get; set; }
-        public Color NavigationBarColor { get; set; }
-        public void AddFlags(WindowManagerFlags f) => Flags |= f;
-        public void ClearFlags(WindowManagerFlags f) => Flags &= ~f;
-        public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask) => Flags = (Flags & ~mask) | (flags & mask);
-        public void SetSoftInputMode(SoftInput mode) => SoftInputMode = mode;
-        public bool RequestFeature(WindowFeatures feature) => true;
-        public WindowManagerLayoutParams Attributes { get; set; } = new WindowManagerLayoutParams();
         internal class DecorViewLayout : Android.Widget.FrameLayout
         {
             public DecorViewLayout(Context c) : base(c) { }
@@ -672,38 +538,22 @@ namespace Android.Views
         public ContextThemeWrapper(Context @base, int themeResId) : base(@base) { ThemeResId = themeResId; }
         public int ThemeResId { get; }
     }
-    public enum WindowFeatures { NoTitle = 1 }
-    public class WindowManagerLayoutParams : ViewGroup.LayoutParams
-    {
-        public WindowManagerLayoutParams() : base(-1, -1) { }
-        public float ScreenBrightness { get; set; } = -1;
-        public GravityFlags Gravity { get; set; }
-    }
 
     public interface IWindowManager : Android.Runtime.IJavaObject { Display DefaultDisplay { get; } }
     public class Display : Java.Lang.Object
     {
         public void GetMetrics(Android.Util.DisplayMetrics m) => Host.FillMetrics(m);
         public void GetRealMetrics(Android.Util.DisplayMetrics m) => Host.FillMetrics(m);
-        public void GetSize(Point p) { p.X = Host.ScreenWidth; p.Y = Host.ScreenHeight; }
-        public int Width => Host.ScreenWidth;
-        public int Height => Host.ScreenHeight;
-        public SurfaceOrientation Rotation => SurfaceOrientation.Rotation0;
     }
-    public enum SurfaceOrientation { Rotation0 = 0, Rotation90 = 1, Rotation180 = 2, Rotation270 = 3 }
 
     public class ViewConfiguration : Java.Lang.Object
     {
         public static ViewConfiguration Get(Context context) => new ViewConfiguration();
         float D => Host.Density;
         public int ScaledTouchSlop => (int)(8 * D + 0.5f);
-        public int ScaledPagingTouchSlop => (int)(16 * D + 0.5f);
         public int ScaledMinimumFlingVelocity => (int)(50 * D + 0.5f);
         public int ScaledMaximumFlingVelocity => (int)(8000 * D + 0.5f);
-        public int ScaledDoubleTapSlop => (int)(100 * D + 0.5f);
         public static int LongPressTimeout => 500;
-        public static int TapTimeout => 100;
-        public static int DoubleTapTimeout => 300;
     }
 
     public class VelocityTracker : Java.Lang.Object
@@ -717,7 +567,6 @@ namespace Android.Views
             long cut = e.EventTime - 100;
             while (points.Count > 2 && points[0].t < cut) points.RemoveAt(0);
         }
-        public void ComputeCurrentVelocity(int units) => ComputeCurrentVelocity(units, float.MaxValue);
         public void ComputeCurrentVelocity(int units, float maxVelocity)
         {
             XVelocity = YVelocity = 0;
@@ -729,8 +578,6 @@ namespace Android.Views
         }
         public float XVelocity { get; private set; }
         public float YVelocity { get; private set; }
-        public float GetXVelocity(int id) => XVelocity;
-        public float GetYVelocity(int id) => YVelocity;
         public void Clear() => points.Clear();
         public void Recycle() => points.Clear();
     }
@@ -746,21 +593,11 @@ namespace Android.Views
             void OnShowPress(MotionEvent e);
             bool OnSingleTapUp(MotionEvent e);
         }
-        public class SimpleOnGestureListener : Java.Lang.Object, IOnGestureListener
-        {
-            public virtual bool OnDown(MotionEvent e) => false;
-            public virtual bool OnFling(MotionEvent e1, MotionEvent e2, float velocityX, float velocityY) => false;
-            public virtual void OnLongPress(MotionEvent e) { }
-            public virtual bool OnScroll(MotionEvent e1, MotionEvent e2, float distanceX, float distanceY) => false;
-            public virtual void OnShowPress(MotionEvent e) { }
-            public virtual bool OnSingleTapUp(MotionEvent e) => false;
-        }
         readonly IOnGestureListener listener;
         MotionEvent down, last;
         bool inTap, longPressed;
         readonly VelocityTracker tracker = new VelocityTracker();
         object longPressToken;
-        public GestureDetector(IOnGestureListener listener) { this.listener = listener; }
         public GestureDetector(Context context, IOnGestureListener listener) { this.listener = listener; }
         public bool IsLongpressEnabled { get; set; } = true;
         public bool OnTouchEvent(MotionEvent e)
@@ -810,29 +647,19 @@ namespace Android.Views
             return false;
         }
     }
-
-    public class LayoutInflater : Java.Lang.Object
-    {
-        public static LayoutInflater From(Context context) => new LayoutInflater();
-    }
 }
 
 namespace Android.Views.InputMethods
 {
     [Flags] public enum HideSoftInputFlags { None = 0, ImplicitOnly = 1, NotAlways = 2 }
     [Flags] public enum ShowFlags { Implicit = 1, Forced = 2 }
-    [Flags] public enum ShowSoftInputFlags { None = 0, Implicit = 1, Forced = 2 }
     public enum ImeAction { Unspecified = 0, None = 1, Go = 2, Search = 3, Send = 4, Next = 5, Done = 6, Previous = 7, ImeMaskAction = 255 }
-    [Flags] public enum ImeFlags { NoExtractUi = 268435456, NoFullscreen = 33554432 }
 
     /// <summary>The keyboard: shown or hidden; while shown the visible display frame shrinks by its height.</summary>
     public class InputMethodManager : Java.Lang.Object
     {
-        public bool IsActive => Host.KeyboardShown;
         public bool HideSoftInputFromWindow(Android.OS.IBinder token, HideSoftInputFlags flags) { bool was = Host.KeyboardShown; Host.ShowKeyboard(false); return was; }
         public bool ShowSoftInput(View view, ShowFlags flags) { Host.ShowKeyboard(true); return true; }
-        public bool ShowSoftInput(View view, ShowSoftInputFlags flags) { Host.ShowKeyboard(true); return true; }
-        public void ToggleSoftInput(ShowFlags showFlags, HideSoftInputFlags hideFlags) => Host.ShowKeyboard(!Host.KeyboardShown);
         public void ToggleSoftInput(int showFlags, HideSoftInputFlags hideFlags) => Host.ShowKeyboard(!Host.KeyboardShown);
     }
 }

@@ -13,25 +13,14 @@ namespace Android.Webkit
         public bool DomStorageEnabled { get; set; }
         public bool AllowFileAccess { get; set; }
         public bool JavaScriptCanOpenWindowsAutomatically { get; set; }
-        public bool UseWideViewPort { get; set; }
-        public bool LoadWithOverviewMode { get; set; }
-        public bool BuiltInZoomControls { get; set; }
-        public bool DisplayZoomControls { get; set; }
-        public bool AllowFileAccessFromFileURLs { get; set; }
-        public bool AllowUniversalAccessFromFileURLs { get; set; }
-        public string DefaultTextEncodingName { get; set; }
-        public CacheModes CacheMode { get; set; }
         public bool SupportZoom { get; private set; }
         public void SetSupportZoom(bool support) => SupportZoom = support;
-        public enum CacheModes { Default = -1, NoCache = 2, CacheElseNetwork = 1 }
     }
     public class WebViewClient : Java.Lang.Object
     {
         public virtual bool ShouldOverrideUrlLoading(WebView view, string url) => false;
-        public virtual void OnPageStarted(WebView view, string url, Android.Graphics.Bitmap favicon) { }
         public virtual void OnPageFinished(WebView view, string url) { }
     }
-    public class WebChromeClient : Java.Lang.Object { }
     public class WebView : Android.Widget.FrameLayout
     {
         WebViewClient client;
@@ -42,7 +31,6 @@ namespace Android.Webkit
         /// <summary>Every script run through a javascript: URL or EvaluateJavascript, in order.</summary>
         public List<string> Scripts { get; } = new List<string>();
         public void SetWebViewClient(WebViewClient c) => client = c;
-        public void SetWebChromeClient(WebChromeClient c) { }
         public void LoadUrl(string url)
         {
             if (url.StartsWith("javascript:")) { Scripts.Add(url.Substring("javascript:".Length)); return; }
@@ -52,7 +40,6 @@ namespace Android.Webkit
             if (asset != null) Data = System.IO.File.Exists(asset) ? System.IO.File.ReadAllText(asset) : "net::ERR_FILE_NOT_FOUND";
             PageLoaded(url);
         }
-        public void LoadData(string data, string mimeType, string encoding) => LoadDataWithBaseURL(null, data, mimeType, encoding, null);
         public void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl)
         {
             Url = baseUrl ?? "about:blank"; Data = data;
@@ -64,11 +51,7 @@ namespace Android.Webkit
             Scripts.Add(script.StartsWith("javascript:") ? script.Substring("javascript:".Length) : script);
             Host.Post(() => resultCallback?.OnReceiveValue(null));
         }
-        public void AddJavascriptInterface(Java.Lang.Object obj, string name) { }
-        public bool CanGoBack() => false;
-        public void GoBack() { }
         public void Reload() { if (Url != null) PageLoaded(Url); }
-        public void StopLoading() { }
         public void SetBackgroundColor(Android.Graphics.Color color) => Background = new Android.Graphics.Drawables.ColorDrawable(color);
     }
 }

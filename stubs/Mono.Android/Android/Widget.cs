@@ -34,7 +34,6 @@ namespace Android.Widget
     public class LinearLayout : ViewGroup
     {
         public LinearLayout(Context context) : base(context) { }
-        public LinearLayout(Context context, Android.Util.IAttributeSet attrs) : base(context) { }
         public Orientation Orientation { get; set; } = Orientation.Horizontal;
         public GravityFlags Gravity { get; set; }
         public void SetGravity(GravityFlags g) => Gravity = g;
@@ -74,16 +73,9 @@ namespace Android.Widget
         public new class LayoutParams : MarginLayoutParams
         {
             public LayoutParams(int width, int height) : base(width, height) { }
-            public LayoutParams(int width, int height, float weight) : base(width, height) { Weight = weight; }
             public LayoutParams(ViewGroup.LayoutParams source) : base(source) { }
-            public float Weight { get; set; }
             public GravityFlags Gravity { get; set; }
         }
-    }
-
-    public class RelativeLayout : ViewGroup
-    {
-        public RelativeLayout(Context context) : base(context) { }
     }
 
     public class TextView : View
@@ -91,7 +83,6 @@ namespace Android.Widget
         string text = "";
         float textSizePx;
         public TextView(Context context) : base(context) { textSizePx = 14 * Host.ScaledDensity; }
-        public TextView(Context context, Android.Util.IAttributeSet attrs) : this(context) { }
         public virtual string Text
         {
             get => text;
@@ -107,7 +98,6 @@ namespace Android.Widget
             AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs(null));
         }
         public event EventHandler<TextChangedEventArgs> TextChanged;
-        public event EventHandler<TextChangedEventArgs> BeforeTextChanged;
         public event EventHandler<AfterTextChangedEventArgs> AfterTextChanged;
         public event EventHandler<EditorActionEventArgs> EditorAction;
         public class EditorActionEventArgs : EventArgs
@@ -129,7 +119,6 @@ namespace Android.Widget
             EditorAction(this, a);
             return a.Handled;
         }
-        public void Append(string t) => Text = text + t;
         public string Hint { get; set; }
         public Color CurrentTextColor { get; private set; } = Color.Black;
         public Color CurrentHintTextColor { get; private set; } = Color.Gray;
@@ -144,25 +133,15 @@ namespace Android.Widget
         public int MaxLines { get; private set; } = int.MaxValue;
         public int MarqueeRepeatLimit { get; private set; }
         public void SetSingleLine(bool singleLine) { SingleLine = singleLine; if (singleLine) MaxLines = 1; else MaxLines = int.MaxValue; }
-        public void SetSingleLine() => SetSingleLine(true);
         public void SetLines(int lines) => MaxLines = lines;
         public void SetMaxLines(int maxLines) => MaxLines = maxLines;
         public void SetMarqueeRepeatLimit(int marqueeLimit) => MarqueeRepeatLimit = marqueeLimit;
         public Typeface Typeface { get; set; }
-        public void SetTypeface(Typeface tf) => Typeface = tf;
         public void SetTypeface(Typeface tf, TypefaceStyle style) => Typeface = Typeface.Create(tf, style);
         public InputTypes InputType { get; set; } = InputTypes.ClassText;
         public Android.Views.InputMethods.ImeAction ImeOptions { get; set; }
-        public bool HorizontallyScrolling { get; set; }
-        public void SetHorizontallyScrolling(bool whether) => HorizontallyScrolling = whether;
         public int LineCount => Math.Max(1, text.Split('\n').Length);
         public TextPaint Paint => new TextPaint { TextSize = TextSize, Typeface = Typeface };
-        public void SetLineSpacing(float add, float mult) { }
-        public void SetIncludeFontPadding(bool include) { }
-        public void SetCompoundDrawables(Drawable l, Drawable t, Drawable r, Drawable b) { }
-        public IInputFilter[] GetFilters() => filters;
-        public void SetFilters(IInputFilter[] f) => filters = f;
-        IInputFilter[] filters = new IInputFilter[0];
         internal override int ContentWidth => PaddingLeft + PaddingRight + (int)Paint.MeasureText(text);
         internal override int ContentHeight => PaddingTop + PaddingBottom + (int)(textSizePx * 1.2f) * Math.Min(MaxLines, LineCount);
         public override bool OnTouchEvent(MotionEvent e) => base.OnTouchEvent(e);
@@ -173,7 +152,6 @@ namespace Android.Widget
         public Button(Context context) : base(context) { Clickable = true; Focusable = true; }
         public Button(Context context, Android.Util.IAttributeSet attrs) : this(context) { }
     }
-    public class CheckBox : Button { public CheckBox(Context c) : base(c) { } public bool Checked { get; set; } }
 
     public class EditText : TextView
     {
@@ -181,7 +159,6 @@ namespace Android.Widget
         public int SelectionStart { get; private set; }
         public int SelectionEnd { get; private set; }
         public void SetSelection(int index) { SelectionStart = SelectionEnd = Math.Max(0, Math.Min(index, Text.Length)); }
-        public void SetSelection(int start, int stop) { SelectionStart = start; SelectionEnd = stop; }
         public override string Text { get => base.Text; set { base.Text = value; SetSelection(base.Text.Length); } }
         public override bool OnTouchEvent(MotionEvent e)
         {
@@ -220,17 +197,10 @@ namespace Android.Widget
 
     public class ImageView : View
     {
-        public enum ScaleType { Center, CenterCrop, CenterInside, FitCenter, FitEnd, FitStart, FitXy, Matrix }
         public ImageView(Context context) : base(context) { }
         public ImageView(Context context, Android.Util.IAttributeSet attrs) : base(context) { }
         public Drawable Drawable { get; private set; }
-        public ScaleType CurrentScaleType { get; private set; } = ScaleType.FitCenter;
         public void SetImageDrawable(Drawable d) => Drawable = d;
-        public void SetImageBitmap(Bitmap b) => Drawable = b == null ? null : new BitmapDrawable(b);
-        public void SetImageResource(int id) { }
-        public void SetScaleType(ScaleType t) => CurrentScaleType = t;
-        public void SetAdjustViewBounds(bool b) { }
-        public ImageView.ScaleType GetScaleType() => CurrentScaleType;
         internal override int ContentWidth => Drawable?.IntrinsicWidth > 0 ? Drawable.IntrinsicWidth : 0;
         internal override int ContentHeight => Drawable?.IntrinsicHeight > 0 ? Drawable.IntrinsicHeight : 0;
     }
@@ -241,7 +211,6 @@ namespace Android.Widget
         public string Text { get; private set; }
         public ToastLength Duration { get; set; }
         public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast { Text = text, Duration = duration };
-        public static Toast MakeText(Context context, int resId, ToastLength duration) => new Toast { Text = context.GetString(resId), Duration = duration };
         public void Show() => Host.ShowToast(this);
         public void SetGravity(GravityFlags gravity, int x, int y) { }
     }
@@ -255,12 +224,10 @@ namespace Android.Text
         Null = 0, ClassText = 1, ClassNumber = 2, ClassPhone = 3, ClassDatetime = 4, TextVariationPassword = 128, TextVariationVisiblePassword = 144,
         TextVariationWebPassword = 224, NumberVariationPassword = 16, NumberFlagDecimal = 8192, NumberFlagSigned = 4096, TextFlagMultiLine = 131072, TextFlagNoSuggestions = 524288
     }
-    public interface IInputFilter : Android.Runtime.IJavaObject { }
     public class TextPaint : Paint { }
     public static class TextUtils
     {
         public enum TruncateAt { Start, Middle, End, Marquee, EndSmall }
-        public static bool IsEmpty(string s) => string.IsNullOrEmpty(s);
     }
     public class TextChangedEventArgs : EventArgs
     {
@@ -282,20 +249,13 @@ namespace Android.Widget
     /// <summary>Moves a value over time on Host's clock (StartScroll) or decelerating from a velocity (Fling).</summary>
     public class Scroller : Java.Lang.Object
     {
-        readonly Android.Views.Animations.IInterpolator interpolator;
         int startX, startY, dx, dy; long start; int duration;
         public Scroller(Context context) { }
-        public Scroller(Context context, Android.Views.Animations.IInterpolator interpolator) { this.interpolator = interpolator; }
         public int CurrX { get; private set; }
         public int CurrY { get; private set; }
-        public int StartX => startX;
-        public int StartY => startY;
         public int FinalX => startX + dx;
         public int FinalY => startY + dy;
-        public int Duration => duration;
         public bool IsFinished { get; private set; } = true;
-        public float CurrVelocity => 0;
-        public void StartScroll(int startX, int startY, int dx, int dy) => StartScroll(startX, startY, dx, dy, 250);
         public void StartScroll(int startX, int startY, int dx, int dy, int duration)
         {
             this.startX = CurrX = startX; this.startY = CurrY = startY; this.dx = dx; this.dy = dy;
@@ -311,14 +271,13 @@ namespace Android.Widget
             flinging = true;
         }
         bool flinging;
-        public int TimePassed() => (int)(Host.Now - start);
         public bool ComputeScrollOffset()
         {
             if (IsFinished) return false;
             long t = Host.Now - start;
             if (t >= duration) { CurrX = FinalX; CurrY = FinalY; IsFinished = true; return true; }
             float x = t / (float)duration;
-            float f = interpolator != null ? interpolator.GetInterpolation(x) : flinging ? 1 - (1 - x) * (1 - x) : ViscousFluid(x);
+            float f = flinging ? 1 - (1 - x) * (1 - x) : ViscousFluid(x);
             CurrX = startX + (int)Math.Round(dx * f); CurrY = startY + (int)Math.Round(dy * f);
             return true;
         }
@@ -330,8 +289,6 @@ namespace Android.Widget
         }
         public void AbortAnimation() { CurrX = FinalX; CurrY = FinalY; IsFinished = true; flinging = false; }
         public void ForceFinished(bool finished) { IsFinished = finished; if (finished) flinging = false; }
-        public void SetFinalX(int newX) => dx = newX - startX;
-        public void SetFinalY(int newY) => dy = newY - startY;
     }
 
     /// <summary>A vertical (or horizontal) scroll view: a drag past the touch slop is taken from the
@@ -346,7 +303,6 @@ namespace Android.Widget
         public ScrollView(Context context) : base(context) { scroller = new Scroller(context); }
         public ScrollView(Context context, Android.Util.IAttributeSet attrs) : this(context) { }
         public bool FillViewport { get; set; }
-        public bool SmoothScrollingEnabled { get; set; } = true;
         internal override int? ChildSize(View child, bool horizontal) => horizontal == Horizontal ? Math.Max(horizontal ? child.ContentWidth : child.ContentHeight, FillViewport ? (horizontal ? Width : Height) : 0) : (int?)null;
         int Range => ChildCount == 0 ? 0 : Math.Max(0, Horizontal ? GetChildAt(0).Width - Width : GetChildAt(0).Height - Height);
         float Pos(MotionEvent e) => Horizontal ? e.RawX : e.RawY;
@@ -355,11 +311,7 @@ namespace Android.Widget
             if (Horizontal) base.ScrollTo(Math.Max(0, Math.Min(Range, x)), y);
             else base.ScrollTo(x, Math.Max(0, Math.Min(Range, y)));
         }
-        public void SmoothScrollTo(int x, int y) => ScrollTo(x, y);
-        public void SmoothScrollBy(int dx, int dy) => ScrollTo(ScrollX + dx, ScrollY + dy);
-        public bool FullScroll(FocusSearchDirection direction) { if (direction == FocusSearchDirection.Down || direction == FocusSearchDirection.Right) ScrollTo(Range, Range); else ScrollTo(0, 0); return true; }
         public override bool CanScrollVertically(int direction) => !Horizontal && (direction < 0 ? ScrollY > 0 : ScrollY < Range);
-        public override bool CanScrollHorizontally(int direction) => Horizontal && (direction < 0 ? ScrollX > 0 : ScrollX < Range);
         public override bool OnInterceptTouchEvent(MotionEvent ev)
         {
             switch (ev.Action)
