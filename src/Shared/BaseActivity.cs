@@ -388,14 +388,17 @@ namespace Shared
                 switch (permissions[i])
                 {
                     case Android.Manifest.Permission.AccessFineLocation://获取GPS定位权限
-                        // For location only a grant calls back; a refusal leaves gpsLocationAction
-                        // set and it is never called with false.
                         if (grantResults[i] == Android.Content.PM.Permission.Granted)
                         {
                             if (gpsLocationAction != null)
                             {
                                 gpsLocationAction(true);
                             }
+                            gpsLocationAction = null;
+                        }
+                        else
+                        {
+                            gpsLocationAction?.Invoke(false);
                             gpsLocationAction = null;
                         }
                         break;
@@ -548,8 +551,9 @@ namespace Shared
                 }
                 return true;
             }
-            // Every key is reported as handled, so no key reaches the default Activity handling.
-            return true;
+            // Other keys go on to the default Activity handling, so the volume keys still change
+            // the volume.
+            return base.OnKeyDown(keyCode, e);
         }
 
         protected override void OnActivityResult(int requestCode, [Android.Runtime.GeneratedEnum] Result resultCode, Intent data)
@@ -633,6 +637,7 @@ namespace Shared
             }
         }
 
+        private bool unpackFailed;
         private void writeFiles(String path)
         {
             System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Shared.Application.RootPath, path));
@@ -664,11 +669,15 @@ namespace Shared
                         {
                             destStream = this.Assets.Open(path + "/" + file);
 
-                            IO.FileUtils.WriteFileByInputStream(path + "/" + file, destStream);
+                            if (!IO.FileUtils.WriteFileByInputStream(path + "/" + file, destStream))
+                            {
+                                unpackFailed = true;
+                            }
                         }
                     }
                     catch (Exception e)
                     {
+                        unpackFailed = true;
                     }
                     finally
                     {
@@ -709,9 +718,13 @@ namespace Shared
                         return;
                     }
 
-                    // The version is stored only after writeFiles returns, so an exception during
-                    // unpacking leaves the old value and the copy runs again on the next start.
+                    // The version is stored only after every file was copied, so a failed copy
+                    // leaves the old value and the unpack runs again on the next start.
                     writeFiles("");
+                    if (unpackFailed)
+                    {
+                        return;
+                    }
                     ISharedPreferencesEditor editor = sp.Edit();
                     editor.PutInt("Version", version);
                     editor.Apply();
@@ -922,7 +935,7 @@ namespace Shared
         /// <summary>
         /// 数据够用就行
         /// </summary>
-        private static readonly List<MusicInfo> musicInfoList = new List<MusicInfo>();
+        private static volatile List<MusicInfo> musicInfoList = new List<MusicInfo>();
         public static List<MusicInfo> MusicInfoList
         {
             get
@@ -935,13 +948,15 @@ namespace Shared
         {
             Task.Run(() =>
             {
+                var list = new List<MusicInfo>();
                 ICursor cursor = Application.Activity.ContentResolver.Query(MediaStore.Audio.Media.ExternalContentUri, new String[] { "_id", /*歌曲编号*/ "title", /*歌曲标题*/"artist", /*歌手*/"album", /*专辑*/ "album_id",/*专辑编号*/ "_data", /*路径*/"_size" /*文件大小*/, "duration"/*时长*/ }, null, null, null);
-                // The query runs on a worker thread when the type is first touched, so
-                // MusicInfoList can be empty or partly filled when first read.
+                // The query runs on a worker thread when the type is first touched; the list is
+                // filled aside and then takes MusicInfoList's place, so a reader sees it empty or
+                // whole, never while it is being filled.
                 cursor.MoveToFirst();
                 while (!cursor.IsAfterLast)
                 {
-                    musicInfoList.Add(new MusicInfo()
+                    list.Add(new MusicInfo()
                     {
                         SourceType = "Local",
                         ID = cursor.GetString(cursor.GetColumnIndex("_id"))?.Trim('<').Trim('>').Replace("&", ""),
@@ -954,13 +969,14 @@ namespace Shared
                         Duration = cursor.GetString(cursor.GetColumnIndex("duration"))?.Trim('<').Trim('>').Replace("&", "")
                     });
                     // The list stops at 500 tracks.
-                    if (500 <= musicInfoList.Count)
+                    if (500 <= list.Count)
                     {
                         break;
                     }
                     cursor.MoveToNext();
                 }
                 cursor.Close();
+                musicInfoList = list;
             });
         }
         /// <summary>

@@ -14,6 +14,7 @@ namespace Shared
     {
 
         LocationManager locationManager;
+        locationChange listener = new locationChange();
 
         /// <summary>
         /// Returning null makes the service start-only; binding to it yields no interface.
@@ -50,7 +51,8 @@ namespace Shared
         bool IsStopForeground = false;
         public override void OnDestroy()
         {
-
+            // The updates asked for in initLocation stop with the service.
+            locationManager?.RemoveUpdates(listener);
 
             // The flag is set only when notification() started foreground mode, so StopForeground
             // runs only in that case.
@@ -120,7 +122,7 @@ namespace Shared
                 if (IsTest)
                 {
                     // Test mode: minimum 1000 ms between updates and 10 m of movement.
-                    locationManager.RequestLocationUpdates(LocationManager.GpsProvider, 1000, 10f, new locationChange());
+                    locationManager.RequestLocationUpdates(LocationManager.GpsProvider, 1000, 10f, listener);
 
                     Console.WriteLine("RequestLocationUpdates 1秒 10米");
                 }
@@ -128,7 +130,7 @@ namespace Shared
                 {
                     // Normal mode: minimum 30 000 ms between updates and 100 m of movement, to
                     // limit battery use.
-                    locationManager.RequestLocationUpdates(LocationManager.GpsProvider, 30000, 100f, new locationChange());
+                    locationManager.RequestLocationUpdates(LocationManager.GpsProvider, 30000, 100f, listener);
                 }
 
 

@@ -88,10 +88,14 @@ namespace Shared
             for (int i = 0; i < currentStringList.Count; i++)
             {
                 string s = currentStringList[i];
-                // Once the current section is found the scan goes on past later section headers,
-                // so an id absent from it can match in a following language.
+                // Once the current section is found the scan stops at the next section header,
+                // so an id absent from it never matches in a following language.
                 if (startSearch)
                 {
+                    if (s.StartsWith("[") && s.EndsWith("]"))
+                    {
+                        break;
+                    }
                     if (s.Contains("=") && s.StartsWith(id + "="))
                     {
                         // For id 12 and the line "12=Save", the text after "12=" is returned,

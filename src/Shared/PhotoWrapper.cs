@@ -47,6 +47,9 @@ namespace Shared
             else
             {
                 Android.Widget.Toast.MakeText(Shared.Application.Activity, "Makue Sure SD Card", ToastLength.Long).Show();
+                // No picture can be taken, so the request ends with null and the screen closes.
+                Camera._callback?.Invoke(null);
+                Finish();
             }
         }
 
@@ -88,9 +91,15 @@ namespace Shared
                     {
                         string[] proj = { MediaStore.Images.Media.InterfaceConsts.Data };
                         ICursor cursor = Shared.Application.Activity.ContentResolver.Query(uri, proj, null, null, null);
-                        cursor.MoveToFirst();
-                        filePath = cursor.GetString(cursor.GetColumnIndex(proj[0]));
-                        cursor.Close();
+                        try
+                        {
+                            cursor.MoveToFirst();
+                            filePath = cursor.GetString(cursor.GetColumnIndex(proj[0]));
+                        }
+                        finally
+                        {
+                            cursor.Close();
+                        }
                     }
                     compressAndGenImage(BitmapFactory.DecodeFile(filePath), path, 200);
                 }
@@ -133,28 +142,35 @@ namespace Shared
                 matrix.PostScale(Shared.Application.GetRealWidth(640) * 1f / wantedWidth, Shared.Application.GetRealHeight(360) * 1f / wantWidthHeight);
                 bitmap = Bitmap.CreateBitmap(bitmap, (int)leftSpace, (int)topSpace, (int)wantedWidth, (int)wantWidthHeight, matrix, true);
                 FileStream fileStream = new FileStream(outPath, FileMode.Create, FileAccess.Write);
-                int quality = 100;
-                bitmap.Compress(Android.Graphics.Bitmap.CompressFormat.Jpeg, quality, fileStream);
-                // FileMode.Create truncates the file on each pass. Integer KB division lets up to
-                // maxSize KB plus 1023 bytes through.
-                while (fileStream.Length / 1024 > maxSize)
+                try
+                {
+                    int quality = 100;
+                    bitmap.Compress(Android.Graphics.Bitmap.CompressFormat.Jpeg, quality, fileStream);
+                    // FileMode.Create truncates the file on each pass. Integer KB division lets up
+                    // to maxSize KB plus 1023 bytes through.
+                    while (fileStream.Length / 1024 > maxSize)
+                    {
+                        fileStream.Close();
+                        quality -= 10;
+                        fileStream = new FileStream(outPath, FileMode.Create, FileAccess.Write);
+                        bitmap.Compress(Android.Graphics.Bitmap.CompressFormat.Jpeg, quality, fileStream);
+                    }
+                    fileStream.Flush();
+                }
+                finally
                 {
                     fileStream.Close();
-                    quality -= 10;
-                    fileStream = new FileStream(outPath, FileMode.Create, FileAccess.Write);
-                    bitmap.Compress(Android.Graphics.Bitmap.CompressFormat.Jpeg, quality, fileStream);
                 }
-                fileStream.Flush();
-                fileStream.Close();
             }
             else
             {
                 // Without zoom the image is written once at quality 100 with no size limit.
-                FileStream fileStream = new FileStream(outPath, FileMode.Create, FileAccess.Write);
-                int quality = 100;
-                bitmap.Compress(Android.Graphics.Bitmap.CompressFormat.Jpeg, quality, fileStream);
-                fileStream.Flush();
-                fileStream.Close();
+                using (FileStream fileStream = new FileStream(outPath, FileMode.Create, FileAccess.Write))
+                {
+                    int quality = 100;
+                    bitmap.Compress(Android.Graphics.Bitmap.CompressFormat.Jpeg, quality, fileStream);
+                    fileStream.Flush();
+                }
             }
         }
     }

@@ -21,6 +21,7 @@ namespace Shared
     public class UrlMonitor : View
     {
         bool isStarted = false;
+        int run = 0;
         public UrlMonitor()
         {
             AndroidView = new Android.Widget.TextView(Application.Activity);
@@ -31,18 +32,19 @@ namespace Shared
         public void Start()
         {
             // Repeated Start calls while running do nothing; Stop takes effect at the next loop
-            // check.
+            // check, and a loop left over from before a Stop ends even if Start came again.
             if (isStarted)
                 return;
             isStarted = true;
+            int current = ++run;
             Task.Run(() =>
             {
-                while (isStarted)
+                while (isStarted && current == run)
                 {
                     Thread.Sleep(100);
                     try
                     {
-                        WebClient myWebClient = new WebClient();
+                        using WebClient myWebClient = new WebClient();
                         myWebClient.Headers.Add("Accept-Encoding", "gzip, deflate");
                         // Basic auth header: Base64 of ASCII "user:password".
                         myWebClient.Headers.Add("Authorization", "Basic " + Convert.ToBase64String(Encoding.ASCII.GetBytes(UserName + ":" + Password)));

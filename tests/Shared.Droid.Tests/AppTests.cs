@@ -170,7 +170,7 @@ namespace Shared.Droid.Tests
                     App.Activity.ReadWriteContact(ok => answers.Add("contacts rw " + ok));
                     App.Activity.SetPhoneState(ok => answers.Add("phone " + ok));
                     Host.RunPending();
-                    Assert.Equal(new[] { "image False", "contacts False", "contacts rw False", "phone False" }, answers);
+                    Assert.Equal(new[] { "gps False", "image False", "contacts False", "contacts rw False", "phone False" }, answers);
                 }
                 finally
                 {
@@ -204,6 +204,13 @@ namespace Shared.Droid.Tests
                     Host.RunPending();
                     Host.SendBroadcast(new Intent("android.intent.action.PHONE_STATE").PutExtra("state", "IDLE"));
                     Assert.Equal(new[] { 80, 20, 80 }, changes);
+
+                    com.renveto.on.Volume.MusicVolume = 60;
+                    Host.RunPending();
+                    Assert.Equal(9, audio.GetStreamVolume(Stream.Music));
+                    Host.PressKey(Keycode.VolumeUp);
+                    Assert.Equal(10, audio.GetStreamVolume(Stream.Music));
+                    Assert.Equal(new[] { 80, 20, 80, 60, 66 }, changes);
                 }
                 finally
                 {

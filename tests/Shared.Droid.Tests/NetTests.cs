@@ -70,7 +70,7 @@ namespace Shared.Droid.Tests
         }
 
         [Fact]
-        public void ConnectToWifiEnablesTheSavedNetworkOrAddsAWpaPskOneAndReportsOnce()
+        public void ConnectToWifiEnablesTheSavedNetworkOrAddsAWpaPskOrOpenOneAndReportsOnce()
         {
             App.Run(() =>
             {
@@ -87,8 +87,15 @@ namespace Shared.Droid.Tests
                 var cafe = wifi.ConfiguredNetworks.Single(c => c.Ssid == "\"Cafe\"");
                 Assert.Equal("\"secret88\"", cafe.PreSharedKey);
                 Assert.True(cafe.AllowedKeyManagement.Get((int)KeyManagementType.WpaPsk));
+                Assert.True(cafe.AllowedPairwiseCiphers.Get((int)PairwiseCipherType.Tkip) && cafe.AllowedPairwiseCiphers.Get((int)PairwiseCipherType.Ccmp));
                 Assert.Equal(cafe.NetworkId, wifi.ConnectionInfo.NetworkId);
-                Assert.Equal(new[] { true, true }, results);
+
+                WifiUtil.Instance.ConnectToWifi(results.Add, "Lobby");
+                var lobby = wifi.ConfiguredNetworks.Single(c => c.Ssid == "\"Lobby\"");
+                Assert.True(lobby.AllowedKeyManagement.Get((int)KeyManagementType.None));
+                Assert.False(lobby.AllowedKeyManagement.Get((int)KeyManagementType.WpaPsk));
+                Assert.Null(lobby.PreSharedKey);
+                Assert.Equal(new[] { true, true, true }, results);
             });
         }
 

@@ -75,6 +75,7 @@ namespace Shared.Droid.Tests
                     Assert.Equal("HTTP/1.1 200 OK", file.status);
                     Assert.Contains("Content-Length: 5000", file.headers);
                     Assert.Equal(data, file.body);
+                    using (File.Open(Path.Combine(root, "data.bin"), FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
 
                     var up = Get(port, "/../secret.txt");
                     Assert.Equal("HTTP/1.1 403 Forbidden", up.status);
@@ -82,6 +83,7 @@ namespace Shared.Droid.Tests
 
                     Assert.Equal("HTTP/1.1 404 File not found", Get(port, "/missing.html").status);
 
+                    Assert.True(Host.RunUntil(() => MusicInfo.MusicInfoList.Count == 500));
                     MusicInfo.MusicInfoList.Add(info);
                     Assert.Equal(File.ReadAllBytes(track), Get(port, "/4711").body);
 
@@ -123,6 +125,7 @@ namespace Shared.Droid.Tests
                     Shared.Application.StopGPSLocationService();
                     Assert.Null(Host.GetService(typeof(GPSLocationService)));
                     Assert.Null(service.ForegroundNotification);
+                    Assert.Empty(gps.Listeners);
                 }
                 finally
                 {

@@ -76,7 +76,8 @@ namespace Shared.Net
 
         /// <summary>
         /// Builds a WPA/WPA2-PSK configuration that accepts TKIP and CCMP. The key is wrapped in
-        /// quotes, so it is taken as a passphrase rather than hex.
+        /// quotes, so it is taken as a passphrase rather than hex. With no password the network is
+        /// taken as open: no key and no key management.
         /// </summary>
         private WifiConfiguration createWifiInfo(string ssid, string password)
         {
@@ -87,13 +88,19 @@ namespace Shared.Net
             config.AllowedPairwiseCiphers.Clear();
             config.AllowedProtocols.Clear();
             config.Ssid = "\"" + ssid + "\"";
+            if (string.IsNullOrEmpty(password))
+            {
+                config.AllowedKeyManagement.Set((int)KeyManagementType.None);
+                config.StatusField = Android.Net.Wifi.WifiStatus.Enabled;
+                return config;
+            }
             config.PreSharedKey = "\"" + password + "\"";
             config.AllowedAuthAlgorithms.Set((int)AuthAlgorithmType.Open);
             config.AllowedGroupCiphers.Set((int)GroupCipherType.Tkip);
             config.AllowedGroupCiphers.Set((int)GroupCipherType.Ccmp);
             config.AllowedKeyManagement.Set((int)KeyManagementType.WpaPsk);
-            config.AllowedPairwiseCiphers.Set((int)GroupCipherType.Tkip);
-            config.AllowedPairwiseCiphers.Set((int)GroupCipherType.Ccmp);
+            config.AllowedPairwiseCiphers.Set((int)PairwiseCipherType.Tkip);
+            config.AllowedPairwiseCiphers.Set((int)PairwiseCipherType.Ccmp);
             config.AllowedProtocols.Set((int)ProtocolType.Rsn);
             config.AllowedProtocols.Set((int)ProtocolType.Wpa);
             config.StatusField = Android.Net.Wifi.WifiStatus.Enabled;

@@ -120,6 +120,7 @@ namespace Shared.Other
             }
             catch (System.Exception e)
             {
+                Android.Util.Log.Error("Webserver", e.Message);
                 // Clearing the flag lets a later start try again after a failure.
                 isRunning = false;
             }

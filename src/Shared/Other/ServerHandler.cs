@@ -220,7 +220,7 @@ namespace Shared.Other
 
                     @out = getHeaderBase();
                     @out = @out.Replace("%code%", "404 File not found");
-                    dokument = "404.html";
+                    dokument = documentRoot + "404.html";
                 }
             }
             catch (Exception ex)
@@ -228,8 +228,13 @@ namespace Shared.Other
 
             }
 
-            // Every result other than the root's 403 page is sent with a 200 status line.
-            if (dokument != (documentRoot + "403.html"))
+            // The root's 404 page is sent with a 404 status line, its 403 page with 403, and every
+            // other result with 200.
+            if (dokument == (documentRoot + "404.html"))
+            {
+                @out = getHeaderBase().Replace("%code%", "404 File not found");
+            }
+            else if (dokument != (documentRoot + "403.html"))
             {
                 @out = getHeaderBase().Replace("%code%", "200 OK");
             }
@@ -259,6 +264,7 @@ namespace Shared.Other
                     {
                         buffer.Write(buf, 0, bytesRead1);
                     }
+                    bos1.Close();
                     buffer.Flush();
 
 
@@ -291,6 +297,13 @@ namespace Shared.Other
             }
             catch (Exception e)
             {
+                // A failed read or write still ends the connection.
+                com.renveto.on.Server.remove(toClient);
+                try
+                {
+                    toClient.Close();
+                }
+                catch (Exception k) { }
             }
         }
 

@@ -80,8 +80,16 @@ namespace Android.App
         public virtual bool DispatchKeyEvent(KeyEvent e)
         {
             if (Window.DecorView.DispatchKeyEvent(e)) return true;
-            if (e.Action == KeyEventActions.Down) return OnKeyDown(e.KeyCode, e);
+            if (e.Action == KeyEventActions.Down) return OnKeyDown(e.KeyCode, e) || AdjustVolume(e.KeyCode);
             return OnKeyUp(e.KeyCode, e);
+        }
+        /// <summary>A volume key that the activity leaves unhandled moves VolumeControlStream one step, as the window does.</summary>
+        bool AdjustVolume(Keycode key)
+        {
+            if (key != Keycode.VolumeUp && key != Keycode.VolumeDown) return false;
+            var audio = (Android.Media.AudioManager)GetSystemService(Context.AudioService);
+            audio.SetStreamVolume(VolumeControlStream, audio.GetStreamVolume(VolumeControlStream) + (key == Keycode.VolumeUp ? 1 : -1), 0);
+            return true;
         }
         public virtual bool DispatchTouchEvent(MotionEvent e) => Window.DecorView.DispatchTouchEvent(e) || OnTouchEvent(e);
         public virtual bool OnTouchEvent(MotionEvent e) => false;

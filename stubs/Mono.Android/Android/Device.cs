@@ -158,6 +158,7 @@ namespace Android.Locations
         public readonly List<(string provider, ILocationListener listener)> Listeners = new List<(string, ILocationListener)>();
         public bool IsProviderEnabled(string provider) => Providers.TryGetValue(provider, out var on) && on;
         public void RequestLocationUpdates(string provider, long minTime, float minDistance, ILocationListener listener) { lock (Listeners) Listeners.Add((provider, listener)); }
+        public void RemoveUpdates(ILocationListener listener) { lock (Listeners) Listeners.RemoveAll(l => l.listener == listener); }
         /// <summary>A fix the device reports: each listener of that provider hears it on the UI queue.</summary>
         public void Report(Location location)
         {

@@ -63,6 +63,7 @@ namespace Android.Net.Wifi
 {
     public enum AuthAlgorithmType { Open = 0, Shared = 1, Leap = 2 }
     public enum GroupCipherType { Wep40 = 0, Wep104 = 1, Tkip = 2, Ccmp = 3 }
+    public enum PairwiseCipherType { None = 0, Tkip = 1, Ccmp = 2 }
     public enum KeyManagementType { None = 0, WpaPsk = 1, WpaEap = 2, Ieee8021x = 3 }
     public enum ProtocolType { Wpa = 0, Rsn = 1 }
     public enum WifiStatus { Current = 0, Disabled = 1, Enabled = 2 }

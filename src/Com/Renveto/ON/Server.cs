@@ -35,8 +35,9 @@ namespace com.renveto.on
                     // accepting while running is true.
                     var clientSocket = listener.Accept();
                     var client = new Shared.Other.ServerHandler(documentRoot, context, clientSocket);
+                    // Listed before the handler starts, so the handler's remove always finds it.
+                    lock (clientList) clientList.Add(clientSocket);
                     client.Start();
-                    clientList.Add(clientSocket);
                 }
                 catch (System.Exception e)
                 {
@@ -64,7 +65,7 @@ namespace com.renveto.on
 
         public static void remove(Socket s)
         {
-            clientList.Remove(s);
+            lock (clientList) clientList.Remove(s);
         }
 
     }

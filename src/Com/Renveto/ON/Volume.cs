@@ -19,6 +19,7 @@ namespace com.renveto.on
                     // maximum of 15 gives 7.5, set as 7.
                     float musicVolume = value * 1.0f / 100 * audioManager.GetStreamMaxVolume(Stream.Music);
                     audioManager.SetStreamVolume(Stream.Music, (int)musicVolume, 0);
+                    isNeedUpdate = true;
                 }
             }
         }
