@@ -382,20 +382,22 @@ namespace Shared
                                 thread.Abort();
                             }
 
+                            // The event is recycled once dispatched, so the Down's coordinates
+                            // are kept for the long press.
+                            int downX = (int)e.GetX(), downY = (int)e.GetY();
                             thread = new Thread(new ThreadStart(() =>
                             {
                                 Thread.Sleep(800);
-                                if (isUp == false)
+                                Application.RunOnMainThread(() =>
                                 {
-                                    longClicked = true;
-                                    Application.RunOnMainThread(() =>
+                                    // The press state is checked on the main thread, where Up sets
+                                    // it, so only one of the two handlers fires.
+                                    if (isUp == false)
                                     {
-                                        // Coordinates are read from the MotionEvent captured at
-                                        // Down, 800 ms later.
-                                        MouseLongEventHandler.Invoke(this, new MouseEventArgs { X = (int)e.GetX(), Y = (int)e.GetY() });
-                                    });
-
-                                }
+                                        longClicked = true;
+                                        MouseLongEventHandler.Invoke(this, new MouseEventArgs { X = downX, Y = downY });
+                                    }
+                                });
                             }))
                             { IsBackground = true };
                             thread.Start();
@@ -513,10 +515,9 @@ namespace Shared
                         AndroidView.Animation.StartNow();
                         break;
                     case Animate.Rotation:
-                        // The pivot is in the view's own coordinates, yet X and Y are added, so it
-                        // equals the centre only at position 0,0. A RepeatCount of -1 repeats
-                        // forever; one turn takes 16 s.
-                        AndroidView.Animation = new RotateAnimation(0, 359, X + Width / 2f, Y + Height / 2f)
+                        // The pivot is in the view's own coordinates, so the centre is half the
+                        // size. A RepeatCount of -1 repeats forever; one turn takes 16 s.
+                        AndroidView.Animation = new RotateAnimation(0, 359, Width / 2f, Height / 2f)
                         { Duration = 16000, RepeatCount = -1 };
                         AndroidView.Animation.StartNow();
                         break;
@@ -548,7 +549,7 @@ namespace Shared
         }
         protected bool Background(string filePath, Android.Views.View view)
         {
-            AndroidView.Background = getDrawable(filePath);
+            view.Background = getDrawable(filePath);
             if (view.Background == null) return false;
             else
             {

@@ -39,6 +39,8 @@ namespace Shared
         }
         public virtual void AddChidren(View view)
         {
+            // A child that still belongs to a group is taken out of that group's list first.
+            view.Parent?.Remove(view);
             view.Parent = this;
             viewList.Add(view);
             if (GetType() == typeof(VerticalScrolViewLayout))

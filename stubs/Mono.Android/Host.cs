@@ -259,8 +259,9 @@ public static partial class Host
     {
         RunPending();
         if (action == MotionEventActions.Down) downTime = Now;
-        var e = new MotionEvent(action, x, y, x, y, downTime, Now);
+        var e = MotionEvent.Obtain(action, x, y, x, y, downTime, Now);
         bool handled = Current?.DispatchTouchEvent(e) ?? false;
+        e.Recycle();
         RunPending();
         return handled;
     }

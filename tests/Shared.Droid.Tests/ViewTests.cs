@@ -18,6 +18,13 @@ namespace Shared.Droid.Tests
             return view;
         }
 
+        /// <summary>A control that shows an image on a view of its own, as a subclass does.</summary>
+        class Framed : FrameLayout
+        {
+            public readonly Android.Views.View Image = new Android.Views.View(Application.Activity);
+            public bool ShowImage(string path) => Background(path, Image);
+        }
+
         [Fact]
         public void SizesComeFromTheDesignScaledToTheScreen()
         {
@@ -98,11 +105,12 @@ namespace Shared.Droid.Tests
                 Assert.Equal(new[] { "down 50,50", "move 60,70", "up 60,70", "down 50,50", "outside" }, events);
 
                 events.Clear();
-                view.MouseLongEventHandler += (s, e) => events.Add("long");
+                view.MouseLongEventHandler += (s, e) => events.Add($"long {e.X},{e.Y}");
                 Host.Touch(MotionEventActions.Down, 150, 150);
+                Host.Touch(MotionEventActions.Move, 152, 156);
                 Host.Run(1000);
-                Host.Touch(MotionEventActions.Up, 150, 150);
-                Assert.Equal(new[] { "down 50,50", "long" }, events);
+                Host.Touch(MotionEventActions.Up, 152, 156);
+                Assert.Equal(new[] { "down 50,50", "move 52,56", "long 50,50" }, events);
 
                 events.Clear();
                 view.Enable = false;
@@ -139,6 +147,10 @@ namespace Shared.Droid.Tests
                 var animation = (TranslateAnimation)view.AndroidView.Animation;
                 Assert.Equal(new[] { 1f, 0 }, new[] { animation.FromY, animation.ToY });
                 Assert.Equal(600, animation.Duration);
+                var spun = Add(100, 200, 60, 40);
+                spun.Animate = Animate.Rotation;
+                var rotation = (RotateAnimation)spun.AndroidView.Animation;
+                Assert.Equal(new[] { 30f, 20 }, new[] { rotation.PivotX, rotation.PivotY });
 
                 var other = Add(0, 0, 10, 10);
                 view.BringToFront();
@@ -175,6 +187,11 @@ namespace Shared.Droid.Tests
                 again.BackgroundImagePath = "bg.png";
                 Assert.Same(drawable, again.AndroidView.Background);
 
+                var framed = new Framed { Width = 100, Height = 100 };
+                Application.MainPage.AddChidren(framed);
+                Assert.True(framed.ShowImage("bg.png"));
+                Assert.IsType<BitmapDrawable>(framed.Image.Background);
+
                 view.BackgroundImagePath = "missing.png";
                 Assert.Null(view.AndroidView.Background);
             });
@@ -207,6 +224,13 @@ namespace Shared.Droid.Tests
                 page.AddChidren(new TextView());
                 page.RemoveAll();
                 Assert.Equal(new[] { 0, 0 }, new[] { page.ChildrenCount, android.ChildCount });
+
+                var moved = new TextView();
+                page.AddChidren(moved);
+                var other = Add(0, 0, 100, 100);
+                other.AddChidren(moved);
+                Assert.Equal(new[] { 0, 0, 1 }, new[] { page.ChildrenCount, android.ChildCount, other.ChildrenCount });
+                Assert.Same(other, moved.Parent);
             });
         }
     }

@@ -46,17 +46,26 @@ namespace Android.Views
         public static MeasureSpecMode GetMode(int spec) => (MeasureSpecMode)(spec & unchecked((int)0xC0000000));
     }
 
+    /// <summary>As on a device, an event is recycled once dispatched and a later Obtain fills it again.</summary>
     public class MotionEvent : Java.Lang.Object
     {
+        static readonly Stack<MotionEvent> recycled = new Stack<MotionEvent>();
         float x, y;
-        public MotionEvent(MotionEventActions action, float x, float y, float rawX, float rawY, long downTime, long eventTime)
-        { Action = action; this.x = x; this.y = y; RawX = rawX; RawY = rawY; DownTime = downTime; EventTime = eventTime; }
-        public static MotionEvent Obtain(MotionEvent e) => new MotionEvent(e.Action, e.x, e.y, e.RawX, e.RawY, e.DownTime, e.EventTime);
+        MotionEvent() { }
+        internal static MotionEvent Obtain(MotionEventActions action, float x, float y, float rawX, float rawY, long downTime, long eventTime)
+        {
+            MotionEvent e;
+            lock (recycled) e = recycled.Count > 0 ? recycled.Pop() : new MotionEvent();
+            e.Action = action; e.x = x; e.y = y; e.RawX = rawX; e.RawY = rawY; e.DownTime = downTime; e.EventTime = eventTime;
+            return e;
+        }
+        public static MotionEvent Obtain(MotionEvent e) => Obtain(e.Action, e.x, e.y, e.RawX, e.RawY, e.DownTime, e.EventTime);
+        public void Recycle() { lock (recycled) recycled.Push(this); }
         public MotionEventActions Action { get; set; }
-        public float RawX { get; }
-        public float RawY { get; }
-        public long DownTime { get; }
-        public long EventTime { get; }
+        public float RawX { get; private set; }
+        public float RawY { get; private set; }
+        public long DownTime { get; private set; }
+        public long EventTime { get; private set; }
         public float GetX() => x;
         public float GetY() => y;
     }
@@ -486,8 +495,10 @@ namespace Android.Views
         }
         bool DispatchTransformed(MotionEvent ev, View child, MotionEventActions action)
         {
-            var e = new MotionEvent(action, ev.GetX() + ScrollX - child.GetX(), ev.GetY() + ScrollY - child.GetY(), ev.RawX, ev.RawY, ev.DownTime, ev.EventTime);
-            return child.DispatchTouchEvent(e);
+            var e = MotionEvent.Obtain(action, ev.GetX() + ScrollX - child.GetX(), ev.GetY() + ScrollY - child.GetY(), ev.RawX, ev.RawY, ev.DownTime, ev.EventTime);
+            bool handled = child.DispatchTouchEvent(e);
+            e.Recycle();
+            return handled;
         }
 
         public override bool DispatchKeyEvent(KeyEvent e)
