@@ -527,7 +527,8 @@ public class ViewFlow : Android.Widget.FrameLayout
         else
         {
             isScrolledToBottom = false;
-            this.Parent.RequestDisallowInterceptTouchEvent(false);
+            // A descendant's request not to intercept stands for the rest of the gesture.
+            this.Parent.RequestDisallowInterceptTouchEvent(disallowInterceptTouchEvent);
         }
         return base.DispatchTouchEvent(e);
     }

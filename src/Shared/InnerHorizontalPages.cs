@@ -228,15 +228,15 @@ namespace Shared
                             ViewGroup thisGroup = (ViewGroup)CGLJView.GetChildren(i);
                             for (int j = 0; j < thisGroup.ChildrenCount; j++)
                             {
-                                // Only children tagged "R" are resized; a child with no tag
-                                // throws, and the empty catch then skips the rest.
-                                if (thisGroup.GetChildren(j) is ImageView && thisGroup.GetChildren(j).Tag.ToString() == "R")
+                                // Only children tagged "R" are resized; untagged ones are passed
+                                // over.
+                                if (thisGroup.GetChildren(j) is ImageView && thisGroup.GetChildren(j).Tag?.ToString() == "R")
                                 {
                                     thisGroup.GetChildren(j).Height = (int)height;
                                     break;
                                 }
                             }
-                            if (thisGroup.Tag.ToString() == "R")
+                            if (thisGroup.Tag?.ToString() == "R")
                             {
                                 thisGroup.Height = (int)height;
                                 break;
@@ -278,15 +278,15 @@ namespace Shared
             {
                 case MotionEventActions.Down:
                     beforeXScrollX = ScrollX;
+                    // A touch landing during a running snap stops it and goes straight to
+                    // dragging.
+                    touchState = scroller.IsFinished ? touchStateRest : touchStateScrolling;
                     if (scroller.IsFinished == false)
                     {
                         scroller.AbortAnimation();
                     }
                     lastMotionX = x;
                     lastMotionY = y;
-                    // A touch landing during a running snap stops it and goes straight to
-                    // dragging.
-                    touchState = scroller.IsFinished ? touchStateRest : touchStateScrolling;
                     break;
                 case MotionEventActions.Move:
                     int deltaX = (int)(lastMotionX - x);
@@ -376,7 +376,7 @@ namespace Shared
                             int DridtedIndex = ScrollX - beforeXScrollX;
                             // Either a drift past the slop or a fast enough fling moves one page,
                             // in the direction the scroll drifted; otherwise it springs back.
-                            if (mTouchSlop < System.Math.Abs(DridtedIndex) || velocityX > snapVelocity)
+                            if (mTouchSlop < System.Math.Abs(DridtedIndex) || System.Math.Abs(velocityX) > snapVelocity)
                             {
                                 if (DridtedIndex < 0)
                                 {
@@ -406,9 +406,9 @@ namespace Shared
         }
         public void snapToDestination(bool isDelay = true)
         {
-            // Assumes pages one view-width apart, which differs from the page positions
-            // snapToScreen uses.
-            int dX = ((ScrollX + (MeasuredWidth / 2)) / MeasuredWidth);
+            // Pages sit one page width plus JMBJ apart, as ReLocation places them.
+            int pageSpacing = horizontalPages.GetChildren(0).AndroidView.LayoutParameters.Width + JMBJ;
+            int dX = ((ScrollX + (pageSpacing / 2)) / pageSpacing);
             snapToScreen(dX, isDelay);
         }
 

@@ -38,7 +38,9 @@ namespace Shared
 
             if (widthMode == MeasureSpecMode.Unspecified)
             {
-                width = width <= mMaxWidth ? width : mMaxWidth;
+                // Unspecified would let the children take any width, so it becomes at most the cap.
+                width = mMaxWidth;
+                widthMode = MeasureSpecMode.AtMost;
             }
 
             if (widthMode == MeasureSpecMode.AtMost)
@@ -46,7 +48,7 @@ namespace Shared
                 width = width <= mMaxWidth ? width : mMaxWidth;
             }
 
-            // The mode is kept and only the size is capped, so an Unspecified size of 0 stays 0.
+            // Only the size is capped; an Exactly or AtMost mode is kept.
             var newWidthMeasureSpec = MeasureSpec.MakeMeasureSpec(width, widthMode);
             base.OnMeasure(newWidthMeasureSpec, heightMeasureSpec);
         }

@@ -101,9 +101,8 @@ namespace Shared
             }
             set
             {
-                // An index equal to ChildrenCount is let through; only negative values and values
-                // above the count are ignored.
-                if (value < 0 || ChildrenCount < value)
+                // Values outside the pages are ignored.
+                if (value < 0 || ChildrenCount <= value)
                 {
                     return;
                 }

@@ -231,6 +231,10 @@ namespace Shared
 
             public override bool OnTouchEvent(Android.Views.MotionEvent e)
             {
+                // Events after the Down reach this view without passing OnInterceptTouchEvent, so
+                // they are fed to the gesture detector here.
+                if (this.IsLive() && e.Action != Android.Views.MotionEventActions.Down)
+                    mGesture.OnTouchEvent(e);
                 // Once a fling has opened a menu, the rest of that gesture is not passed on to the
                 // outer view's touch handling.
                 if (this.IsLive() && isFling == false)

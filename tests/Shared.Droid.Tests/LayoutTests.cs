@@ -78,6 +78,12 @@ namespace Shared.Droid.Tests
                 Assert.Equal(300, content.GetX());
                 Host.Drag(500, 75, 580, 75, 60, 4);
                 Assert.Equal(300, content.GetX());
+
+                // A row with nothing on it that takes the touch.
+                var bare = Add(new SwipeLayout { Y = 200, Width = 1080, Height = 150 });
+                bare.AddRightView(new Button { Text = "Delete" });
+                Host.Drag(900, 275, 500, 275, 60, 4);
+                Assert.Equal(-300, ((Android.Views.ViewGroup)bare.AndroidView).GetChildAt(2).GetX());
             });
         }
 
@@ -117,6 +123,21 @@ namespace Shared.Droid.Tests
                 Assert.Equal(new[] { 2, 2 }, new[] { pages.ChildrenCount, dots.ChildCount });
                 pages.RemoveAll();
                 Assert.Equal(new[] { 0, 0 }, new[] { pages.ChildrenCount, dots.ChildCount });
+
+                // A seek bar on a page in a scrolling list keeps a sideways drag that drifts down.
+                var list = Add(new VerticalScrolViewLayout { Y = 650, Width = 1080, Height = 1000 });
+                var nested = new PageLayout { Width = 1080, Height = 600 };
+                list.AddChidren(nested);
+                list.AddChidren(new FrameLayout { Width = 1080, Height = 600 });
+                var page = new FrameLayout { Width = 1080, Height = 600 };
+                nested.AddChidren(page);
+                var bar = new CurtainSingleSeekBar { X = 100, Y = 200, Width = 800, Height = 100, MinValue = 0, MaxValue = 100 };
+                page.AddChidren(bar);
+                var stops = new List<int>();
+                bar.OnStopTrackingTouchEvent += (s, v) => stops.Add(v);
+                Host.Drag(100, 880, 899, 930);
+                Assert.Equal(new[] { 100 }, stops);
+                Assert.Equal(0, list.AndroidView.ScrollY);
             });
         }
 
@@ -137,10 +158,11 @@ namespace Shared.Droid.Tests
                 {
                     var page = new FrameLayout { Width = 840, Height = 600 };
                     pages.AddChidren(page);
+                    if (i == 1) page.AddChidren(new FrameLayout());
                     page.AddChidren(i == 1 ? tagged : new FrameLayout { Tag = "x" });
                 }
                 Assert.Equal(new[] { 120, 980, 1840 }, new[] { pages.GetChildren(0).X, pages.GetChildren(1).X, pages.GetChildren(2).X });
-                Assert.Equal(new[] { 600, 560 }, new[] { pages.GetChildren(0).Height, pages.GetChildren(1).Height });
+                Assert.Equal(new[] { 600, 560, 560 }, new[] { pages.GetChildren(0).Height, pages.GetChildren(1).Height, tagged.Height });
 
                 Host.Drag(900, 300, 400, 300, 300);
                 Assert.True(pages.ISScrolling);
