@@ -59,9 +59,9 @@ namespace Shared
 
             if (IsLoadEchartsNew)
             {
-                // Before API 18 a javascript: URL is loaded; from 18 on EvaluateJavascript is
+                // Before API 19 a javascript: URL is loaded; from 19 on EvaluateJavascript is
                 // used, with the web view receiving the result.
-                if (Build.VERSION.SdkInt < BuildVersionCodes.JellyBeanMr2)
+                if (Build.VERSION.SdkInt < BuildVersionCodes.Kitkat)
                 {
                     webView.LoadUrl("javascript:loadEchartsNew(" + optionJsonString + ")");
                 }
@@ -72,7 +72,7 @@ namespace Shared
             }
             else
             {
-                if (Build.VERSION.SdkInt < BuildVersionCodes.JellyBeanMr2)
+                if (Build.VERSION.SdkInt < BuildVersionCodes.Kitkat)
                 {
                     webView.LoadUrl("javascript:loadEcharts(" + optionJsonString + ")");
                 }

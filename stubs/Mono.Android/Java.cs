@@ -77,6 +77,7 @@ namespace Java.Lang
         public Exception(string message) : base(message) { }
     }
     public class InterruptedException : Exception { }
+    public class NoSuchMethodError : Throwable { }
     public class IRunnable { }
     public class Thread : Object
     {

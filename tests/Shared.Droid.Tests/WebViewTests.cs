@@ -58,6 +58,12 @@ namespace Shared.Droid.Tests
                 android.Reload();
                 Host.RunPending();
                 Assert.Equal(new[] { "loadEcharts({\"series\":[]})", "loadEcharts({\"series\":[]})" }, android.Scripts.Skip(2));
+
+                var sdk = Host.SdkInt;
+                Host.SdkInt = 18;
+                try { chart.ShowWithOption("{}"); }
+                finally { Host.SdkInt = sdk; }
+                Assert.Equal("loadEchartsNew({})", android.Scripts.Last());
             });
         }
 

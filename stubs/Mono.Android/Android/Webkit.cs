@@ -48,6 +48,8 @@ namespace Android.Webkit
         void PageLoaded(string url) { var c = client; Host.Post(() => c?.OnPageFinished(this, url)); }
         public void EvaluateJavascript(string script, IValueCallback resultCallback)
         {
+            // The method came with API 19; an older device has no such method.
+            if (Host.SdkInt < 19) throw new Java.Lang.NoSuchMethodError();
             Scripts.Add(script.StartsWith("javascript:") ? script.Substring("javascript:".Length) : script);
             Host.Post(() => resultCallback?.OnReceiveValue(null));
         }
