@@ -78,8 +78,12 @@ namespace Shared
                 finally
                 {
                     IsStartLoading = false;
+                    var thread = Thread.CurrentThread;
 					Shared.Application.RunOnMainThread(() =>
 					{
+                        // A StartLoading made since then owns the view, so this end leaves it be.
+                        if (mLoadingThead != thread)
+                            return;
                         Progress = 0;
 						mProgressLoadingView.SetBackgroundColor(Android.Graphics.Color.Transparent);
                         // When IsNeedRemove is true the control takes itself out of its parent
@@ -100,8 +104,9 @@ namespace Shared
         {
             IsStartLoading = false;
             // Aborting the sleeping thread still runs its finally block, which resets progress and
-            // may remove the view.
+            // may remove the view; it is waited for, so it ends before a new loading starts.
             mLoadingThead?.Abort();
+            mLoadingThead?.Join();
             Progress = 0;
             mProgressLoadingView.SetBackgroundColor(Android.Graphics.Color.Transparent);
         }
@@ -250,8 +255,8 @@ namespace Shared
                     // Rotating by -90 degrees about the centre makes the arc start at twelve
                     // o'clock instead of three.
                     canvas.Rotate(-90, this.Width / 2, this.Height / 2);
-                    // With StartAngle 0, progress 0.25 sweeps 90 degrees, a quarter circle.
-                    float sweepAngle = (float)(StartAngle + (mProgress * 360));
+                    // Progress 0.25 sweeps 90 degrees from StartAngle, a quarter circle.
+                    float sweepAngle = (float)(mProgress * 360);
                     canvas.DrawArc(mRect, StartAngle, sweepAngle, false, mArcProgressBarPaint);
                     canvas.Restore();
                 }

@@ -346,6 +346,14 @@ namespace Shared.Droid.Tests
                 Assert.Contains(seen, p => p > 0.5f);
                 Assert.Equal(0, progress.Progress);
 
+                var again = Add(new ProgressLoading { Width = 100, Height = 100 });
+                again.StartLoading(60000);
+                Host.Run(50);
+                again.StartLoading(60000);
+                Host.Run(100);
+                Assert.Same(Application.MainPage, again.Parent);
+                again.HideLoading();
+
                 var kept = Add(new ProgressLoading { Width = 100, Height = 100, IsNeedRemove = false });
                 var keptSeen = Sample(() => kept.Progress);
                 kept.StartLoading(60000);
