@@ -31,9 +31,10 @@ namespace Shared
         }
         private static Bitmap readBitmapFromFileDescriptor(String filePath, int width, int height)
         {
+            FileInputStream fd = null;
             try
             {
-                var fd = new FileInputStream(filePath);
+                fd = new FileInputStream(filePath);
                 var option = new BitmapFactory.Options();
 
                 // The first pass reads only the bounds, and the second decodes with a sample size
@@ -65,6 +66,10 @@ namespace Shared
             catch (System.Exception)
             {
             }
+            finally
+            {
+                fd?.Close();
+            }
             return null;
         }
 
@@ -77,7 +82,7 @@ namespace Shared
                 return null;
             }
             // The pixel size recorded is that of the bitmap after sampling, not the requested one.
-            return new AndroidDrawableUtiles(new SoftReference(new BitmapDrawable(bmp)).Get() as BitmapDrawable, bmp.Width, bmp.Height);
+            return new AndroidDrawableUtiles(new SoftReference(new BitmapDrawable(bmp)).Get() as BitmapDrawable, bmp.Height, bmp.Width);
         }
 
         private static int getFitInSampleSize(int reqWidth, int reqHeight, BitmapFactory.Options options)

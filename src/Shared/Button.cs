@@ -66,9 +66,8 @@ namespace Shared
         {
             get
             {
-                // Android reports the size in pixels while the setter takes sp, so a value set
-                // here does not read back unchanged.
-                return currentButton.TextSize;
+                // Android reports the size in pixels; it is read back in sp, as the setter takes it.
+                return currentButton.TextSize / currentButton.Resources.DisplayMetrics.ScaledDensity;
             }
             set
             {
@@ -259,8 +258,8 @@ namespace Shared
                         {
                             Background(UnSelectedImagePath);
                         }
-                        TextColor = textColor;
                     }
+                    TextColor = textColor;
                 }
             }
         }

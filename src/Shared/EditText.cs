@@ -135,12 +135,12 @@ namespace Shared
         {
             get
             {
-                return this.currentAndroidEditText.TextSize;
+                return this.currentAndroidEditText.TextSize / this.currentAndroidEditText.Resources.DisplayMetrics.ScaledDensity;
             }
             set
             {
-                // The setter takes sp, but the getter returns Android's pixel size, so reading
-                // back gives the scaled value rather than the one assigned.
+                // The setter takes sp, and the getter turns Android's pixel size back into sp, so
+                // a value read back is the one assigned.
                 this.currentAndroidEditText.SetTextSize(Android.Util.ComplexUnitType.Sp, value);
             }
         }
@@ -242,14 +242,14 @@ namespace Shared
             {
                 isNumberKeyboardType = value;
                 // This property and SecureTextEntry both write InputType, so whichever is set last
-                // wins. false selects password-style text input.
+                // wins. false selects plain text input.
                 if (value)
                 {
                     this.currentAndroidEditText.InputType = InputTypes.ClassNumber;
                 }
                 else
                 {
-                    this.currentAndroidEditText.InputType = InputTypes.ClassText | InputTypes.TextVariationPassword;
+                    this.currentAndroidEditText.InputType = InputTypes.ClassText;
                 }
             }
         }

@@ -177,9 +177,8 @@ namespace Shared
         {
             get
             {
-                // Returns the native size in pixels, while the setter takes sp, so reading and
-                // writing back the value grows the text on dense screens.
-                return currentAndroidEditText.TextSize;
+                // The native size in pixels is read back in sp, the unit the setter takes.
+                return currentAndroidEditText.TextSize / currentAndroidEditText.Resources.DisplayMetrics.ScaledDensity;
             }
 
             set
@@ -478,11 +477,11 @@ namespace Shared
         /// 设置单行
         /// </summary>
         /// <param name="bSingle"></param>
-        public void SetSingleLine(bool bSingle, int maxLines = 0)
+        public void SetSingleLine(bool bSingle, int maxLines = int.MaxValue)
         {
             currentAndroidEditText.SetSingleLine(bSingle);
-            // The maximum line count is only applied when multi-line; the default of 0 is passed
-            // as is.
+            // The maximum line count is only applied when multi-line; by default there is no
+            // limit.
             if (bSingle == false)
             {
                 currentAndroidEditText.SetMaxLines(maxLines);

@@ -179,7 +179,7 @@ namespace Shared
         {
             // Returning true while movement is blocked still consumes the event, so the touch does
             // not pass to views behind.
-            if (!IsCanMove || !Enable)
+            if (!IsCanMove || !Enable || !IsCanScrolled)
             {
                 return true;
             }

@@ -67,12 +67,12 @@ namespace Shared
                     button.Click += (sender1, e1) =>
                     {
                         (tempScrolView.Parent as Android.Views.ViewGroup).RemoveView(tempScrolView);
-                        // The button text changes only when a listener is attached; without one
-                        // the pick just closes the list.
+                        // The button text and CurrentRow change only when a listener is attached;
+                        // without one the pick just closes the list.
                         if (SelectedItemChanged != null)
                         {
                             SelectedItemChanged(this, (int)button.Tag);
-                            this.Text = AdapterStr[(int)button.Tag];
+                            this.CurrentRow = (int)button.Tag;
                         }
                     };
                     linear.AddView(button, new Android.Views.ViewGroup.LayoutParams(linear.LayoutParameters.Width, Shared.DensityUtil.Dip2Px(itemHeight)));

@@ -79,7 +79,7 @@ namespace Shared
 
         public float TextSize
         {
-            get { return currentAndroidTextView.TextSize; }
+            get { return currentAndroidTextView.TextSize / currentAndroidTextView.Resources.DisplayMetrics.ScaledDensity; }
             set
             {
                 currentAndroidTextView.SetTextSize(Android.Util.ComplexUnitType.Sp, value);

@@ -130,7 +130,7 @@ namespace Shared
         {
             get
             {
-                return this.AndroidView.Height - btnThum.Height;
+                return this.Height - btnThum.LayoutParameters.Height;
             }
         }
         int progress;
@@ -140,8 +140,8 @@ namespace Shared
             {
                 // Progress is derived from the thumb position, with the top of the track meaning
                 // Max. With Max 100, validHeight 200 and thumb top 50, this gives 100*150/200 =
-                // 75.
-                return this.Max * (validHeight - btnThum.Top) / validHeight;
+                // 75. The thumb's top margin is read, as a layout pass may not have placed it yet.
+                return this.Max * (validHeight - (btnThum.LayoutParameters as Android.Widget.FrameLayout.LayoutParams).TopMargin) / validHeight;
             }
             set
             {

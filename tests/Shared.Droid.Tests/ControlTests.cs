@@ -39,7 +39,7 @@ namespace Shared.Droid.Tests
             {
                 var button = Add(new Button { Width = 300, Height = 100, Text = "Go", TextSize = 20, FontName = "font.ttf", IsBold = true, IsMoreLines = true });
                 var android = (Android.Widget.Button)button.AndroidView;
-                Assert.Equal(new object[] { "Go", 60f, true, int.MaxValue }, new object[] { android.Text, android.TextSize, android.Typeface.IsBold, android.MaxLines });
+                Assert.Equal(new object[] { "Go", 60f, 20f, true, int.MaxValue }, new object[] { android.Text, android.TextSize, button.TextSize, android.Typeface.IsBold, android.MaxLines });
                 Assert.Equal("font.ttf", button.FontName);
                 button.FontName = "missing.ttf";
                 Assert.Equal("font.ttf", button.FontName);
@@ -68,6 +68,9 @@ namespace Shared.Droid.Tests
                 Assert.Equal(4, ((BitmapDrawable)android.Background).Bitmap.Width);
                 button.ImageBytes = File.ReadAllBytes(Path.Combine(Application.RootPath, "button.png"));
                 Assert.Equal(Color.Green.ToArgb(), ((BitmapDrawable)android.Background).Bitmap.GetPixel(0, 0));
+                button.IsSelected = true;
+                button.IsSelected = false;
+                Assert.Equal(unchecked((int)0xFF111111), android.CurrentTextColor.ToArgb());
             });
         }
 
@@ -81,6 +84,8 @@ namespace Shared.Droid.Tests
                 var text = Add(new TextView { Width = 200, Height = 50, Text = "a", TextColor = 0xFF00FF00, TextSize = 10, IsMoreLines = true, SelectedImagePath = "on.png", UnSelectedImagePath = "off.png" });
                 var android = (Android.Widget.TextView)text.AndroidView;
                 Assert.Equal(new object[] { "a", Color.Green, 30f, false }, new object[] { android.Text, android.CurrentTextColor, android.TextSize, android.SingleLine });
+                text.TextSize = text.TextSize;
+                Assert.Equal(new[] { 10f, 30f }, new[] { text.TextSize, android.TextSize });
                 Assert.Equal(Color.Blue.ToArgb(), ((BitmapDrawable)android.Background).Bitmap.GetPixel(0, 0));
                 text.IsSelected = true;
                 Assert.Equal(Color.Red.ToArgb(), ((BitmapDrawable)android.Background).Bitmap.GetPixel(0, 0));
@@ -122,6 +127,8 @@ namespace Shared.Droid.Tests
                 Assert.Equal(InputTypes.ClassNumber, android.InputType);
                 field.SecureTextEntry = true;
                 Assert.Equal(InputTypes.ClassText | InputTypes.TextVariationPassword, android.InputType);
+                field.IsNumberKeyboardType = false;
+                Assert.Equal(InputTypes.ClassText, android.InputType);
 
                 var other = Add(new EditText { Y = 600, Width = 400, Height = 100 });
                 Host.Tap(100, 650);
@@ -161,6 +168,8 @@ namespace Shared.Droid.Tests
                 Assert.False(area.SecureTextEntry);
                 area.HideSoftInput();
                 Assert.False(Host.KeyboardShown);
+                area.SetSingleLine(false);
+                Assert.Equal(int.MaxValue, ((Android.Widget.EditText)area.AndroidView).MaxLines);
             });
         }
 
@@ -238,6 +247,7 @@ namespace Shared.Droid.Tests
                 Host.Tap(540, listTop + 123 + 60);
                 Assert.Equal(new[] { 1 }, picks);
                 Assert.Equal("Two", spinner.Text);
+                Assert.Equal(1, spinner.CurrentRow);
                 Assert.Equal(rootChildren, Application.RootFrameLayout.ChildCount);
 
                 Host.Tap(150, 50);

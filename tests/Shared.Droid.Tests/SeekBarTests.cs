@@ -198,6 +198,9 @@ namespace Shared.Droid.Tests
                 Assert.Equal(10, bar.Progress);
                 bar.IsCanScrolled = false;
                 Assert.DoesNotContain(" Button [", Host.Dump());
+                var reports = values.Count;
+                Host.Drag(100, 250, 899, 250);
+                Assert.Equal(new[] { reports, 10 }, new[] { values.Count, bar.Progress });
             });
         }
 

@@ -174,6 +174,7 @@ namespace Shared.Droid.Tests
                 var again = Add(0, 0, 100, 100);
                 again.BackgroundImagePath = "bg.png";
                 Assert.Same(drawable, again.AndroidView.Background);
+                File.OpenWrite(Path.Combine(Application.RootPath, "Phone", "bg.png")).Dispose();   // the decode let go of the file
 
                 view.BackgroundImagePath = "missing.png";
                 Assert.Null(view.AndroidView.Background);
