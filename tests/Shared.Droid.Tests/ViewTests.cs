@@ -186,6 +186,7 @@ namespace Shared.Droid.Tests
                 var again = Add(0, 0, 100, 100);
                 again.BackgroundImagePath = "bg.png";
                 Assert.Same(drawable, again.AndroidView.Background);
+                File.OpenWrite(Path.Combine(Application.RootPath, "Phone", "bg.png")).Dispose();   // the decode let go of the file
 
                 var framed = new Framed { Width = 100, Height = 100 };
                 Application.MainPage.AddChidren(framed);
