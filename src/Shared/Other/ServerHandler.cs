@@ -215,11 +215,9 @@ namespace Shared.Other
             {
                 Java.IO.File f = new Java.IO.File(dokument);
 
+                // The status line for the 404 page is chosen below.
                 if (!f.Exists())
                 {
-
-                    @out = getHeaderBase();
-                    @out = @out.Replace("%code%", "404 File not found");
                     dokument = documentRoot + "404.html";
                 }
             }
