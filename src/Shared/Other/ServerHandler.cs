@@ -15,8 +15,8 @@ namespace Shared.Other
     /// </summary>
     class ServerHandler : Java.Lang.Thread
     {
-        private BufferedReader in1;
-        private PrintWriter out1;
+        private BufferedReader reader;
+        private PrintWriter writer;
         private String documentRoot;
         private Context context;
         private Java.Net.Socket toClient;
@@ -34,12 +34,12 @@ namespace Shared.Other
 
             try
             {
-                in1 = new BufferedReader(new InputStreamReader(toClient.InputStream));
+                reader = new BufferedReader(new InputStreamReader(toClient.InputStream));
                 // Headers are read until the blank line that ends them, and only the GET line is
                 // used.
                 while (true)
                 {
-                    String t = in1.ReadLine();
+                    String t = reader.ReadLine();
                     t = t.Trim();
                     if (t == "")
                     {
@@ -143,15 +143,15 @@ namespace Shared.Other
         /// </summary>
         private void send(String text)
         {
-            String @out = getHeaderBase();
-            @out = @out.Replace("%code%", "200 ok");
-            @out = @out.Replace("%length%", text.Length + "");
+            String header = getHeaderBase();
+            header = header.Replace("%code%", "200 ok");
+            header = header.Replace("%length%", text.Length + "");
             try
             {
-                out1 = new PrintWriter(toClient.OutputStream, true);
-                out1.Print(@out);
-                out1.Print(text);
-                out1.Flush();
+                writer = new PrintWriter(toClient.OutputStream, true);
+                writer.Print(header);
+                writer.Print(text);
+                writer.Flush();
                 com.renveto.on.Server.remove(toClient);
 
                 toClient.Close();
@@ -167,7 +167,7 @@ namespace Shared.Other
         /// </summary>
         private void showHtml(String dokument)
         {
-            String @out;
+            String header;
             bool isMusic = false;
 
             for (int i = 0; i < MusicInfo.MusicInfoList.Count; i++)
@@ -208,8 +208,8 @@ namespace Shared.Other
                 dokument = documentRoot + "404.html";
             }
 
-            @out = getHeaderBase();
-            @out = @out.Replace("%code%", "403 Forbidden");
+            header = getHeaderBase();
+            header = header.Replace("%code%", "403 Forbidden");
 
             try
             {
@@ -230,11 +230,11 @@ namespace Shared.Other
             // other result with 200.
             if (dokument == (documentRoot + "404.html"))
             {
-                @out = getHeaderBase().Replace("%code%", "404 File not found");
+                header = getHeaderBase().Replace("%code%", "404 File not found");
             }
             else if (dokument != (documentRoot + "403.html"))
             {
-                @out = getHeaderBase().Replace("%code%", "200 OK");
+                header = getHeaderBase().Replace("%code%", "200 OK");
             }
 
 
@@ -250,25 +250,25 @@ namespace Shared.Other
 
                     /*****************音乐播放******************/
 
-                    BufferedInputStream bos1 = new BufferedInputStream(new System.IO.FileStream(dokument, System.IO.FileMode.Open, System.IO.FileAccess.Read));
+                    BufferedInputStream fileInput = new BufferedInputStream(new System.IO.FileStream(dokument, System.IO.FileMode.Open, System.IO.FileAccess.Read));
                     BufferedOutputStream res = new BufferedOutputStream(toClient.OutputStream);
 
                     // The whole file is buffered in memory so Content-Length can be written before
                     // the body.
                     var buffer = new ByteArrayOutputStream();
                     byte[] buf = new byte[4096];
-                    int bytesRead1 = 0;
-                    while ((bytesRead1 = bos1.Read(buf)) != -1)
+                    int bytesRead = 0;
+                    while ((bytesRead = fileInput.Read(buf)) != -1)
                     {
-                        buffer.Write(buf, 0, bytesRead1);
+                        buffer.Write(buf, 0, bytesRead);
                     }
-                    bos1.Close();
+                    fileInput.Close();
                     buffer.Flush();
 
 
-                    @out = @out.Replace("%length%", buffer.Size().ToString() + "");
+                    header = header.Replace("%length%", buffer.Size().ToString());
 
-                    res.Write(Encoding.UTF8.GetBytes(@out));
+                    res.Write(Encoding.UTF8.GetBytes(header));
                     res.Write(buffer.ToByteArray());
                     res.Flush();
 
@@ -277,14 +277,14 @@ namespace Shared.Other
                 else
                 {
 
-                    @out = getHeaderBase();
-                    @out = @out.Replace("%code%", "404 File not found");
-                    @out = @out.Replace("%length%", "404 - File not Found".Length + "");
+                    header = getHeaderBase();
+                    header = header.Replace("%code%", "404 File not found");
+                    header = header.Replace("%length%", "404 - File not Found".Length + "");
 
-                    out1 = new PrintWriter(toClient.OutputStream, true);
-                    out1.Print(@out);
-                    out1.Print("404 - File not Found");
-                    out1.Flush();
+                    writer = new PrintWriter(toClient.OutputStream, true);
+                    writer.Print(header);
+                    writer.Print("404 - File not Found");
+                    writer.Flush();
 
                 }
 
