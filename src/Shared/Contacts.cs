@@ -27,7 +27,7 @@ namespace Shared
                 if (b)
                 {
                     var intent = new Intent();
-                    intent.SetAction("android.intent.action.PICK");
+                    intent.SetAction(Intent.ActionPick);
                     intent.AddCategory("android.intent.category.DEFAULT");
                     intent.SetType("vnd.android.cursor.dir/phone_v2");
                     // Request code 48 has to match the value the activity checks in its result

@@ -86,10 +86,10 @@ namespace Shared
                 // UpdateCurrent keeps request code 3's PendingIntent and refreshes its extras
                 // instead of creating another.
                 var pendingIntent = PendingIntent.GetActivity(this, 3, intent, PendingIntentFlags.UpdateCurrent);
-                Notification.Builder androidNotifion_O = notificationUtils.getAndroidChannelNotification(Language.CurrentLanguage == "Chinese" ? "获取定位信息" : "Get Location Information", "", pendingIntent);
+                Notification.Builder notificationBuilder = notificationUtils.getAndroidChannelNotification(Language.CurrentLanguage == "Chinese" ? "获取定位信息" : "Get Location Information", "", pendingIntent);
                 // The id must be nonzero; 1 is reused, so a later call updates the same
                 // notification.
-                StartForeground(1, androidNotifion_O.Build());
+                StartForeground(1, notificationBuilder.Build());
             }
 
 
@@ -99,7 +99,7 @@ namespace Shared
 
         private void initLocation()
         {
-            locationManager = GetSystemService("location").JavaCast<LocationManager>();
+            locationManager = GetSystemService(Context.LocationService).JavaCast<LocationManager>();
             // If GPS is off, the user gets a toast and no updates are requested; nothing retries
             // when GPS is later turned on.
             if (!(locationManager.IsProviderEnabled(LocationManager.GpsProvider)))
@@ -235,7 +235,7 @@ namespace Shared
                 {
                     // Cached after the first lookup, so the system service is fetched once per
                     // instance.
-                    mManager = (NotificationManager)context.GetSystemService("notification");
+                    mManager = (NotificationManager)context.GetSystemService(Context.NotificationService);
 
                 }
                 return mManager;

@@ -125,7 +125,7 @@ namespace Shared
                 float destScale = 16f / 9;
                 float leftSpace = 0, topSpace = 0;
                 float wantedWidth = width;
-                float wantWidthHeight = height;
+                float wantedHeight = height;
                 // Example: 4000x2000 (ratio 2.0) keeps width 3555.6 with a left margin of 222.2;
                 // 3000x4000 keeps height 1687.5 with a top margin of 1156.25.
                 if (destScale < scale)
@@ -135,12 +135,12 @@ namespace Shared
                 }
                 else
                 {
-                    wantWidthHeight = width / destScale;
-                    topSpace = (height - wantWidthHeight) / 2;
+                    wantedHeight = width / destScale;
+                    topSpace = (height - wantedHeight) / 2;
                 }
                 Matrix matrix = new Matrix();
-                matrix.PostScale(Shared.Application.GetRealWidth(640) * 1f / wantedWidth, Shared.Application.GetRealHeight(360) * 1f / wantWidthHeight);
-                bitmap = Bitmap.CreateBitmap(bitmap, (int)leftSpace, (int)topSpace, (int)wantedWidth, (int)wantWidthHeight, matrix, true);
+                matrix.PostScale(Shared.Application.GetRealWidth(640) * 1f / wantedWidth, Shared.Application.GetRealHeight(360) * 1f / wantedHeight);
+                bitmap = Bitmap.CreateBitmap(bitmap, (int)leftSpace, (int)topSpace, (int)wantedWidth, (int)wantedHeight, matrix, true);
                 FileStream fileStream = new FileStream(outPath, FileMode.Create, FileAccess.Write);
                 try
                 {

@@ -7,7 +7,7 @@ namespace Shared
     {
         private static Action<string> currentAction;
         // 最后一次获取SSID的时间，20秒没有得到，就超时
-        private static  DateTime dateTime = DateTime.MaxValue;
+        private static  DateTime startTime = DateTime.MaxValue;
         public static string SSID
         {
             get
@@ -22,8 +22,8 @@ namespace Shared
             string ssid = "unknown id";
             // API 27 (O_MR1) is handled separately through ConnectivityManager; all other versions
             // read WifiManager.
-            if ((int)Android.OS.Build.VERSION.SdkInt < 27 ||
-                (int)Android.OS.Build.VERSION.SdkInt >= 28
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.OMr1 ||
+                Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.P
                 )
             {
                 Android.Net.Wifi.WifiManager mWifiManager =
@@ -32,7 +32,7 @@ namespace Shared
                 if (mWifiManager != null)
                 {
                     Android.Net.Wifi.WifiInfo info = mWifiManager.ConnectionInfo;
-                    if ((int)Android.OS.Build.VERSION.SdkInt < 19)
+                    if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Kitkat)
                     {
                         return info.SSID;
                     }
@@ -75,7 +75,7 @@ namespace Shared
             
             // Saving the start time arms the timeout; setting MaxValue disarms it, since the
             // difference then comes out negative.
-            dateTime =  DateTime.Now;
+            startTime =  DateTime.Now;
             currentAction = action;
             // The action is called with "TimeOut" as soon as it starts, before the 20-second timer
             // runs.
@@ -91,7 +91,7 @@ namespace Shared
                 {
                     System.Threading.Thread.Sleep(1000);
 
-                    if ((DateTime.Now - dateTime).TotalSeconds >= 20)
+                    if ((DateTime.Now - startTime).TotalSeconds >= 20)
                     {
                         // Stop is called before invoking the action so the timeout fires only once
                         // per Start.
@@ -106,7 +106,7 @@ namespace Shared
         }
         public static void Stop()
         {
-            dateTime = DateTime.MaxValue;
+            startTime = DateTime.MaxValue;
         }
     }
 }

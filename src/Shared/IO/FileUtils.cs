@@ -172,18 +172,18 @@ namespace Shared.IO
         public static List<string> ReadStringList(string fileName, System.Text.Encoding encoding)
         {
             List<string> strList = new List<string>();
-            StreamReader berReader = null;
+            StreamReader reader = null;
             try
             {
                 if (File.Exists(Path.Combine(RootPath, fileName)))
-                    berReader = new StreamReader(Path.Combine(RootPath, fileName), encoding);
+                    reader = new StreamReader(Path.Combine(RootPath, fileName), encoding);
                 else if (System.IO.File.Exists(fileName))
-                    berReader = new StreamReader(fileName, encoding);
+                    reader = new StreamReader(fileName, encoding);
                 else
                     return strList;
 
                 string line;
-                while ((line = berReader.ReadLine()) != null)
+                while ((line = reader.ReadLine()) != null)
                 {
                     strList.Add(line);
                 }
@@ -195,9 +195,9 @@ namespace Shared.IO
             }
             finally
             {
-                if (berReader != null)
+                if (reader != null)
                 {
-                    berReader.Close();
+                    reader.Close();
                 }
             }
         }

@@ -153,10 +153,9 @@ namespace Shared.Net
             IEnumeration nis = NetworkInterface.NetworkInterfaces;
             while (nis.HasMoreElements)
             {
-                NetworkInterface nis_ = (NetworkInterface)nis.NextElement();
-                if (nis_.Name != "wlan0" && nis_.Name != "eth0") continue;
-                IList<InterfaceAddress> iasL = nis_.InterfaceAddresses;
-                foreach (InterfaceAddress ias in iasL)
+                NetworkInterface nif = (NetworkInterface)nis.NextElement();
+                if (nif.Name != "wlan0" && nif.Name != "eth0") continue;
+                foreach (InterfaceAddress ias in nif.InterfaceAddresses)
                 {
                     InetAddress address = ias.Address;
                     if (!address.IsLoopbackAddress)

@@ -47,7 +47,7 @@ namespace Shared.Net
 
                 if (!hasConfig)//新的wifi，未知
                 {
-                    var wificonfig = createWifiInfo(wifiName, wifiPwd);
+                    var wificonfig = createWifiConfiguration(wifiName, wifiPwd);
                     var id = mWifiManager.AddNetwork(wificonfig);
                     // AddNetwork returns -1 on failure; finally still reports false.
                     if (id == -1) return;
@@ -79,7 +79,7 @@ namespace Shared.Net
         /// quotes, so it is taken as a passphrase rather than hex. With no password the network is
         /// taken as open: no key and no key management.
         /// </summary>
-        private WifiConfiguration createWifiInfo(string ssid, string password)
+        private WifiConfiguration createWifiConfiguration(string ssid, string password)
         {
             var config = new WifiConfiguration();
             config.AllowedAuthAlgorithms.Clear();
@@ -135,8 +135,7 @@ namespace Shared.Net
             // holds, which may be older than this request. SSIDs can repeat across access points
             // and can be empty for hidden networks.
             mWifiManager.StartScan();
-            IList<ScanResult> scanResults = new List<ScanResult>();
-            scanResults = mWifiManager.ScanResults;
+            IList<ScanResult> scanResults = mWifiManager.ScanResults;
             foreach (ScanResult scanResult in scanResults)
             {
                 wifiList.Add(scanResult.Ssid);
