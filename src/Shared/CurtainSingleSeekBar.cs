@@ -67,12 +67,12 @@ namespace Shared
             set
             {
                 // Bits 16 to 23 hold red and are passed in Argb's red slot.
-                var blue = (byte)(value / Math.Pow(256, 2) % 256);
+                var red = (byte)(value / Math.Pow(256, 2) % 256);
                 var green = (byte)(value / 256 % 256);
-                var red = (byte)(value % 256);
+                var blue = (byte)(value % 256);
                 var alpha = (byte)(value / Math.Pow(256, 3) % 256);
 
-                mHDLOACSingleCurtainSeekBar.SetProgressTextColor(Color.Argb(alpha, blue, green, red));
+                mHDLOACSingleCurtainSeekBar.SetProgressTextColor(Color.Argb(alpha, red, green, blue));
             }
         }
 

@@ -75,17 +75,16 @@ namespace Shared
         {
             set
             {
-                // Bits 16 to 23 hold the red channel. The variable name does not match, but Argb
-                // takes this value in its red slot.
-                var blue = (byte)(value / Math.Pow(256, 2) % 256);
+                // Bits 16 to 23 hold the red channel, which Argb takes in its red slot.
+                var red = (byte)(value / Math.Pow(256, 2) % 256);
                 var green = (byte)(value / 256 % 256);
                 // The low byte holds the blue channel and is passed in Argb's blue slot.
-                var red = (byte)(value % 256);
+                var blue = (byte)(value % 256);
                 // Math.Pow makes this a double division. The cast to byte truncates it, so
                 // 0xFF000000 yields 255.
                 var alpha = (byte)(value / Math.Pow(256, 3) % 256);
 
-                mRENVETODiyArcSeekBar.SetArcColor(Color.Argb(alpha, blue, green, red));
+                mRENVETODiyArcSeekBar.SetArcColor(Color.Argb(alpha, red, green, blue));
             }
         }
 
@@ -93,12 +92,12 @@ namespace Shared
         {
             set
             {
-                var blue = (byte)(value / Math.Pow(256, 2) % 256);
+                var red = (byte)(value / Math.Pow(256, 2) % 256);
                 var green = (byte)(value / 256 % 256);
-                var red = (byte)(value % 256);
+                var blue = (byte)(value % 256);
                 var alpha = (byte)(value / Math.Pow(256, 3) % 256);
 
-                mRENVETODiyArcSeekBar.SetProgressBarColor(Color.Argb(alpha, blue, green, red));
+                mRENVETODiyArcSeekBar.SetProgressBarColor(Color.Argb(alpha, red, green, blue));
             }
         }
 
@@ -118,25 +117,25 @@ namespace Shared
         /// </summary>
         public void SetProgressBarColors(uint startColor, uint endColor)
         {
-            var blue = (byte)(startColor / Math.Pow(256, 2) % 256);
+            var red = (byte)(startColor / Math.Pow(256, 2) % 256);
             var green = (byte)(startColor / 256 % 256);
-            var red = (byte)(startColor % 256);
+            var blue = (byte)(startColor % 256);
             var alpha = (byte)(startColor / Math.Pow(256, 3) % 256);
 
-            var startColor2 = Color.Argb(alpha, blue, green, red);
+            var startColor2 = Color.Argb(alpha, red, green, blue);
 
 
 
-            var blue2 = (byte)(endColor / Math.Pow(256, 2) % 256);
+            var red2 = (byte)(endColor / Math.Pow(256, 2) % 256);
             var green2 = (byte)(endColor / 256 % 256);
-            var red2 = (byte)(endColor % 256);
+            var blue2 = (byte)(endColor % 256);
             var alpha2 = (byte)(endColor / Math.Pow(256, 3) % 256);
 
-            var endColor2 = Color.Argb(alpha2, blue2, green2, red2);
+            var endColor2 = Color.Argb(alpha2, red2, green2, blue2);
 
-            // The casts keep the bit pattern, so an opaque colour becomes a negative int. That is
+            // The conversion keeps the bit pattern, so an opaque colour becomes a negative int. That is
             // how Android packs ARGB colours.
-            var colorArray = new int[] { (int)startColor2, (int)endColor2 };
+            var colorArray = new int[] { startColor2, endColor2 };
 
             mRENVETODiyArcSeekBar.SetProgressBarColors(colorArray);
         }
@@ -195,12 +194,12 @@ namespace Shared
         {
             set
             {
-                var blue = (byte)(value / Math.Pow(256, 2) % 256);
+                var red = (byte)(value / Math.Pow(256, 2) % 256);
                 var green = (byte)(value / 256 % 256);
-                var red = (byte)(value % 256);
+                var blue = (byte)(value % 256);
                 var alpha = (byte)(value / Math.Pow(256, 3) % 256);
 
-                mRENVETODiyArcSeekBar.SetProgressBarOfflineColors(Color.Argb(alpha, blue, green, red));
+                mRENVETODiyArcSeekBar.SetProgressBarOfflineColors(Color.Argb(alpha, red, green, blue));
             }
         }
 

@@ -70,14 +70,13 @@ namespace Shared
             set
             {
                 progressColor = value;
-                // The uint is split with the lowest byte named red and the next byte named blue,
-                // then passed as Argb(alpha, blue, green, red), so the value is read as
-                // 0xAARRGGBB; for example 0xffeb642c gives red 0xeb, green 0x64, blue 0x2c.
-                var _blue = (byte)((progressColor / 256 / 256) % 256);
+                // The uint is read as 0xAARRGGBB; for example 0xffeb642c gives red 0xeb,
+                // green 0x64, blue 0x2c.
+                var _red = (byte)((progressColor / 256 / 256) % 256);
                 var _green = (byte)((progressColor / 256) % 256);
-                var _red = (byte)(progressColor % 256);
+                var _blue = (byte)(progressColor % 256);
                 var _alpha = (byte)(progressColor / 256 / 256 / 256 % 256);
-                progressImageView.SetBackgroundColor(Color.Argb(_alpha, _blue, _green, _red));
+                progressImageView.SetBackgroundColor(Color.Argb(_alpha, _red, _green, _blue));
             }
         }
         public uint BackgroundColor
@@ -89,11 +88,11 @@ namespace Shared
             set
             {
                 backgroundColor = value;
-                var _blue = (byte)((backgroundColor / 256 / 256) % 256);
+                var _red = (byte)((backgroundColor / 256 / 256) % 256);
                 var _green = (byte)((backgroundColor / 256) % 256);
-                var _red = (byte)(backgroundColor % 256);
+                var _blue = (byte)(backgroundColor % 256);
                 var _alpha = (byte)(backgroundColor / 256 / 256 / 256 % 256);
-                backImageView.SetBackgroundColor(Color.Argb(_alpha, _blue, _green, _red));
+                backImageView.SetBackgroundColor(Color.Argb(_alpha, _red, _green, _blue));
             }
         }
         public int Max
@@ -165,11 +164,11 @@ namespace Shared
             set
             {
                 thumbColor = value;
-                var _blue = (byte)((thumbColor / 256 / 256) % 256);
+                var _red = (byte)((thumbColor / 256 / 256) % 256);
                 var _green = (byte)((thumbColor / 256) % 256);
-                var _red = (byte)(thumbColor % 256);
+                var _blue = (byte)(thumbColor % 256);
                 var _alpha = (byte)(thumbColor / 256 / 256 / 256 % 256);
-                (thumbButton.Background as GradientDrawable).SetColor(Color.Argb(_alpha, _blue, _green, _red));
+                (thumbButton.Background as GradientDrawable).SetColor(Color.Argb(_alpha, _red, _green, _blue));
             }
         }
         /// <summary>

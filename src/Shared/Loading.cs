@@ -158,11 +158,11 @@ namespace Shared
                     var gradientDrawable = (GradientDrawable)tempLinearLayout.Background;
                     gradientDrawable.SetCornerRadius(DensityUtil.Dip2Px(6));
                     // The same byte split as the seek bar colors: the value is read as 0xAARRGGBB.
-                    var _blue = (byte)((loadingBackgroundColor / 256 / 256) % 256);
+                    var _red = (byte)((loadingBackgroundColor / 256 / 256) % 256);
                     var _green = (byte)((loadingBackgroundColor / 256) % 256);
-                    var _red = (byte)(loadingBackgroundColor % 256);
+                    var _blue = (byte)(loadingBackgroundColor % 256);
                     var _alpha = (byte)(loadingBackgroundColor / 256 / 256 / 256 % 256);
-                    gradientDrawable.SetColor(Color.Argb(_alpha, _blue, _green, _red));
+                    gradientDrawable.SetColor(Color.Argb(_alpha, _red, _green, _blue));
                 }
             }
         }

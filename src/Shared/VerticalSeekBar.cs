@@ -87,9 +87,9 @@ namespace Shared
             set
             {
                 base.Height = value;
-                var btnThum2 = btnBackgroundColor.LayoutParameters as Android.Widget.FrameLayout.LayoutParams;
-                btnThum2.Height = base.Height;
-                btnBackgroundColor.LayoutParameters = btnThum2;
+                var btnBackgroundColor2 = btnBackgroundColor.LayoutParameters as Android.Widget.FrameLayout.LayoutParams;
+                btnBackgroundColor2.Height = base.Height;
+                btnBackgroundColor.LayoutParameters = btnBackgroundColor2;
             }
         }
         /// <summary>

@@ -160,8 +160,7 @@ namespace Shared
                 byte g = (byte)((value / 256) % 256);
                 byte b = (byte)(value % 256);
                 byte a = (byte)((value / 256 / 256 / 256) % 256);
-                Color c = Android.Graphics.Color.Argb(a, r, g, b);
-                mRENVETOWaveSeekBar.SetWaveBorderColor(c);
+                mRENVETOWaveSeekBar.SetWaveBorderColor(Android.Graphics.Color.Argb(a, r, g, b));
                 mRENVETOWaveSeekBar.PostInvalidate();
             }
         }

@@ -72,15 +72,14 @@ namespace Shared
         {
             set
             {
-                // Bits 16 to 23 hold the red channel, which Argb receives in its red slot despite
-                // the variable name.
-                var blue = (byte)(value / Math.Pow(256, 2) % 256);
+                // Bits 16 to 23 hold the red channel, which Argb receives in its red slot.
+                var red = (byte)(value / Math.Pow(256, 2) % 256);
                 var green = (byte)(value / 256 % 256);
                 // The low byte holds blue and lands in Argb's blue slot.
-                var red = (byte)(value % 256);
+                var blue = (byte)(value % 256);
                 var alpha = (byte)(value / Math.Pow(256, 3) % 256);
 
-                mRENVETOOnWaveSeekBar.SetProgressTextColor(Color.Argb(alpha, blue, green, red));
+                mRENVETOOnWaveSeekBar.SetProgressTextColor(Color.Argb(alpha, red, green, blue));
             }
         }
 
@@ -109,24 +108,24 @@ namespace Shared
         /// </summary>
         public void SetProgressBarColors(uint startColor, uint endColor)
         {
-            var blue = (byte)(startColor / Math.Pow(256, 2) % 256);
+            var red = (byte)(startColor / Math.Pow(256, 2) % 256);
             var green = (byte)(startColor / 256 % 256);
-            var red = (byte)(startColor % 256);
+            var blue = (byte)(startColor % 256);
             var alpha = (byte)(startColor / Math.Pow(256, 3) % 256);
 
-            var startColor2 = Color.Argb(alpha, blue, green, red);
+            var startColor2 = Color.Argb(alpha, red, green, blue);
 
 
 
-            var blue2 = (byte)(endColor / Math.Pow(256, 2) % 256);
+            var red2 = (byte)(endColor / Math.Pow(256, 2) % 256);
             var green2 = (byte)(endColor / 256 % 256);
-            var red2 = (byte)(endColor % 256);
+            var blue2 = (byte)(endColor % 256);
             var alpha2 = (byte)(endColor / Math.Pow(256, 3) % 256);
 
-            var endColor2 = Color.Argb(alpha2, blue2, green2, red2);
+            var endColor2 = Color.Argb(alpha2, red2, green2, blue2);
 
-            // The uint-to-int cast keeps the ARGB bits. Opaque colours become negative ints.
-            var colorArray = new int[] { (int)startColor2, (int)endColor2 };
+            // The conversion to int keeps the ARGB bits. Opaque colours become negative ints.
+            var colorArray = new int[] { startColor2, endColor2 };
 
             mRENVETOOnWaveSeekBar.SetProgressBarColors(colorArray);
             // Forces a redraw from any thread so the new gradient shows without waiting for
@@ -155,12 +154,12 @@ namespace Shared
         {
             set
             {
-                var blue = (byte)(value / Math.Pow(256, 2) % 256);
+                var red = (byte)(value / Math.Pow(256, 2) % 256);
                 var green = (byte)(value / 256 % 256);
-                var red = (byte)(value % 256);
+                var blue = (byte)(value % 256);
                 var alpha = (byte)(value / Math.Pow(256, 3) % 256);
 
-                mRENVETOOnWaveSeekBar.SetProgressBarOfflineColors(Color.Argb(alpha, blue, green, red));
+                mRENVETOOnWaveSeekBar.SetProgressBarOfflineColors(Color.Argb(alpha, red, green, blue));
             }
         }
 
@@ -181,12 +180,12 @@ namespace Shared
         {
             set
             {
-                var blue = (byte)(value / Math.Pow(256, 2) % 256);
+                var red = (byte)(value / Math.Pow(256, 2) % 256);
                 var green = (byte)(value / 256 % 256);
-                var red = (byte)(value % 256);
+                var blue = (byte)(value % 256);
                 var alpha = (byte)(value / Math.Pow(256, 3) % 256);
 
-                mRENVETOOnWaveSeekBar.SetThumbBtnColor(Color.Argb(alpha, blue, green, red));
+                mRENVETOOnWaveSeekBar.SetThumbBtnColor(Color.Argb(alpha, red, green, blue));
             }
         }
 
@@ -197,12 +196,12 @@ namespace Shared
         {
             set
             {
-                var blue = (byte)(value / Math.Pow(256, 2) % 256);
+                var red = (byte)(value / Math.Pow(256, 2) % 256);
                 var green = (byte)(value / 256 % 256);
-                var red = (byte)(value % 256);
+                var blue = (byte)(value % 256);
                 var alpha = (byte)(value / Math.Pow(256, 3) % 256);
 
-                mRENVETOOnWaveSeekBar.SetWaveBackgroundColor(Color.Argb(alpha, blue, green, red));
+                mRENVETOOnWaveSeekBar.SetWaveBackgroundColor(Color.Argb(alpha, red, green, blue));
             }
         }
             
