@@ -34,7 +34,7 @@ namespace Shared
                     base.Background = value;
                     // A copy is cached whenever the background changes so touches can sample it; a
                     // null background clears it.
-                    bitmapTemp = (drawableToBitmap(value));
+                    bitmapTemp = drawableToBitmap(value);
                 }
             }
             static Bitmap drawableToBitmap(Android.Graphics.Drawables.Drawable drawable)

@@ -59,13 +59,13 @@ namespace Shared
             // A null or empty array is ignored and the previous colours stay in effect, though the
             // getter returns what was set.
             if (colors == null || colors.Length == 0) return;
-            int[] appayColors = new int[colors.Length];
+            int[] androidColors = new int[colors.Length];
             for (int i = 0; i < colors.Length; i++)
             {
                 // Each uint is converted to an Android colour int as the gradient shader expects.
-                appayColors[i] = (int)RENVETOUtils.GetUIColorWithUint(colors[i]);
+                androidColors[i] = RENVETOUtils.GetUIColorWithUint(colors[i]);
             }
-			mGradientButton.GradientColors = appayColors;
+			mGradientButton.GradientColors = androidColors;
 		}
 
         public class GradientButton : global::Android.Views.View
@@ -79,7 +79,7 @@ namespace Shared
 
 			public override bool OnTouchEvent(MotionEvent e)
 			{
-				var r = base.OnTouchEvent(e);
+				base.OnTouchEvent(e);
 				view?.TouchEvent(e);
 				return true;
 			}

@@ -210,7 +210,7 @@ namespace Shared
 
 			public override bool OnTouchEvent(MotionEvent e)
 			{
-				var r = base.OnTouchEvent(e);
+				base.OnTouchEvent(e);
 				// Touches are forwarded to the shared View so its handlers still run, and true is
 				// returned so this view keeps the gesture.
 				view?.TouchEvent(e);

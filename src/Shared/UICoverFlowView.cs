@@ -87,11 +87,11 @@ namespace Shared
 
             if (view is ViewGroup)
             {
-                var parr = (ViewGroup)view;
+                var viewGroup = (ViewGroup)view;
                 // Refreshes direct children only; deeper descendants are not visited here.
-                for (int i = 0; i < parr.ChildrenCount; i++)
+                for (int i = 0; i < viewGroup.ChildrenCount; i++)
                 {
-                    parr.GetChildren(i).Refresh();
+                    viewGroup.GetChildren(i).Refresh();
                 }
             }
 

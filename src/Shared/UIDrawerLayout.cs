@@ -11,7 +11,7 @@ namespace Shared
     {
         AndroidDrawerLayout androidDrawerLayout;
         LinearLayout leftLinarLayout;
-        Android.Widget.FrameLayout mainLinarLayout;
+        Android.Widget.FrameLayout mainFrameLayout;
 
 
 
@@ -22,16 +22,16 @@ namespace Shared
 
 
             leftLinarLayout = new LinearLayout(Application.Activity) { Alpha = 1 };
-            mainLinarLayout = new Android.Widget.FrameLayout(Application.Activity) { Alpha = 1 };
+            mainFrameLayout = new Android.Widget.FrameLayout(Application.Activity) { Alpha = 1 };
             // Children added through the base ViewGroup land in this content frame, not in the
             // drawer or the DrawerLayout itself.
-            realViewGroup = mainLinarLayout;
+            realViewGroup = mainFrameLayout;
 
             Android.Support.V4.Widget.DrawerLayout.LayoutParams mainLayout =
             new Android.Support.V4.Widget.DrawerLayout.LayoutParams(Android.Views.ViewGroup.LayoutParams.MatchParent, Android.Views.ViewGroup.LayoutParams.MatchParent);
             // DrawerLayout treats its first child as the content view; drawers must be added after
             // it.
-            androidDrawerLayout.AddView(mainLinarLayout, mainLayout); //content view 必须在第一位
+            androidDrawerLayout.AddView(mainFrameLayout, mainLayout); //content view 必须在第一位
 
 
             // The drawer is as wide as the screen, so when open it covers the content.
@@ -77,9 +77,9 @@ namespace Shared
                 // While refreshing is not allowed, only the base size is stored and the native
                 // layout keeps its old size.
                 if(!IsCanRefresh) { return; }
-                var aa = androidDrawerLayout.LayoutParameters;
-                aa.Width = this.Width;
-                androidDrawerLayout.LayoutParameters = aa;  
+                var layoutParams = androidDrawerLayout.LayoutParameters;
+                layoutParams.Width = this.Width;
+                androidDrawerLayout.LayoutParameters = layoutParams;  
             }
         }
 
@@ -93,9 +93,9 @@ namespace Shared
 
                 if (!IsCanRefresh) { return; }
 
-                var aa = androidDrawerLayout.LayoutParameters;
-                aa.Height = this.Height;
-                androidDrawerLayout.LayoutParameters = aa;
+                var layoutParams = androidDrawerLayout.LayoutParameters;
+                layoutParams.Height = this.Height;
+                androidDrawerLayout.LayoutParameters = layoutParams;
             }
         }
 
