@@ -37,16 +37,16 @@ namespace Shared
         }
         public static void HideSoftInput()
         {
-            var iim = (InputMethodManager)Activity.GetSystemService(Context.InputMethodService);
+            var imm = (InputMethodManager)Activity.GetSystemService(Context.InputMethodService);
             // With a known EditText the keyboard is hidden from its window; otherwise it falls
             // back to toggling.
             if (EditText.Instance != null)
             {
-                iim.HideSoftInputFromWindow(EditText.Instance.AndroidView.WindowToken, HideSoftInputFlags.None);
+                imm.HideSoftInputFromWindow(EditText.Instance.AndroidView.WindowToken, HideSoftInputFlags.None);
             }
             else
             {
-                iim.ToggleSoftInput(0, HideSoftInputFlags.NotAlways);
+                imm.ToggleSoftInput(0, HideSoftInputFlags.NotAlways);
             }
         }
         public static int CurrentWidth

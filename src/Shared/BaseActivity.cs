@@ -25,7 +25,7 @@ namespace Shared
         /// <summary>
         /// 安卓封装播放器锁
         /// </summary>
-        private WifiManager.MulticastLock multicasetLock;
+        private WifiManager.MulticastLock multicastLock;
         /// <summary>
         /// 监视器信息改变
         /// </summary>
@@ -117,10 +117,10 @@ namespace Shared
                 Window.DecorView.ViewTreeObserver.AddOnGlobalLayoutListener(this);
 
 
-                multicasetLock = WifiManager.FromContext(this).CreateMulticastLock("WIFI");
+                multicastLock = WifiManager.FromContext(this).CreateMulticastLock("WIFI");
                 // The multicast lock is held for the life of the activity and released in
                 // OnDestroy.
-                multicasetLock.Acquire();
+                multicastLock.Acquire();
                 initLanguage();
                 StartService(new Intent(this, typeof(MusicService)));
 
@@ -140,7 +140,7 @@ namespace Shared
 
         public static void HideVirtualButtons(Activity activity)
         {
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 19)
+            if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.Kitkat)
             { //19表示4.4
                 //给当前Activity设置全屏显示
 
@@ -148,7 +148,7 @@ namespace Shared
                 // LightStatusBar is added only from API 23, the level where that flag exists.
                 if (Shared.Application.IsStatusBarBlack)
                 {
-                    if ((int)Android.OS.Build.VERSION.SdkInt >= 23)
+                    if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.M)
                     {//6.0及以上修改状态栏字体颜色
                         uiOptions |= SystemUiFlags.LightStatusBar;//android定义此变量23以上才调用
                     }
@@ -163,7 +163,7 @@ namespace Shared
         public void SetImagePermission(Action<bool> action)
         {
             imageAction = action;
-            if (23 <= (int)Android.OS.Build.VERSION.SdkInt && (CheckSelfPermission(Android.Manifest.Permission.WriteExternalStorage) == Android.Content.PM.Permission.Denied || CheckSelfPermission(Android.Manifest.Permission.ReadExternalStorage) == Android.Content.PM.Permission.Denied))
+            if (BuildVersionCodes.M <= Android.OS.Build.VERSION.SdkInt && (CheckSelfPermission(Android.Manifest.Permission.WriteExternalStorage) == Android.Content.PM.Permission.Denied || CheckSelfPermission(Android.Manifest.Permission.ReadExternalStorage) == Android.Content.PM.Permission.Denied))
             {
                 // All fixed-code helpers share request code 255; their answers are told apart in
                 // OnRequestPermissionsResult by permission name, not by code.
@@ -185,7 +185,7 @@ namespace Shared
         public void SetCamera(Action<bool> action)
         {
             cameraAction = action;
-            if (23 <= (int)Android.OS.Build.VERSION.SdkInt && CheckSelfPermission(Android.Manifest.Permission.Camera) == Android.Content.PM.Permission.Denied)
+            if (BuildVersionCodes.M <= Android.OS.Build.VERSION.SdkInt && CheckSelfPermission(Android.Manifest.Permission.Camera) == Android.Content.PM.Permission.Denied)
             {
                 RequestPermissions(new string[] { Android.Manifest.Permission.Camera }, 255);
             }
@@ -207,7 +207,7 @@ namespace Shared
         public void SetPhoneState(Action<bool> action)
         {
             readPhoneStateAction = action;
-            if (23 <= (int)Android.OS.Build.VERSION.SdkInt && (CheckSelfPermission(Android.Manifest.Permission.ReadPhoneState) == Android.Content.PM.Permission.Denied || CheckSelfPermission(Android.Manifest.Permission.CallPhone) == Android.Content.PM.Permission.Denied || CheckSelfPermission(Android.Manifest.Permission.ReadCallLog) == Android.Content.PM.Permission.Denied || CheckSelfPermission(Android.Manifest.Permission.WriteCallLog) == Android.Content.PM.Permission.Denied || CheckSelfPermission(Android.Manifest.Permission.AddVoicemail) == Android.Content.PM.Permission.Denied || CheckSelfPermission(Android.Manifest.Permission.UseSip) == Android.Content.PM.Permission.Denied || CheckSelfPermission(Android.Manifest.Permission.ProcessOutgoingCalls) == Android.Content.PM.Permission.Denied))
+            if (BuildVersionCodes.M <= Android.OS.Build.VERSION.SdkInt && (CheckSelfPermission(Android.Manifest.Permission.ReadPhoneState) == Android.Content.PM.Permission.Denied || CheckSelfPermission(Android.Manifest.Permission.CallPhone) == Android.Content.PM.Permission.Denied || CheckSelfPermission(Android.Manifest.Permission.ReadCallLog) == Android.Content.PM.Permission.Denied || CheckSelfPermission(Android.Manifest.Permission.WriteCallLog) == Android.Content.PM.Permission.Denied || CheckSelfPermission(Android.Manifest.Permission.AddVoicemail) == Android.Content.PM.Permission.Denied || CheckSelfPermission(Android.Manifest.Permission.UseSip) == Android.Content.PM.Permission.Denied || CheckSelfPermission(Android.Manifest.Permission.ProcessOutgoingCalls) == Android.Content.PM.Permission.Denied))
             {
                 RequestPermissions(new string[] { Android.Manifest.Permission.ReadPhoneState, Android.Manifest.Permission.CallPhone, Android.Manifest.Permission.ReadCallLog, Android.Manifest.Permission.WriteCallLog,
                     Android.Manifest.Permission.AddVoicemail, Android.Manifest.Permission.UseSip, Android.Manifest.Permission.ProcessOutgoingCalls }, 255);
@@ -230,7 +230,7 @@ namespace Shared
         public void ReadWriteContact(Action<bool> action)
         {
             readWriteContactAction = action;
-            if (23 <= (int)Android.OS.Build.VERSION.SdkInt && (CheckSelfPermission(Android.Manifest.Permission.ReadContacts) == Android.Content.PM.Permission.Denied || CheckSelfPermission(Android.Manifest.Permission.WriteContacts) == Android.Content.PM.Permission.Denied || CheckSelfPermission(Android.Manifest.Permission.GetAccounts) == Android.Content.PM.Permission.Denied))
+            if (BuildVersionCodes.M <= Android.OS.Build.VERSION.SdkInt && (CheckSelfPermission(Android.Manifest.Permission.ReadContacts) == Android.Content.PM.Permission.Denied || CheckSelfPermission(Android.Manifest.Permission.WriteContacts) == Android.Content.PM.Permission.Denied || CheckSelfPermission(Android.Manifest.Permission.GetAccounts) == Android.Content.PM.Permission.Denied))
             {
                 RequestPermissions(new string[] { Android.Manifest.Permission.ReadContacts, Android.Manifest.Permission.WriteContacts, Android.Manifest.Permission.GetAccounts }, 255);
             }
@@ -252,7 +252,7 @@ namespace Shared
         public void AudioRecord(Action<bool> action)
         {
             audioRecordAction = action;
-            if (23 <= (int)Android.OS.Build.VERSION.SdkInt && CheckSelfPermission(Android.Manifest.Permission.RecordAudio) == Android.Content.PM.Permission.Denied)
+            if (BuildVersionCodes.M <= Android.OS.Build.VERSION.SdkInt && CheckSelfPermission(Android.Manifest.Permission.RecordAudio) == Android.Content.PM.Permission.Denied)
             {
                 RequestPermissions(new string[] { Android.Manifest.Permission.RecordAudio }, 255);
             }
@@ -292,7 +292,7 @@ namespace Shared
         public void SetGPSLocationPermission(Action<bool> action)
         {
             gpsLocationAction = action;
-            if (23 <= (int)Android.OS.Build.VERSION.SdkInt && (CheckSelfPermission(Android.Manifest.Permission.AccessFineLocation) == Android.Content.PM.Permission.Denied || CheckSelfPermission(Android.Manifest.Permission.AccessCoarseLocation) == Android.Content.PM.Permission.Denied))
+            if (BuildVersionCodes.M <= Android.OS.Build.VERSION.SdkInt && (CheckSelfPermission(Android.Manifest.Permission.AccessFineLocation) == Android.Content.PM.Permission.Denied || CheckSelfPermission(Android.Manifest.Permission.AccessCoarseLocation) == Android.Content.PM.Permission.Denied))
             {
                 RequestPermissions(new string[] { Android.Manifest.Permission.AccessFineLocation, Android.Manifest.Permission.AccessCoarseLocation }, 255);
             }
@@ -341,7 +341,7 @@ namespace Shared
         public void SetContactsPermission(Action<bool> action)
         {
             contactsAction = action;
-            if (23 <= (int)Android.OS.Build.VERSION.SdkInt && CheckSelfPermission(Android.Manifest.Permission.ReadContacts) == Android.Content.PM.Permission.Denied)
+            if (BuildVersionCodes.M <= Android.OS.Build.VERSION.SdkInt && CheckSelfPermission(Android.Manifest.Permission.ReadContacts) == Android.Content.PM.Permission.Denied)
             {
                 RequestPermissions(new string[] { Android.Manifest.Permission.ReadContacts }, 254);
             }
@@ -572,10 +572,9 @@ namespace Shared
                         else
                         {
                             String phoneResult = null; String nameResult = null;
-                            ContentResolver reContentResolverol = ContentResolver;
                             ICursor cursor = null;
                             if (data.Data != null)
-                                cursor = reContentResolverol.Query(data.Data, new string[] { ContactsContract.Contacts.InterfaceConsts.DisplayName, ContactsContract.CommonDataKinds.Phone.Number }, null, null, null);
+                                cursor = ContentResolver.Query(data.Data, new string[] { ContactsContract.Contacts.InterfaceConsts.DisplayName, ContactsContract.CommonDataKinds.Phone.Number }, null, null, null);
                             if (cursor != null)
                             {
                                 while (cursor.MoveToNext())
@@ -605,9 +604,9 @@ namespace Shared
             OnDestroyAction?.Invoke(this);
             StopService(new Intent(this, typeof(MusicService)));
 
-            if (multicasetLock != null)
+            if (multicastLock != null)
             {
-                multicasetLock.Release();
+                multicastLock.Release();
             }
             // The receiver registered in OnCreate is removed here; if OnCreate failed before
             // registering it, this call throws.
@@ -622,8 +621,7 @@ namespace Shared
 
         private void initLanguage()
         {
-            var loc = Java.Util.Locale.Default;
-            String currentLanguage = loc.Language;
+            String currentLanguage = Java.Util.Locale.Default.Language;
 
             // Only a "zh" system language selects Chinese; every other language falls back to
             // English.
@@ -641,8 +639,7 @@ namespace Shared
         private void writeFiles(String path)
         {
             System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Shared.Application.RootPath, path));
-            var CD = this.Assets.List(path);
-            foreach (var file in CD)
+            foreach (var file in this.Assets.List(path))
             {
                 String fileLower = file.ToLower();
                 // The license, images and webkit folders, and any .zip entry, are skipped and
@@ -660,16 +657,16 @@ namespace Shared
                 // file and copied; any other name is treated as a folder and walked recursively.
                 if (fileLower.Split('.').Length > 1 || fileLower.StartsWith("linphonerc_"))
                 {
-                    System.IO.Stream destStream = null;
+                    System.IO.Stream assetStream = null;
                     try
                     {
                         // Files listed at the asset root are never copied, because the path is
                         // empty there; only files inside subfolders are written.
                         if (path != "")
                         {
-                            destStream = this.Assets.Open(path + "/" + file);
+                            assetStream = this.Assets.Open(path + "/" + file);
 
-                            if (!IO.FileUtils.WriteFileByInputStream(path + "/" + file, destStream))
+                            if (!IO.FileUtils.WriteFileByInputStream(path + "/" + file, assetStream))
                             {
                                 unpackFailed = true;
                             }
@@ -681,9 +678,9 @@ namespace Shared
                     }
                     finally
                     {
-                        if (destStream != null)
+                        if (assetStream != null)
                         {
-                            destStream.Close();
+                            assetStream.Close();
                         }
                     }
                 }
@@ -1067,8 +1064,7 @@ namespace Shared
             {
                 for (int i = 0; i < packageInfos.Count; i++)
                 {
-                    string packName = packageInfos[i].PackageName;
-                    packageNames.Add(packName);
+                    packageNames.Add(packageInfos[i].PackageName);
                 }
             }
             //判断packageNames中是否有目标程序的包名，有TRUE，没有FALSE

@@ -6,13 +6,13 @@ namespace Shared
     /// </summary>
     public class Dialog
     {
-        private Button tempButton;
+        private Button dimButton;
         private FrameLayout mainFrameLayout;
         public Dialog()
         {
             // Covers the whole page behind the dialog. The colour is 0xAARRGGBB, so the alpha byte
             // 0x88 (136 of 255) lets the page show through dimmed.
-            Application.MainPage.AddChidren(this.tempButton = new Button
+            Application.MainPage.AddChidren(this.dimButton = new Button
             {
                 Visible = false,
                 Width = LayoutParams.MatchParent,
@@ -75,18 +75,18 @@ namespace Shared
 
         public void Show()
         {
-            tempButton.Visible = true;
+            dimButton.Visible = true;
             mainFrameLayout.Visible = true;
             mainFrameLayout.Gravity = Gravity.Center;
             // Order matters: the dim button is raised first and the frame second, so the frame
             // ends up above the dim layer.
-            this.tempButton.BringToFront();
+            this.dimButton.BringToFront();
             this.mainFrameLayout.BringToFront();
         }
         public void Close()
         {
             // Both views are removed from the page rather than hidden.
-            tempButton.RemoveFromParent();
+            dimButton.RemoveFromParent();
             mainFrameLayout.RemoveFromParent();
         }
     }

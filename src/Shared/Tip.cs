@@ -25,8 +25,8 @@ namespace Shared
         public void Show(View view)
         {
             // One static flag sets the toast length for every tip.
-            var isTipLong = IsTipLong ? ToastLength.Long : ToastLength.Short;
-            var toast = Toast.MakeText(Application.Activity, Text, isTipLong);
+            var toastLength = IsTipLong ? ToastLength.Long : ToastLength.Short;
+            var toast = Toast.MakeText(Application.Activity, Text, toastLength);
             toast.SetGravity(Android.Views.GravityFlags.Center, 0, 0);
             toast.Show();
         }

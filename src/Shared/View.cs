@@ -558,8 +558,7 @@ namespace Shared
         }
         protected Drawable Bytes2Drawable(byte[] b)
         {
-            var bmp = Bytes2Bitmap(b);
-            return bitmap2Drawable(bmp);
+            return bitmap2Drawable(Bytes2Bitmap(b));
         }
         protected Drawable bitmap2Drawable(Bitmap bitmap)
         {

@@ -74,8 +74,8 @@ namespace Shared
                     Thread.Sleep(100);
                     Application.RunOnMainThread(() =>
                     {
-                        ((view as GestureLockView)).Height = view.Height + 1;
-                        ((view as GestureLockView)).Height = view.Height - 1;
+                        view.Height = view.Height + 1;
+                        view.Height = view.Height - 1;
                     });
                 })).Start();
             }
@@ -90,7 +90,7 @@ namespace Shared
                 // Filler fills the gap below the children. Example: viewport 1000, children 300
                 // and 400 give 690 and a filler of 310; once the total reaches the viewport the
                 // filler is 0.
-                realViewGroup.AddView(new LinearLayout(Application.Activity) { Tag = "填充" }, new Android.Views.ViewGroup.LayoutParams(-1, totalheight < realViewGroup.LayoutParameters.Height ? realViewGroup.LayoutParameters.Height - totalheight : 0));
+                realViewGroup.AddView(new LinearLayout(Application.Activity) { Tag = "填充" }, new Android.Views.ViewGroup.LayoutParams(Android.Views.ViewGroup.LayoutParams.MatchParent, totalheight < realViewGroup.LayoutParameters.Height ? realViewGroup.LayoutParameters.Height - totalheight : 0));
             }
             addParentToAllSubViews(view);
             if (view is ViewGroup)
@@ -130,9 +130,7 @@ namespace Shared
                 // Radius is 0.
                 if (!IsCanRefresh || backgroundImagePath == null || Radius != 0)
                     return;
-                if (Background(backgroundImagePath))
-                {
-                }
+                Background(backgroundImagePath);
             }
         }
 
