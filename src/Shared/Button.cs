@@ -15,7 +15,7 @@ namespace Shared
     {
         private byte[] imageBytes;
         private uint textColor = Common.Color.White;
-        private uint selecteTextColor = Common.Color.White;
+        private uint selectedTextColor = Common.Color.White;
         private int textID;
         private string mFontName;
         private TextAlignment textAlignment = TextAlignment.Center;
@@ -109,11 +109,11 @@ namespace Shared
                 // value is an asset path; on failure the previous font and FontName are kept.
                 try
                 {
-                    Android.Graphics.Typeface a = Android.Graphics.Typeface.CreateFromAsset(Application.Activity.Assets, value);
-                    if (a != null)
+                    Android.Graphics.Typeface typeface = Android.Graphics.Typeface.CreateFromAsset(Application.Activity.Assets, value);
+                    if (typeface != null)
                     {
                         mFontName = value;
-                        currentButton.SetTypeface(a, Android.Graphics.TypefaceStyle.Normal);
+                        currentButton.SetTypeface(typeface, Android.Graphics.TypefaceStyle.Normal);
                     }
                 }
                 catch
@@ -194,19 +194,19 @@ namespace Shared
         {
             get
             {
-                return selecteTextColor;
+                return selectedTextColor;
             }
             set
             {
-                selecteTextColor = value;
+                selectedTextColor = value;
                 // While unselected the colour is only stored until the button becomes selected.
                 if (!IsSelected)
                     return;
                 byte r, g, b, a;
-                r = (byte)(selecteTextColor / 256 / 256 % 256);
-                g = (byte)(selecteTextColor / 256 % 256);
-                b = (byte)(selecteTextColor % 256);
-                a = (byte)(selecteTextColor / 256 / 256 / 256 % 256);
+                r = (byte)(selectedTextColor / 256 / 256 % 256);
+                g = (byte)(selectedTextColor / 256 % 256);
+                b = (byte)(selectedTextColor % 256);
+                a = (byte)(selectedTextColor / 256 / 256 / 256 % 256);
                 currentButton.SetTextColor(Android.Graphics.Color.Argb(a, r, g, b));
             }
         }
@@ -236,7 +236,7 @@ namespace Shared
                     {
                         Background(SelectedImagePath);
                     }
-                    SelectedTextColor = selecteTextColor;
+                    SelectedTextColor = selectedTextColor;
                 }
                 else
                 {
@@ -404,7 +404,7 @@ namespace Shared
             }
             public override bool OnTouchEvent(MotionEvent e)
             {
-                bool isAndroidHandle = base.OnTouchEvent(e);
+                base.OnTouchEvent(e);
                 if (null != view)
                 {
                     view.TouchEvent(e);

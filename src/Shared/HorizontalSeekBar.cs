@@ -21,7 +21,7 @@ namespace Shared
         Android.Widget.ImageView backImageView;
         Android.Widget.ImageView progressImageView;
         Android.Widget.Button thumbButton;
-        AndroidHorizontalSeekBar androidHorizonetalSeekBar;
+        AndroidHorizontalSeekBar androidHorizontalSeekBar;
         /// <summary>
         /// 进度条改变时执行。
         /// </summary>
@@ -55,8 +55,8 @@ namespace Shared
             thumbButton = new Android.Widget.Button(Application.Activity, null) { Background = new GradientDrawable(), Enabled = false };
             (AndroidView as AndroidFrameLayout).AddView(thumbButton, new Android.Widget.FrameLayout.LayoutParams(Dip2Px(ThumbRadius), Dip2Px(ThumbRadius), GravityFlags.CenterVertical));
 
-            androidHorizonetalSeekBar = new AndroidHorizontalSeekBar(Application.Activity, this);
-            (AndroidView as AndroidFrameLayout).AddView(androidHorizonetalSeekBar, new Android.Widget.FrameLayout.LayoutParams(Android.Views.ViewGroup.LayoutParams.MatchParent, Android.Views.ViewGroup.LayoutParams.MatchParent));
+            androidHorizontalSeekBar = new AndroidHorizontalSeekBar(Application.Activity, this);
+            (AndroidView as AndroidFrameLayout).AddView(androidHorizontalSeekBar, new Android.Widget.FrameLayout.LayoutParams(Android.Views.ViewGroup.LayoutParams.MatchParent, Android.Views.ViewGroup.LayoutParams.MatchParent));
         }
         /// <summary>
         /// 进度条滑块颜色。
@@ -99,11 +99,11 @@ namespace Shared
         {
             get
             {
-                return androidHorizonetalSeekBar.Max;
+                return androidHorizontalSeekBar.Max;
             }
             set
             {
-                androidHorizonetalSeekBar.Max = value;
+                androidHorizontalSeekBar.Max = value;
             }
         }
         /// <summary>
@@ -113,19 +113,19 @@ namespace Shared
         {
             get
             {
-                return androidHorizonetalSeekBar.Enabled;
+                return androidHorizontalSeekBar.Enabled;
             }
             set
             {
                 thumbButton.Visibility = value ? ViewStates.Visible : ViewStates.Gone;
-                androidHorizonetalSeekBar.Enabled = value;
+                androidHorizontalSeekBar.Enabled = value;
             }
         }
         public int Progress
         {
             get
             {
-                return androidHorizonetalSeekBar.Progress;
+                return androidHorizontalSeekBar.Progress;
             }
             set
             {
@@ -136,7 +136,7 @@ namespace Shared
                 {
                     return;
                 }
-                androidHorizonetalSeekBar.Progress = value;
+                androidHorizontalSeekBar.Progress = value;
                 if (!IsCanRefresh)
                 {
                     return;
@@ -144,7 +144,7 @@ namespace Shared
                 // Thumb offset is Progress/Max times the free track length. Example: Progress 50,
                 // Max 100, Width 300, thumb 40 gives offset 130 and a fill width of 150 reaching
                 // the thumb centre. A Max of zero would make the ratio undefined.
-                int thumbValue = (int)((androidHorizonetalSeekBar.Progress * 1.0 / androidHorizonetalSeekBar.Max) * (Width - thumbButton.LayoutParameters.Width));
+                int thumbValue = (int)((androidHorizontalSeekBar.Progress * 1.0 / androidHorizontalSeekBar.Max) * (Width - thumbButton.LayoutParameters.Width));
                 progressImageView.LayoutParameters.Width = thumbValue + thumbButton.LayoutParameters.Width / 2;
                 Android.Widget.FrameLayout.LayoutParams frameLayoutParams = thumbButton.LayoutParameters as Android.Widget.FrameLayout.LayoutParams;
                 frameLayoutParams.LeftMargin = thumbValue;
@@ -218,17 +218,17 @@ namespace Shared
             {
                 x = Width - thumbButton.LayoutParameters.Width;
             }
-            int beforValue = androidHorizonetalSeekBar.Progress;
-            androidHorizonetalSeekBar.Progress = (int)(x / (Width - thumbButton.LayoutParameters.Width) * Max);
+            int beforValue = androidHorizontalSeekBar.Progress;
+            androidHorizontalSeekBar.Progress = (int)(x / (Width - thumbButton.LayoutParameters.Width) * Max);
 
-            int thumbValue = (int)((androidHorizonetalSeekBar.Progress * 1.0 / androidHorizonetalSeekBar.Max) * (Width - thumbButton.LayoutParameters.Width));
+            int thumbValue = (int)((androidHorizontalSeekBar.Progress * 1.0 / androidHorizontalSeekBar.Max) * (Width - thumbButton.LayoutParameters.Width));
             progressImageView.LayoutParameters.Width = thumbValue + thumbButton.LayoutParameters.Width / 2;
             Android.Widget.FrameLayout.LayoutParams frameLayoutParams = thumbButton.LayoutParameters as Android.Widget.FrameLayout.LayoutParams;
             frameLayoutParams.LeftMargin = thumbValue;
             thumbButton.LayoutParameters = frameLayoutParams;
             // A report goes out when the value changed, when the previous value was an end point,
             // or when no drag is timed; otherwise repeats of the same value are skipped.
-            if (beforValue != androidHorizonetalSeekBar.Progress ||
+            if (beforValue != androidHorizontalSeekBar.Progress ||
                 beforValue == 0 || beforValue == Max ||
                 dateTime == DateTime.MinValue)
             {
@@ -239,7 +239,7 @@ namespace Shared
                 {
                     dateTime = DateTime.MinValue;
                     delayDateTime = DateTime.Now;
-                    ProgressChanged(this, androidHorizonetalSeekBar.Progress);
+                    ProgressChanged(this, androidHorizontalSeekBar.Progress);
                 }
             }
         }
@@ -282,7 +282,7 @@ namespace Shared
             // the current Width.
             ThumbRadius = thumbRadius;
             ProgressColor = progressColor;
-            Progress = androidHorizonetalSeekBar.Progress;
+            Progress = androidHorizontalSeekBar.Progress;
         }
         class AndroidHorizontalSeekBar : SeekBar
         {

@@ -21,7 +21,7 @@ namespace Shared
         internal string imagePath;
         internal string tempImagePath;
         private byte[] imageBytes;
-        private AndroidImageView currentButton
+        private AndroidImageView currentAndroidImageView
         {
             set
             {
@@ -36,7 +36,7 @@ namespace Shared
         public ImageView()
             : base()
         {
-            currentButton = new AndroidImageView(Application.Activity, this);
+            currentAndroidImageView = new AndroidImageView(Application.Activity, this);
         }
 
         public string ImagePath
@@ -93,7 +93,7 @@ namespace Shared
                 base.Radius = value;
                 // Redraws only skip when the view cannot refresh and the radius did not change.
                 if (IsCanRefresh == false && Radius == value) return;
-                currentButton.Invalidate();
+                currentAndroidImageView.Invalidate();
             }
         }
 		public override void Refresh()
@@ -115,7 +115,7 @@ namespace Shared
         // 图片显示为圆角矩形
         public static int TYPE_ROUND = 1;
         // 默认克制的半径
-        private static int BODER_RADIUS_DEFAULT = 10;
+        private static int BORDER_RADIUS_DEFAULT = 10;
 
         public override bool OnTouchEvent(MotionEvent e)
         {
@@ -175,7 +175,7 @@ namespace Shared
                 return;
             }
 
-            Bitmap bitmap = drawableToBitamp(drawable);
+            Bitmap bitmap = drawableToBitmap(drawable);
             if (bitmap == null)
             {
                 return;
@@ -278,7 +278,7 @@ namespace Shared
                 mRoundRect = new RectF(0, 0, w, h);
         }
 
-        private Bitmap drawableToBitamp(Drawable drawable)
+        private Bitmap drawableToBitmap(Drawable drawable)
         {
             // The type must match BitmapDrawable exactly, so subclasses are rendered into a new
             // bitmap instead.

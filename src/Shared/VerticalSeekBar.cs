@@ -50,7 +50,7 @@ namespace Shared
         #region 事件
         /// <summary>
         /// Down starts the notification timer, and Up or Cancel resets it to MinValue. That way the
-        /// final position on release is always reported in setButtonLoaction when the value
+        /// final position on release is always reported in setButtonLocation when the value
         /// changed.
         /// </summary>
         internal override bool TouchEvent(MotionEvent e)
@@ -59,15 +59,15 @@ namespace Shared
             {
                 case MotionEventActions.Down:
                     dateTime = DateTime.Now;
-                    setButtonLoaction((int)e.GetY());
+                    setButtonLocation((int)e.GetY());
                     break;
                 case MotionEventActions.Move:
-                    setButtonLoaction((int)e.GetY());
+                    setButtonLocation((int)e.GetY());
                     break;
                 case MotionEventActions.Up:
                 case MotionEventActions.Cancel:
                     dateTime = DateTime.MinValue;
-                    setButtonLoaction((int)e.GetY());
+                    setButtonLocation((int)e.GetY());
                     break;
             }
             return base.TouchEvent(e);
@@ -278,7 +278,7 @@ namespace Shared
         /// 设置按钮位置。
         /// </summary>
         /// <param name="y"></param>
-        private void setButtonLoaction(int y)
+        private void setButtonLocation(int y)
         {
             if (IsCanScrolled == false)
                 return;
