@@ -34,7 +34,7 @@ namespace Shared
             get => this.AndroidView as AndroidEditText;
             set
             {
-                this.AndroidView = value as Android.Views.View;
+                this.AndroidView = value;
             }
         }
 
@@ -484,13 +484,13 @@ namespace Shared
             protected override void OnFocusChanged(bool gainFocus, [GeneratedEnum] FocusSearchDirection direction, Android.Graphics.Rect previouslyFocusedRect)
             {
                 base.OnFocusChanged(gainFocus, direction, previouslyFocusedRect);
-                int[] ss = new int[2];
-                this.GetLocationOnScreen(ss);
+                int[] location = new int[2];
+                this.GetLocationOnScreen(location);
 
                 if (gainFocus)
                 {
-                    // ss[1] is the top edge on screen, e.g. top 400 and height 60 give Bottom 460.
-                    Bottom = ss[1] + Height;
+                    // location[1] is the top edge on screen, e.g. top 400 and height 60 give Bottom 460.
+                    Bottom = location[1] + Height;
                 }
                 else
                 {

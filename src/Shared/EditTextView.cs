@@ -286,11 +286,11 @@ namespace Shared
             set
             {
                 placeholderTextColor = value;
-                byte ss = (byte)((placeholderTextColor / 256 / 256) % 256);
-                byte aa = (byte)((placeholderTextColor / 256) % 256);
-                byte bb = (byte)(placeholderTextColor % 256);
-                byte cc = (byte)(placeholderTextColor / 256 / 256 / 256 % 256);
-                currentAndroidEditText.SetHintTextColor(Color.Argb(cc, ss, aa, bb));
+                byte r = (byte)((placeholderTextColor / 256 / 256) % 256);
+                byte g = (byte)((placeholderTextColor / 256) % 256);
+                byte b = (byte)(placeholderTextColor % 256);
+                byte a = (byte)(placeholderTextColor / 256 / 256 / 256 % 256);
+                currentAndroidEditText.SetHintTextColor(Color.Argb(a, r, g, b));
             }
         }
 
@@ -328,7 +328,7 @@ namespace Shared
             // instance it toggles the keyboard instead.
             if (EditTextView.Instance != null)
             {
-                inputManager.HideSoftInputFromWindow(EditTextView.Instance.AndroidView.WindowToken, 0);
+                inputManager.HideSoftInputFromWindow(EditTextView.Instance.AndroidView.WindowToken, HideSoftInputFlags.None);
             }
             else
             {
@@ -411,21 +411,20 @@ namespace Shared
                 GradientDrawable gradientDrawable = (GradientDrawable)this.AndroidView.Background;
                 gradientDrawable.SetCornerRadius(DensityUtil.Dip2Px(Radius));
 
-                // Border and fill colours use the same 0xAARRGGBB layout; the bb, rr and gg
-                // variables hold red, green and blue in that order.
-                byte bb = (byte)((BorderColor / 256 / 256) % 256);
-                byte rr = (byte)((BorderColor / 256) % 256);
-                byte gg = (byte)(BorderColor % 256);
+                // Border and fill colours use the same 0xAARRGGBB layout.
+                byte r = (byte)((BorderColor / 256 / 256) % 256);
+                byte g = (byte)((BorderColor / 256) % 256);
+                byte b = (byte)(BorderColor % 256);
                 byte alpha = (byte)(BorderColor / 256 / 256 / 256 % 256);
                 // The border width is passed as raw pixels, while the corner radius is converted
                 // from dp.
-                gradientDrawable.SetStroke((int)BorderWidth, Color.Argb(alpha, bb, rr, gg));
+                gradientDrawable.SetStroke((int)BorderWidth, Color.Argb(alpha, r, g, b));
 
-                bb = (byte)((selectedBackgroundColor / 256 / 256) % 256);
-                rr = (byte)((selectedBackgroundColor / 256) % 256);
-                gg = (byte)(selectedBackgroundColor % 256);
+                r = (byte)((selectedBackgroundColor / 256 / 256) % 256);
+                g = (byte)((selectedBackgroundColor / 256) % 256);
+                b = (byte)(selectedBackgroundColor % 256);
                 alpha = (byte)(selectedBackgroundColor / 256 / 256 / 256 % 256);
-                gradientDrawable.SetColor(Color.Argb(alpha, bb, rr, gg).ToArgb());
+                gradientDrawable.SetColor(Color.Argb(alpha, r, g, b).ToArgb());
             }
         }
 
@@ -454,11 +453,11 @@ namespace Shared
             set
             {
                 textColor = value;
-                byte ss = (byte)((textColor / 256 / 256) % 256);
-                byte aa = (byte)((textColor / 256) % 256);
-                byte bb = (byte)(textColor % 256);
-                byte cc = (byte)(textColor / 256 / 256 / 256 % 256);
-                currentAndroidEditText.SetTextColor(Color.Argb(cc, ss, aa, bb));
+                byte r = (byte)((textColor / 256 / 256) % 256);
+                byte g = (byte)((textColor / 256) % 256);
+                byte b = (byte)(textColor % 256);
+                byte a = (byte)(textColor / 256 / 256 / 256 % 256);
+                currentAndroidEditText.SetTextColor(Color.Argb(a, r, g, b));
             }
         }
 

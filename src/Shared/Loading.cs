@@ -117,14 +117,14 @@ namespace Shared
             SetGravity(GravityFlags.Center);
             tempLinearLayout = new MiddleLinearLayout(context) { Orientation = Orientation.Vertical };//中间布局
             tempLinearLayout.SetGravity(GravityFlags.CenterHorizontal);
-            LayoutParams ll = new LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
-            tempLinearLayout.AddView(Progress, ll);//设置加载图标。
+            LayoutParams progressParams = new LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
+            tempLinearLayout.AddView(Progress, progressParams);//设置加载图标。
 
             textView = new Android.Widget.TextView(context);
             textView.Text = "Loading......";
-            LayoutParams l1 = new LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
-            l1.SetMargins(0, 20, 0, 0);
-            tempLinearLayout.AddView(textView, l1);
+            LayoutParams textParams = new LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
+            textParams.SetMargins(0, 20, 0, 0);
+            tempLinearLayout.AddView(textView, textParams);
             AddView(tempLinearLayout, new LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent));
 
             tempLinearLayout.SetPadding(40, 40, 40, 40);//设置padding才能显示

@@ -40,7 +40,7 @@ namespace Shared
         /// <summary>
         /// 开始加载动画
         /// </summary>
-        Thread mLoadingThead;
+        Thread mLoadingThread;
         public void StartLoading(int mTime = 3000)
         {
             // Durations under 500 ms are raised to 500 so each of the 100 steps sleeps at least 5
@@ -49,27 +49,27 @@ namespace Shared
             // Any running animation is stopped first so two threads never drive Progress at once.
             EndLoading();
             mProgressLoadingView.SetBackgroundColor(mLoadingBackgroundColor);
-            float PP = 0;
+            float progress = 0;
             // The arc advances 1% per step, so each step sleeps mTime/100 ms; 3000 ms gives 30 ms
             // per step.
-            int count = (int)(mTime * 0.01f);
-            mLoadingThead = new Thread(new ParameterizedThreadStart((obj) =>
+            int stepMillis = (int)(mTime * 0.01f);
+            mLoadingThread = new Thread(new ParameterizedThreadStart((obj) =>
             {
                 try
                 {
                     IsStartLoading = true;
-                    // PP rises by 0.01 each pass and the loop also leaves as soon as EndLoading
+                    // progress rises by 0.01 each pass and the loop also leaves as soon as EndLoading
                     // clears IsStartLoading.
-                    while (PP <= 1 && IsStartLoading)
+                    while (progress <= 1 && IsStartLoading)
                     {
-                        PP += 0.01f;
+                        progress += 0.01f;
                         // Progress touches the Android view, so each update is marshalled to the
                         // main thread.
                         Shared.Application.RunOnMainThread(() =>
                         {
-                            Progress = PP;
+                            Progress = progress;
                         });
-                        Thread.Sleep(count);
+                        Thread.Sleep(stepMillis);
                     }
                 }
                 catch (Exception)
@@ -82,17 +82,17 @@ namespace Shared
 					Shared.Application.RunOnMainThread(() =>
 					{
                         // A StartLoading made since then owns the view, so this end leaves it be.
-                        if (mLoadingThead != thread)
+                        if (mLoadingThread != thread)
                             return;
                         Progress = 0;
 						mProgressLoadingView.SetBackgroundColor(Android.Graphics.Color.Transparent);
                         // When IsNeedRemove is true the control takes itself out of its parent
                         // once loading finishes.
-                        SetIsNeedRemove();
+                        RemoveIfNeeded();
 					});
                 }
             }));
-            mLoadingThead.Start();
+            mLoadingThread.Start();
         }
 
         bool IsStartLoading=false;
@@ -105,13 +105,13 @@ namespace Shared
             IsStartLoading = false;
             // Aborting the sleeping thread still runs its finally block, which resets progress and
             // may remove the view; it is waited for, so it ends before a new loading starts.
-            mLoadingThead?.Abort();
-            mLoadingThead?.Join();
+            mLoadingThread?.Abort();
+            mLoadingThread?.Join();
             Progress = 0;
             mProgressLoadingView.SetBackgroundColor(Android.Graphics.Color.Transparent);
         }
 
-        private void SetIsNeedRemove() {
+        private void RemoveIfNeeded() {
             if (IsNeedRemove) {
                 this.RemoveFromParent();
             }
@@ -131,7 +131,7 @@ namespace Shared
 			EndLoading();
 			// Removal happens here directly as well, since EndLoading alone never removes the
 			// view.
-			SetIsNeedRemove();
+			RemoveIfNeeded();
         }
         /// <summary>
         /// 进度
@@ -256,7 +256,7 @@ namespace Shared
                     // o'clock instead of three.
                     canvas.Rotate(-90, this.Width / 2, this.Height / 2);
                     // Progress 0.25 sweeps 90 degrees from StartAngle, a quarter circle.
-                    float sweepAngle = (float)(mProgress * 360);
+                    float sweepAngle = mProgress * 360;
                     canvas.DrawArc(mRect, StartAngle, sweepAngle, false, mArcProgressBarPaint);
                     canvas.Restore();
                 }

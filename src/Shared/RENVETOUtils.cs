@@ -49,8 +49,7 @@ namespace Shared
             byte g = (byte)((uintColor / 256) % 256);
             byte b = (byte)(uintColor % 256);
             byte a = (byte)((uintColor / 256 / 256 / 256) % 256);
-            Color c = Android.Graphics.Color.Argb(a, r, g, b);
-            return c;
+            return Android.Graphics.Color.Argb(a, r, g, b);
         }
 
         public static void OpenUrl(string mUrl)

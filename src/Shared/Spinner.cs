@@ -38,21 +38,21 @@ namespace Shared
                 int itemHeight = 40;
                 // Each choice takes 40 dp plus a 1 dp separator. Example: 5 choices take 205 dp
                 // converted to px.
-                int allBuHeight = AdapterStr.Length * Shared.DensityUtil.Dip2Px(itemHeight + 1);
+                int listHeight = AdapterStr.Length * Shared.DensityUtil.Dip2Px(itemHeight + 1);
                 // When the list is shorter than the screen, a transparent filler fills the space
                 // above it, pushing the list to the bottom and acting as a tap-outside-to-cancel
                 // area.
-                if (allBuHeight < tempScrolView.LayoutParameters.Height)
+                if (listHeight < tempScrolView.LayoutParameters.Height)
                 {
-                    var button0view = new Android.Widget.TextView(Shared.Application.Activity);
-                    button0view.Touch += (sender1, e1) =>
+                    var fillerView = new Android.Widget.TextView(Shared.Application.Activity);
+                    fillerView.Touch += (sender1, e1) =>
                     {
                         if (e1.Event.Action == Android.Views.MotionEventActions.Up)
                         {
                             (tempScrolView.Parent as Android.Views.ViewGroup).RemoveView(tempScrolView);
                         }
                     };
-                    tempLinearLayout.AddView(button0view, new Android.Views.ViewGroup.LayoutParams(tempScrolView.LayoutParameters.Width, tempScrolView.LayoutParameters.Height - allBuHeight));
+                    tempLinearLayout.AddView(fillerView, new Android.Views.ViewGroup.LayoutParams(tempScrolView.LayoutParameters.Width, tempScrolView.LayoutParameters.Height - listHeight));
                 }
                 var linear = new LinearLayout(Shared.Application.Activity);
                 linear.Orientation = Orientation.Vertical;
@@ -89,8 +89,8 @@ namespace Shared
                 tempScrolView.Animation.Duration = 500;
                 tempScrolView.Animation.StartNow();
             };
-            TextColor = (0xFF007AFF);
-            Radius = (10);
+            TextColor = 0xFF007AFF;
+            Radius = 10;
             BorderWidth = (uint)Shared.DensityUtil.Dip2Px(1);
         }
 
