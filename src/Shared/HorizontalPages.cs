@@ -35,8 +35,8 @@ namespace Shared
         public HorizontalPages()
         {
             viewGroup = new AndroidFrameLayout(Application.Activity, null);
-            realViewGroup = new InnerHorizontalPages(Application.Activity, this) as Android.Views.ViewGroup;
-            (viewGroup as AndroidFrameLayout).AddView(realViewGroup as Android.Views.View);
+            realViewGroup = new InnerHorizontalPages(Application.Activity, this);
+            viewGroup.AddView(realViewGroup);
         }
 
         /// <summary>
@@ -122,7 +122,7 @@ namespace Shared
 
                 // Inner layout is resized to match, because page width and shrink distances are
                 // derived from its layout parameters.
-                Android.Views.ViewGroup.LayoutParams p = realViewGroup.LayoutParameters as Android.Views.ViewGroup.LayoutParams;
+                Android.Views.ViewGroup.LayoutParams p = realViewGroup.LayoutParameters;
                 p.Height = Height;
                 realViewGroup.LayoutParameters = p;
             }
@@ -142,7 +142,7 @@ namespace Shared
                     return;
                 }
 
-                Android.Views.ViewGroup.LayoutParams p = realViewGroup.LayoutParameters as Android.Views.ViewGroup.LayoutParams;
+                Android.Views.ViewGroup.LayoutParams p = realViewGroup.LayoutParameters;
                 p.Width = Width;
                 realViewGroup.LayoutParameters = p;
             }
@@ -168,8 +168,7 @@ namespace Shared
                 ViewGroup viewGroup = view as ViewGroup;
                 for (int i = 0; i < viewGroup.ChildrenCount; i++)
                 {
-                    var subView = viewGroup.GetChildren(i);
-                    subView.Refresh();
+                    viewGroup.GetChildren(i).Refresh();
                 }
             }
         }

@@ -46,14 +46,13 @@ namespace Shared
             set
             {
                 lineColor = value;
-                // The value is split into four bytes with the low byte read as r and the third
-                // byte as b, then passed to Argb as (a, b, g, r). Example: 0x62818181 gives a =
+                // The value is split into its a, r, g, b bytes. Example: 0x62818181 gives a =
                 // 0x62 and 0x81 for each of the other three bytes.
-                byte b = (byte)(lineColor / 256 / 256 % 256);
+                byte r = (byte)(lineColor / 256 / 256 % 256);
                 byte g = (byte)(lineColor / 256 % 256);
-                byte r = (byte)(lineColor % 256);
+                byte b = (byte)(lineColor % 256);
                 byte a = (byte)(lineColor / 256 / 256 / 256 % 256);
-                lineLinearLayout.SetBackgroundColor(Android.Graphics.Color.Argb(a, b, g, r));
+                lineLinearLayout.SetBackgroundColor(Android.Graphics.Color.Argb(a, r, g, b));
             }
         }
         /// <summary>
@@ -385,8 +384,7 @@ namespace Shared
             {
                 get
                 {
-                    var tempConfing = Android.Views.ViewConfiguration.Get(base.Context);
-                    return tempConfing.ScaledTouchSlop;
+                    return Android.Views.ViewConfiguration.Get(base.Context).ScaledTouchSlop;
                 }
             }
 

@@ -23,17 +23,17 @@ namespace Shared
             set
             {
                 lineColor = value;
-                byte r, g, b, a;
-                // The uint is read as RRGGBBAA, alpha in the low byte, and reordered into
-                // Color.Argb; the default 0x62818181 gives r=0x62, g=0x81, b=0x81, a=0x81.
-                r = (byte)(lineColor / (256*256*256) % 256);
-                g = (byte)(lineColor / (256 * 256) % 256);
-                b = (byte)(lineColor / (256) % 256);
-                a = (byte)(lineColor % 256);
+                byte a, r, g, b;
+                // The uint is read as AARRGGBB; the default 0x62818181 gives a=0x62, r=0x81,
+                // g=0x81, b=0x81.
+                a = (byte)(lineColor / (256*256*256) % 256);
+                r = (byte)(lineColor / (256 * 256) % 256);
+                g = (byte)(lineColor / (256) % 256);
+                b = (byte)(lineColor % 256);
 
                 // Assumes lineLinearLayout already exists, which is why the constructor creates it
                 // before assigning LineColor.
-                lineLinearLayout.SetBackgroundColor(Android.Graphics.Color.Argb( r, g, b,a));
+                lineLinearLayout.SetBackgroundColor(Android.Graphics.Color.Argb(a, r, g, b));
             }
         }
         public override int Width
@@ -93,11 +93,11 @@ namespace Shared
 
             // Add order is draw order: the two menus sit at the bottom, the swipe layout covers
             // them, and the divider line is drawn on top.
-            viewGroup.AddView(leftLinarLayout, new Android.Views.ViewGroup.LayoutParams(-2, -1));
-            viewGroup.AddView(rightLinarLayout, new Android.Views.ViewGroup.LayoutParams(-2, -1));
-            viewGroup.AddView(androidSwipeLayout, new Android.Views.ViewGroup.LayoutParams(-1, -1));
+            viewGroup.AddView(leftLinarLayout, new Android.Views.ViewGroup.LayoutParams(Android.Views.ViewGroup.LayoutParams.WrapContent, Android.Views.ViewGroup.LayoutParams.MatchParent));
+            viewGroup.AddView(rightLinarLayout, new Android.Views.ViewGroup.LayoutParams(Android.Views.ViewGroup.LayoutParams.WrapContent, Android.Views.ViewGroup.LayoutParams.MatchParent));
+            viewGroup.AddView(androidSwipeLayout, new Android.Views.ViewGroup.LayoutParams(Android.Views.ViewGroup.LayoutParams.MatchParent, Android.Views.ViewGroup.LayoutParams.MatchParent));
             // The divider is 1dp high and pinned to the bottom edge of the frame.
-            viewGroup.AddView(lineLinearLayout, new Android.Widget.FrameLayout.LayoutParams(-1, DensityUtil.Dip2Px(1), Android.Views.GravityFlags.Bottom));
+            viewGroup.AddView(lineLinearLayout, new Android.Widget.FrameLayout.LayoutParams(Android.Views.ViewGroup.LayoutParams.MatchParent, DensityUtil.Dip2Px(1), Android.Views.GravityFlags.Bottom));
 
         }
         /// <summary>

@@ -11,7 +11,7 @@ namespace Android.OS
 
     public enum BuildVersionCodes
     {
-        Base = 1, IceCreamSandwich = 14, JellyBean = 16, JellyBeanMr1 = 17, JellyBeanMr2 = 18, Kitkat = 19, Lollipop = 21, LollipopMr1 = 22, M = 23, N = 24, NMr1 = 25,
+        Base = 1, Gingerbread = 9, IceCreamSandwich = 14, JellyBean = 16, JellyBeanMr1 = 17, JellyBeanMr2 = 18, Kitkat = 19, Lollipop = 21, LollipopMr1 = 22, M = 23, N = 24, NMr1 = 25,
         O = 26, OMr1 = 27, P = 28, Q = 29, R = 30, S = 31, Tiramisu = 33
     }
     public static class Build
