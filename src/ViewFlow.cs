@@ -150,13 +150,13 @@ public class ViewFlow : Android.Widget.FrameLayout
             case MotionEventActions.Move:
                 // Deltas are positive when the finger moves left or up. Only lastMotionX advances
                 // while scrolling, so the vertical delta stays measured from the Down.
-                int mDeltaX = (int)(lastMotionX - x);
-                int mDeltaY = (int)(lastMotionY - y);
+                int deltaX = (int)(lastMotionX - x);
+                int deltaY = (int)(lastMotionY - y);
                 // A move counts as a drag only past the slop and only when it is more horizontal
                 // than vertical. The first such move after a Down just clears isFirst, and
                 // scrolling starts on the next one.
-                if (Math.Abs(mDeltaX) > mTouchSlop
-                    && Math.Abs(mDeltaY) < Math.Abs(mDeltaX))
+                if (Math.Abs(deltaX) > mTouchSlop
+                    && Math.Abs(deltaY) < Math.Abs(deltaX))
                 {
                     if (!isFirst)
                     {
@@ -172,14 +172,14 @@ public class ViewFlow : Android.Widget.FrameLayout
                     int scrollX = base.ScrollX;
                     // A drag to the right cannot scroll before the first page. For example, with
                     // scrollX 30 and a delta of -50 the view scrolls by -30.
-                    if (mDeltaX < 0)
+                    if (deltaX < 0)
                     {
                         if (scrollX > 0)
                         {
-                            ScrollBy(Math.Max(-scrollX, mDeltaX), 0);
+                            ScrollBy(Math.Max(-scrollX, deltaX), 0);
                         }
                     }
-                    else if (mDeltaX > 0)
+                    else if (deltaX > 0)
                     {
                         // rightEdge is how far the last child's right side still extends beyond
                         // the visible area. Capping the scroll to it keeps the drag from passing
@@ -188,7 +188,7 @@ public class ViewFlow : Android.Widget.FrameLayout
 
                         if (rightEdge > 0)
                         {
-                            ScrollBy(Math.Min(rightEdge, mDeltaX), 0);
+                            ScrollBy(Math.Min(rightEdge, deltaX), 0);
                         }
                     }
                     return true;
@@ -200,7 +200,7 @@ public class ViewFlow : Android.Widget.FrameLayout
                     // The velocity is in pixels per second, capped at the system maximum. A
                     // positive X velocity means the finger moved right, which leads to the
                     // previous page.
-                    mVelocityTracker.ComputeCurrentVelocity(1000, (float)mMaximumVelocity);
+                    mVelocityTracker.ComputeCurrentVelocity(1000, mMaximumVelocity);
                     float velocityX = mVelocityTracker.XVelocity;
                     if (velocityX > snapVelocity && mCurrentScreen > 0)
                     {
@@ -273,11 +273,11 @@ public class ViewFlow : Android.Widget.FrameLayout
                 touchState = scroller.IsFinished ? touchStateRest : touchStateScrolling;
                 break;
             case MotionEventActions.Move:
-                int mDeltaX = (int)(lastMotionX - x);
-                int mDeltaY = (int)(lastMotionY - y);
+                int deltaX = (int)(lastMotionX - x);
+                int deltaY = (int)(lastMotionY - y);
 
-                if (Math.Abs(mDeltaX) > mTouchSlop
-                    && Math.Abs(mDeltaY) < Math.Abs(mDeltaX))
+                if (Math.Abs(deltaX) > mTouchSlop
+                    && Math.Abs(deltaY) < Math.Abs(deltaX))
                 {
                     if (!isFirst)
                     {
@@ -290,20 +290,20 @@ public class ViewFlow : Android.Widget.FrameLayout
                     lastMotionX = x;
 
                     int scrollX = base.ScrollX;
-                    if (mDeltaX < 0)
+                    if (deltaX < 0)
                     {
                         if (scrollX > 0)
                         {
-                            ScrollBy(Math.Max(-scrollX, mDeltaX), 0);
+                            ScrollBy(Math.Max(-scrollX, deltaX), 0);
                         }
                     }
-                    else if (mDeltaX > 0)
+                    else if (deltaX > 0)
                     {
                         int rightEdge = GetChildAt(ChildCount - 1).Right - PaddingRight - HorizontalFadingEdgeLength - scrollX - screenWidth;
 
                         if (rightEdge > 0)
                         {
-                            ScrollBy(Math.Min(rightEdge, mDeltaX), 0);
+                            ScrollBy(Math.Min(rightEdge, deltaX), 0);
                         }
                     }
 
@@ -313,7 +313,7 @@ public class ViewFlow : Android.Widget.FrameLayout
             case MotionEventActions.Up:
                 if (touchState == touchStateScrolling)
                 {
-                    mVelocityTracker.ComputeCurrentVelocity(1000, (float)mMaximumVelocity);
+                    mVelocityTracker.ComputeCurrentVelocity(1000, mMaximumVelocity);
                     float velocityX = mVelocityTracker.XVelocity;
                     if (velocityX > snapVelocity && mCurrentScreen > 0)
                     {
@@ -560,7 +560,7 @@ public class ViewFlow : Android.Widget.FrameLayout
         base.OnScrollChanged(l, t, oldl, oldt);
         // OnOverScrolled does not exist below API 9, so on those versions the edges are worked out
         // from the scroll position.
-        if ((int)Android.OS.Build.VERSION.SdkInt < 9)
+        if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Gingerbread)
         {
             if (ScrollY == 0)
             {

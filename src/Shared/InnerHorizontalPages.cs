@@ -180,12 +180,12 @@ namespace Shared
 
             // Distance from the resting slot at which a page is shrunk fully, for example width
             // 1000, TCBJ 100, JMBJ 20 gives 780.
-            MaxDistance = (LayoutParameters.Width / 1 - (double)2 * TCBJ - JMBJ) / 1;
+            MaxDistance = LayoutParameters.Width - (double)2 * TCBJ - JMBJ;
 
             for (int i = 0; i < horizontalPages.viewList.Count; i++)
             {
                 // Distance of the page from the resting slot at the current scroll position.
-                double distance = System.Math.Abs((double)(horizontalPages.viewList[i].X - ScrollX / 1 - TCBJ - JMBJ));
+                double distance = System.Math.Abs((double)(horizontalPages.viewList[i].X - ScrollX - TCBJ - JMBJ));
 
                 int selfAdd = 0;
                 if (distance <= 0)
@@ -373,16 +373,16 @@ namespace Shared
                         {
                             mVelocityTracker.ComputeCurrentVelocity(1000, mMaximumVelocity);
                             float velocityX = mVelocityTracker.XVelocity;
-                            int DridtedIndex = ScrollX - beforeXScrollX;
+                            int driftX = ScrollX - beforeXScrollX;
                             // Either a drift past the slop or a fast enough fling moves one page,
                             // in the direction the scroll drifted; otherwise it springs back.
-                            if (mTouchSlop < System.Math.Abs(DridtedIndex) || System.Math.Abs(velocityX) > snapVelocity)
+                            if (mTouchSlop < System.Math.Abs(driftX) || System.Math.Abs(velocityX) > snapVelocity)
                             {
-                                if (DridtedIndex < 0)
+                                if (driftX < 0)
                                 {
                                     snapToScreen(CurrentScreen - 1, true);
                                 }
-                                else if (DridtedIndex > 0)
+                                else if (driftX > 0)
                                 {
                                     snapToScreen(CurrentScreen + 1, true);
                                 }
@@ -408,8 +408,8 @@ namespace Shared
         {
             // Pages sit one page width plus JMBJ apart, as ReLocation places them.
             int pageSpacing = horizontalPages.GetChildren(0).AndroidView.LayoutParameters.Width + JMBJ;
-            int dX = ((ScrollX + (pageSpacing / 2)) / pageSpacing);
-            snapToScreen(dX, isDelay);
+            int whichScreen = ((ScrollX + (pageSpacing / 2)) / pageSpacing);
+            snapToScreen(whichScreen, isDelay);
         }
 
         private void snapToScreen(int whichScreen, bool isDelay = true)
@@ -418,7 +418,7 @@ namespace Shared
             {
                 scroller.AbortAnimation();
             }
-            var temp = CurrentScreen;
+            var oldScreen = CurrentScreen;
             // Target is clamped to existing pages; page 0 always scrolls to 0 and others align to
             // TCBJ + JMBJ.
             whichScreen = Math.Max(0, Math.Min(whichScreen, horizontalPages.ChildrenCount - 1));
@@ -438,7 +438,7 @@ namespace Shared
             Invalidate();
             SendIfPageChange(isDelay ? 400 : 0);
 
-            if (temp != CurrentScreen)
+            if (oldScreen != CurrentScreen)
             {
                 RefreshPageView();
                 // Set after the send thread starts, which is safe only because the thread first
@@ -450,13 +450,13 @@ namespace Shared
         /// <summary>
         /// 设置是否正在滚动
         /// </summary>
-        /// <param name="bSctolling"></param>
-        private void SetIsScrolling(bool bSctolling)
+        /// <param name="scrolling"></param>
+        private void SetIsScrolling(bool scrolling)
         {
-            if (horizontalPages.isScrolling == bSctolling)
+            if (horizontalPages.isScrolling == scrolling)
                 return;
 
-            horizontalPages.isScrolling = bSctolling;
+            horizontalPages.isScrolling = scrolling;
         }
 
         Thread sendThread;

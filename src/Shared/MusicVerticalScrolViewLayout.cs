@@ -16,13 +16,13 @@ namespace Shared
     /// </summary>
     public class MusicVerticalScrolViewLayout : ViewGroup
     {
-        internal class AndroidScrolView11 : ScrollView, GestureDetector.IOnGestureListener
+        internal class AndroidMusicScrolView : ScrollView, GestureDetector.IOnGestureListener
         {
             private MusicVerticalScrolViewLayout _view;
 
             private GestureDetector mGesture;
             private bool isLongPress;
-            public AndroidScrolView11(Android.Content.Context context, MusicVerticalScrolViewLayout view) : base(context)
+            public AndroidMusicScrolView(Android.Content.Context context, MusicVerticalScrolViewLayout view) : base(context)
             {
                 _view = view;
                 this.VerticalScrollBarEnabled = false;
@@ -136,7 +136,7 @@ namespace Shared
         {
             // Layering: ScrollView, then a padding FrameLayout, then realViewGroup holding
             // absolutely placed children.
-            viewGroup = new AndroidScrolView11(Application.Activity, this);
+            viewGroup = new AndroidMusicScrolView(Application.Activity, this);
 
             Android.Widget.FrameLayout padding = new Android.Widget.FrameLayout(Application.Activity);
             viewGroup.AddView(padding);

@@ -149,9 +149,9 @@ namespace Shared
             if (GetType() == typeof(VerticalScrolViewLayout))//滚动布局需用此方式补偿高度不足。
             {
                 int tempHeight = -10;
-                foreach (var aa in viewList)
+                foreach (var subview in viewList)
                 {
-                    tempHeight += aa.Height;
+                    tempHeight += subview.Height;
                 }
                 realViewGroup.AddView(new LinearLayout(Application.Activity) { Tag = "填充" }, new Android.Views.ViewGroup.LayoutParams(Android.Views.ViewGroup.LayoutParams.MatchParent, tempHeight < realViewGroup.LayoutParameters.Height ? realViewGroup.LayoutParameters.Height - tempHeight : 0));
             }

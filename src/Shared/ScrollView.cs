@@ -142,11 +142,11 @@ namespace Shared
                         float rawX = ev.RawX;
                         float rawY = ev.RawY;
                         float xDistance = rawX - mLastX;
-                        float yDisatance = rawY - mLastY;
+                        float yDistance = rawY - mLastY;
 
                         // The gesture counts as horizontal when sideways travel exceeds vertical
                         // travel.
-                        if (Math.Abs(yDisatance) < Math.Abs(xDistance))
+                        if (Math.Abs(yDistance) < Math.Abs(xDistance))
                         {
                             //如果是在第一页且手指是往右滑动的时候就设置Parent事件！
                             if (xDistance > 0 && ScrollX == 0)
@@ -155,17 +155,17 @@ namespace Shared
                                 Parent?.RequestDisallowInterceptTouchEvent(false);
                                 return false;
                             }
-                            int a = 0;
+                            int totalChildRight = 0;
                             if (0 < this.ChildCount)
                             {
-                                a = GetChildAt(this.ChildCount - 1).Right;
+                                totalChildRight = GetChildAt(this.ChildCount - 1).Right;
                             }
                             // Distance from the visible left edge to the content end, e.g. right
                             // edge 1000 and ScrollX 600 give 400; when that equals Width the view
                             // is at its right end.
-                            int s = a - ScrollX;
+                            int deltaWidth = totalChildRight - ScrollX;
                             //如果是在最后1页且手指是往左滑动的时候就设置Parent事件！
-                            if (xDistance < 0 && s == Width)
+                            if (xDistance < 0 && deltaWidth == Width)
                             {
                                 // Swiping left at the right end passes the swipe to the outer
                                 // views.
@@ -173,7 +173,7 @@ namespace Shared
                                 return false;
                             }
                         }
-                        else if (4 < Math.Abs(yDisatance))
+                        else if (4 < Math.Abs(yDistance))
                         {
                             // Mainly vertical movement of more than 4 px lets the parent take the
                             // gesture.
