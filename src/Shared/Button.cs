@@ -67,7 +67,7 @@ namespace Shared
             get
             {
                 // Android reports the size in pixels; it is read back in sp, as the setter takes it.
-                return currentButton.TextSize / currentButton.Resources.DisplayMetrics.ScaledDensity;
+                return DensityUtil.Px2Sp(currentButton.TextSize);
             }
             set
             {

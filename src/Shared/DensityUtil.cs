@@ -16,5 +16,9 @@ namespace Shared
             var density = Application.Activity.Resources.DisplayMetrics.Density;
             return (int)(pxValue / density + 0.5f);
         }
+        public static float Px2Sp(float pxValue)
+        {
+            return pxValue / Application.Activity.Resources.DisplayMetrics.ScaledDensity;
+        }
     }
 }

@@ -135,7 +135,7 @@ namespace Shared
         {
             get
             {
-                return this.currentAndroidEditText.TextSize / this.currentAndroidEditText.Resources.DisplayMetrics.ScaledDensity;
+                return DensityUtil.Px2Sp(this.currentAndroidEditText.TextSize);
             }
             set
             {

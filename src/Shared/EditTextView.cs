@@ -178,7 +178,7 @@ namespace Shared
             get
             {
                 // The native size in pixels is read back in sp, the unit the setter takes.
-                return currentAndroidEditText.TextSize / currentAndroidEditText.Resources.DisplayMetrics.ScaledDensity;
+                return DensityUtil.Px2Sp(currentAndroidEditText.TextSize);
             }
 
             set

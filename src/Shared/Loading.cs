@@ -96,7 +96,7 @@ namespace Shared
         {
             get
             {
-                return (AndroidView as MyLoading).textView.TextSize / AndroidView.Resources.DisplayMetrics.ScaledDensity;
+                return DensityUtil.Px2Sp((AndroidView as MyLoading).textView.TextSize);
             }
             set
             {

@@ -79,7 +79,7 @@ namespace Shared
 
         public float TextSize
         {
-            get { return currentAndroidTextView.TextSize / currentAndroidTextView.Resources.DisplayMetrics.ScaledDensity; }
+            get { return DensityUtil.Px2Sp(currentAndroidTextView.TextSize); }
             set
             {
                 currentAndroidTextView.SetTextSize(Android.Util.ComplexUnitType.Sp, value);
